@@ -1,0 +1,381 @@
+using HttpService.model;
+using MToolKit.Helper;
+using System;
+using System.Net;
+using System.Net.NetworkInformation;
+
+namespace HttpService
+{
+    public class LoginService : ILoginService
+    {
+        private static string prefix="";
+        void ILoginService.Init(string address)
+        {
+            prefix = address;
+        }
+
+        #region 接口定义   
+
+        HttpHelper.ResponseContent<T> ILoginService.QueryNewVer<T>()
+        {
+            try
+            {
+                string param = string.Empty;
+                string address = prefix +"/client/queryNewVersion?"+param;
+                var getInfo = HttpHelper.Get<T>(address);
+                return getInfo;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        HttpHelper.ResponseContent<T> ILoginService.GetVerifyCode<T>(string number, string type,LanguageEnum language)
+        {
+            try
+            {
+                string param = string.Format
+                    ("mobileNumber={0}&requestedType={1}", WebUtility.UrlEncode(number), WebUtility.UrlEncode(type));
+                string address = prefix+"/user/getVerifyCode?"+param;
+                var getInfo = HttpHelper.Get<T>(address);
+                return getInfo;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        string GetStringByVerifyCodeType(VerifyCodeType type)
+        {
+            string requestedType = "";
+            switch (type)
+            {
+                case VerifyCodeType.Regist:
+                    requestedType = "1";
+                    break;
+                case VerifyCodeType.ModifyPassword:
+                    requestedType = "2";
+                    break;
+            }
+            return requestedType;
+        }
+       HttpHelper.ResponseContent<T> ILoginService.CheckVerifyCode<T>(string mobileNumber, string verifyCode, VerifyCodeType type)
+        {
+            try
+            {
+                string requestedType = GetStringByVerifyCodeType(type);
+                string param = string.Format
+                    ("mobileNumber={0}&requestedType={1}&verifyCode={2}", WebUtility.UrlEncode(mobileNumber), requestedType, WebUtility.UrlEncode(verifyCode));
+                string address =prefix+ "/user/comparedVerifyCode?"+param;
+                var getInfo = HttpHelper.Get<T>(address);
+                return getInfo;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+        HttpHelper.ResponseContent<T> ILoginService.MobileRegist<T>(string mobileNumber, string nickName, string passowrd, string avatarPath, string token)
+        {
+            try
+            {
+                string address =prefix+ "/user/register";
+                var register = new RegistModel
+                {
+                    MobileNumber=mobileNumber,
+                    NickName=nickName,
+                    Password=passowrd,
+                    Token=token
+                };
+                string path = string.IsNullOrEmpty(avatarPath) ? "D:\\Image\\timg.jpg" : avatarPath;
+               var json=Newtonsoft.Json.JsonConvert.SerializeObject(register);
+                var getInfo = UploadFiles.HttpUpLoadFile<T>(address, path, json, "");
+                return getInfo;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        HttpHelper.ResponseContent<T> ILoginService.ModifyPassword<T>(string mobileNumber, string newPassword, string token)
+        {
+            try
+            {
+                string param = string.Format
+                    ("mobileNumber={0}&password={1}&token={2}", WebUtility.UrlEncode(mobileNumber), WebUtility.UrlEncode(newPassword), WebUtility.UrlEncode(token));
+                string address = prefix+"/user/modifyPWD?" + param;
+                var getInfo = HttpHelper.Get<T>(address);
+                return getInfo;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        HttpHelper.ResponseContent<T> ILoginService.Login<T>(string mobileNumber, string password)
+        {
+            try
+            {
+                string param = string.Format
+                    ("mobileNumber={0}&password={1}", WebUtility.UrlEncode(mobileNumber), WebUtility.UrlEncode(password));
+                string address = prefix+"/user/login?" + param;
+                var getInfo = HttpHelper.Get<T>(address);
+                return getInfo;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        HttpHelper.ResponseContent<T> ILoginService.Logout<T>(string number)
+        {
+            try
+            {
+                string param = string.Format
+                    ("mobileNumber={0}", WebUtility.UrlEncode(number));
+                string address = prefix+"/user/logOut?" + param;
+                var getInfo = HttpHelper.Get<T>(address);
+                return getInfo;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        HttpHelper.ResponseContent<T> ILoginService.GetWechatLoginQRCode<T>()
+        {
+            try
+            {
+                string address = prefix+"/user/queryWXQRCode";
+                var response = HttpHelper.Get<T>(address);
+                return response;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        HttpHelper.ResponseContent<T> ILoginService.GetWechatUserInfo<T>(string sessionKey)
+        {
+            try
+            {
+                string param = string.Format
+                  ("sessionkey={0}",WebUtility.UrlEncode(sessionKey));
+                string address = prefix + "/user/queryWXUserInfo?" + param;
+                var response = HttpHelper.Get<T>(address);
+                return response;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        HttpHelper.ResponseContent<T> ILoginService.WechatLoginCheckUser<T>(string openId, string token)
+        {
+            try
+            {
+                string param = string.Format
+                    ("openid={0}&token={1}", WebUtility.UrlEncode(openId),WebUtility.UrlEncode(token));
+                string address =prefix+ "/user/WXLogin?" + param;
+                var getInfo = HttpHelper.Get<T>(address);
+                return getInfo;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        HttpHelper.ResponseContent<T> ILoginService.WechatBindingMobile<T>(string openId, string token, string mobileNumber, string verifyCode, string nickName,string avatar)
+        {
+            try
+            {
+                string address = prefix + "/user/WXRegister";
+                var addCode = new WechatBingdingModel
+                {
+                    MobileNumber=mobileNumber,
+                    NickName=nickName,
+                    OpenId=openId,
+                    Token=token,
+                    Avatar=avatar,
+                    VerifyCode=verifyCode
+                };
+                var json=Newtonsoft.Json.JsonConvert.SerializeObject(addCode);
+              
+                var getInfo = HttpHelper.Post<T>(address, json);
+                return getInfo;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        HttpHelper.ResponseContent<T> ILoginService.QueryUserInfo<T>(string mobileNumber)
+        {
+            try
+            {
+                string param = string.Format
+                    ("mobileNumber={0}", WebUtility.UrlEncode(mobileNumber));
+                string address = prefix+"/user/queryUserInfo?" + param;
+                var getInfo = HttpHelper.Get<T>(address);
+                return getInfo;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        HttpHelper.ResponseContent<T> ILoginService.EmailGetCode<T>(string email, VerifyCodeType type)
+        {
+            try
+            {
+                string requestedType = GetStringByVerifyCodeType(type);
+                string param = string.Format
+                    ("email={0}&requestedType={1}", WebUtility.UrlEncode(email),requestedType);
+                string address = prefix+"/user/email/getCode?" + param;
+                var getInfo = HttpHelper.Get<T>(address);
+                return getInfo;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        HttpHelper.ResponseContent<T> ILoginService.EmailComparedVerifyCode<T>(string email, VerifyCodeType type, string verifyCode)
+        {
+            try
+            {
+                string requestedType = GetStringByVerifyCodeType(type);
+                string param = string.Format
+                    ("email={0}&requestedType={1}&verifyCode={2}", WebUtility.UrlEncode(email),requestedType,WebUtility.UrlEncode(verifyCode));
+                string address = prefix+"/user/email/comparedVerifyCode?" + param;
+                var getInfo = HttpHelper.Get<T>(address);
+                return getInfo;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        HttpHelper.ResponseContent<T> ILoginService.EmailRegister<T>(string email, string password, string token, string nickName)
+        {
+            try
+            {
+                var getCode = new EmailRegisterModel
+                {
+                    Email = email,
+                    Password = password,
+                    NickName = nickName,
+                    Token=token
+                };
+                string address = prefix+"/user/email/register";
+                var json = Newtonsoft.Json.JsonConvert.SerializeObject(getCode);
+                var getInfo = HttpHelper.Post<T>(address, json);
+                return getInfo;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        HttpHelper.ResponseContent<T> ILoginService.EmailModifyPwd<T>(string email, string password, string token)
+        {
+            try
+            {
+                string param = string.Format
+                    ("email={0}&password={1}&token={2}", WebUtility.UrlEncode(email),WebUtility.UrlEncode(password),WebUtility.UrlEncode(token));
+                string address = prefix+"/user/email/modifyPWD?" + param;
+                var getInfo = HttpHelper.Get<T>(address);
+                return getInfo;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        HttpHelper.ResponseContent<T> ILoginService.EmailLogin<T>(string email, string password)
+        {
+            try
+            {
+                string param = string.Format
+                    ("email={0}&password={1}", WebUtility.UrlEncode(email),WebUtility.UrlEncode(password));
+                string address =prefix+ "/user/email/login?" + param;
+                var getInfo = HttpHelper.Get<T>(address);
+                return getInfo;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        HttpHelper.ResponseContent<T> ILoginService.BindAccount<T>(string account, string authCode, int type,string token)
+        {
+            try
+            {
+                var modifyAccount = new ModifyAccount
+                {
+                    AccountNumber = account,
+                    AuthCode=authCode,
+                    Type=type
+                };
+                string address = prefix + "/user/bindAccount";
+                var json = Newtonsoft.Json.JsonConvert.SerializeObject(modifyAccount);
+                var getInfo = HttpHelper.Post<T>(address, json, token);
+                return getInfo;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        HttpHelper.ResponseContent<T> ILoginService.UpdateAccount<T>(string account, string authCode, int type, string token)
+        {
+            try
+            {
+                var modifyAccount = new ModifyAccount
+                {
+                    AccountNumber = account,
+                    AuthCode = authCode,
+                    Type = type
+                };
+                string address = prefix + "/user/updateAccount";
+                var json = Newtonsoft.Json.JsonConvert.SerializeObject(modifyAccount);
+                var getInfo = HttpHelper.Post<T>(address, json, token);
+                return getInfo;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+
+        #endregion
+    }
+    public enum VerifyCodeType
+    {
+        /// <summary>
+        /// 注册
+        /// </summary>
+        Regist=1,
+        /// <summary>
+        /// 修改密码
+        /// </summary>
+        ModifyPassword =2
+    }
+}

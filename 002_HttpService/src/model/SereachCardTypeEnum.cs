@@ -1,0 +1,13 @@
+namespace HttpService.model
+{
+    /// <summary>
+    /// Zero takes 0, so Group is 1. The ordinal order matters.
+    /// </summary>
+    public enum SereachCardTypeEnum
+    {
+        Zero,
+        Group,
+        Shared,
+        Other
+    }
+}

@@ -1,0 +1,237 @@
+using MToolkit.Log;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Interop;
+using System.Windows.Media;
+namespace MControls.Controls
+{
+    /// <summary>
+    /// Borderless window base class. Title-bar buttons in the template reach the window through the
+    /// five routed commands below, and the brush properties let the template colour those buttons.
+    /// </summary>
+    public class MBaseWindow: Window
+    {
+        private static RoutedCommand dragWindowCommand;
+        private static RoutedCommand closeCommand;
+        private static RoutedCommand minisizeCommand;
+        private static RoutedCommand normalsizeCommand;
+        private static RoutedCommand maxsizeCommand;
+
+        /// <summary>
+        /// Exposed so templates can bind buttons with {x:Static}. The value is the instance created
+        /// by the most recent MBaseWindow constructor.
+        /// </summary>
+        public static RoutedCommand DragWindowCommand
+        {
+            get { return MBaseWindow.dragWindowCommand; }
+        }
+
+        public static RoutedCommand CloseCommand
+        {
+            get { return MBaseWindow.closeCommand; }
+        }
+
+        public static RoutedCommand MinisizeCommand
+        {
+            get { return MBaseWindow.minisizeCommand; }
+        }
+
+        public static RoutedCommand NormalsizeCommand
+        {
+            get { return MBaseWindow.normalsizeCommand; }
+        }
+
+        public static RoutedCommand MaxsizeCommand
+        {
+            get { return MBaseWindow.maxsizeCommand; }
+        }
+
+        /// <summary>
+        /// The commands are created and class-bound per instance. The handlers act on the window
+        /// that created the binding, because each delegate captures that window.
+        /// </summary>
+        public MBaseWindow()
+        {
+
+            MBaseWindow.dragWindowCommand = new RoutedCommand("DragWindowCommand", typeof(MBaseWindow));
+            MBaseWindow.closeCommand = new RoutedCommand("CloseCommand", typeof(MBaseWindow));
+            MBaseWindow.minisizeCommand = new RoutedCommand("MinisizeCommand", typeof(MBaseWindow));
+            MBaseWindow.maxsizeCommand = new RoutedCommand("MaxsizeCommand", typeof(MBaseWindow));
+            MBaseWindow.normalsizeCommand = new RoutedCommand("NormalsizeCommand", typeof(MBaseWindow));
+            // Class bindings apply to every MBaseWindow, so a command raised inside any such
+            // window routes to these handlers.
+            CommandManager.RegisterClassCommandBinding(typeof(MBaseWindow), new CommandBinding(MBaseWindow.dragWindowCommand, new ExecutedRoutedEventHandler(this.OnDragWindow)));
+            CommandManager.RegisterClassCommandBinding(typeof(MBaseWindow), new CommandBinding(MBaseWindow.closeCommand, new ExecutedRoutedEventHandler(this.OnClose)));
+            CommandManager.RegisterClassCommandBinding(typeof(MBaseWindow), new CommandBinding(MBaseWindow.minisizeCommand, new ExecutedRoutedEventHandler(this.OnMinisize)));
+            CommandManager.RegisterClassCommandBinding(typeof(MBaseWindow), new CommandBinding(MBaseWindow.normalsizeCommand, new ExecutedRoutedEventHandler(this.OnNormalsize)));
+            CommandManager.RegisterClassCommandBinding(typeof(MBaseWindow), new CommandBinding(MBaseWindow.maxsizeCommand, new ExecutedRoutedEventHandler(this.OnMaxsize)));
+            // Keeps a maximized window from covering the full work area. For example, a 1936-wide
+            // maximized area gives MaxWidth 1929.
+            this.MaxWidth = SystemParameters.MaximizedPrimaryScreenWidth - 7;
+            this.MaxHeight = SystemParameters.MaximizedPrimaryScreenHeight - 7;
+
+
+        }
+
+        /// <summary>
+        /// Empty on purpose: a left click on the window body does not start a drag. Moving the
+        /// window happens only through DragWindowCommand.
+        /// </summary>
+        protected override void OnMouseLeftButtonDown(System.Windows.Input.MouseButtonEventArgs e)
+        {
+        }
+
+        protected override void OnInitialized(EventArgs e)
+        {
+            base.OnInitialized(e);
+        }
+
+        /// <summary>
+        /// DragMove throws unless the left mouse button is down, so bind this command only to
+        /// mouse-down input.
+        /// </summary>
+        private void OnDragWindow(object sender, ExecutedRoutedEventArgs args)
+        {
+            this.DragMove();
+        }
+
+        private void OnClose(object sender, ExecutedRoutedEventArgs args)
+        {
+            this.Close();
+        }
+
+        private void OnMinisize(object sender, ExecutedRoutedEventArgs args)
+        {
+            this.WindowState = WindowState.Minimized;
+        }
+
+        private void OnMaxsize(object sender, ExecutedRoutedEventArgs args)
+        {
+            this.WindowState = WindowState.Maximized;
+
+        }
+
+        private void OnNormalsize(object sender, ExecutedRoutedEventArgs args)
+        {
+            this.WindowState = WindowState.Normal;
+        }
+
+        /// <summary>
+        /// Default title bar is white. All the hover and close brushes default to null, so the
+        /// template must supply fallbacks.
+        /// </summary>
+        public static readonly DependencyProperty TitleBarBrushProperty = DependencyProperty.Register(
+  "TitleBarBrush", typeof(Brush), typeof(MBaseWindow),
+  new PropertyMetadata(new SolidColorBrush { Color = Colors.White }));
+
+        public static readonly DependencyProperty TitleHorizontalAlignmentProperty = DependencyProperty.Register(
+  "TitleHorizontalAlignment", typeof(HorizontalAlignment), typeof(MBaseWindow),
+  new PropertyMetadata(HorizontalAlignment.Left));
+
+        /// <summary>
+        /// Arbitrary content placed in the title bar, such as a menu. When null, nothing is shown
+        /// there.
+        /// </summary>
+        public static readonly DependencyProperty TitleBarMenuRegionProperty = DependencyProperty.Register(
+  "TitleBarMenuRegion", typeof(object), typeof(MBaseWindow), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty OtherBackgroundProperty = DependencyProperty.Register(
+  "OtherBackground", typeof(Brush), typeof(MBaseWindow), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty OtherForegroundProperty =
+            DependencyProperty.Register("OtherForeground", typeof(Brush), typeof(MBaseWindow), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty OtherHoverBackgroundProperty =
+            DependencyProperty.Register("OtherHoverBackground", typeof(Brush), typeof(MBaseWindow), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty OtherHoverForegroundProperty =
+            DependencyProperty.Register("OtherHoverForeground", typeof(Brush), typeof(MBaseWindow), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty CloseBackgroundProperty =
+            DependencyProperty.Register("CloseBackground", typeof(Brush), typeof(MBaseWindow), new PropertyMetadata(null));
+
+        /// <summary>
+        /// The name is spelled "Forground" here, so XAML and bindings must use that exact spelling.
+        /// </summary>
+        public static readonly DependencyProperty CloseForgroundProperty =
+            DependencyProperty.Register("CloseForground", typeof(Brush), typeof(MBaseWindow), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty CloseHoverBackgroundProperty =
+            DependencyProperty.Register("CloseHoverBackground", typeof(Brush), typeof(MBaseWindow), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty CloseHoverForegroundProperty =
+            DependencyProperty.Register("CloseHoverForeground", typeof(Brush), typeof(MBaseWindow), new PropertyMetadata(null));
+
+        public Brush TitleBarBrush
+        {
+            get { return (Brush)GetValue(TitleBarBrushProperty); }
+            set { SetValue(TitleBarBrushProperty, value); }
+        }
+
+        public HorizontalAlignment TitleHorizontalAlignment
+        {
+            get { return (HorizontalAlignment)GetValue(TitleHorizontalAlignmentProperty); }
+            set { SetValue(TitleHorizontalAlignmentProperty, value); }
+        }
+
+        public object TitleBarMenuRegion
+        {
+            get { return (object)GetValue(TitleBarMenuRegionProperty); }
+            set { SetValue(TitleBarMenuRegionProperty, value); }
+        }
+
+        public Brush OtherBackground
+        {
+            get { return (Brush)GetValue(OtherBackgroundProperty); }
+            set { SetValue(OtherBackgroundProperty, value); }
+        }
+
+        public Brush OtherForeground
+        {
+            get { return (Brush)GetValue(OtherForegroundProperty); }
+            set { SetValue(OtherForegroundProperty, value); }
+        }
+
+        public Brush OtherHoverBackground
+        {
+            get { return (Brush)GetValue(OtherHoverBackgroundProperty); }
+            set { SetValue(OtherHoverBackgroundProperty, value); }
+        }
+
+        public Brush OtherHoverForeground
+        {
+            get { return (Brush)GetValue(OtherHoverForegroundProperty); }
+            set { SetValue(OtherHoverForegroundProperty, value); }
+        }
+
+        public Brush CloseBackground
+        {
+            get { return (Brush)GetValue(CloseBackgroundProperty); }
+            set { SetValue(CloseBackgroundProperty, value); }
+        }
+
+        public Brush CloseForground
+        {
+            get { return (Brush)GetValue(CloseForgroundProperty); }
+            set { SetValue(CloseForgroundProperty, value); }
+        }
+
+        public Brush CloseHoverBackground
+        {
+            get { return (Brush)GetValue(CloseHoverBackgroundProperty); }
+            set { SetValue(CloseHoverBackgroundProperty, value); }
+        }
+
+        public Brush CloseHoverForeground
+        {
+            get { return (Brush)GetValue(CloseHoverForegroundProperty); }
+            set { SetValue(CloseHoverForegroundProperty, value); }
+        }
+
+
+
+
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace UpdateLib
+{
+    public class DownloadProgressChangedEventArgs : EventArgs
+    {
+        public int CurrentValue { get; set; }
+    }
+
+    public class DownloadComplateEventArgs : EventArgs
+    {
+        public String UpdatePackPath { get; set; }
+    }
+}

@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+
+namespace UpdateLib
+{
+    public static class HttpHelper
+    {
+
+        public static string Get(string url)
+        {
+            try
+            {
+                HttpClient client = new HttpClient() { Timeout = new TimeSpan(0, 0, 5) };
+                String resultContent = client.GetStringAsync(url).Result;
+                return resultContent;
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.Message);
+                return string.Empty;
+            }
+        }
+
+        public static void DownLoadFile(string url, string savePath)
+        {
+            SavePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, savePath);
+            WebClient DownClient = new WebClient();
+            DownClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(DownClient_DownloadProgressChanged);
+            DownClient.DownloadDataCompleted += new DownloadDataCompletedEventHandler(DownClient_DownloadDataCompleted);
+            DownClient.DownloadDataAsync(new Uri(url));
+        }
+
+        public delegate void OnDownloadComplate(object sender, DownloadComplateEventArgs e);
+        public delegate void OnProgressChanged(object sender, DownloadProgressChangedEventArgs e);
+        public static event OnProgressChanged ProgressChanged;
+        public static event OnDownloadComplate DownloadComplate;
+        
+        static string SavePath = string.Empty;
+
+        #region 下载回调方法
+        private static void DownClient_DownloadProgressChanged(object sender, System.Net.DownloadProgressChangedEventArgs e)
+        {
+            if (ProgressChanged != null)
+            {
+                try
+                {
+                    int CurrentValue = (int)(e.BytesReceived * 100f / e.TotalBytesToReceive);
+                    ProgressChanged(null, new DownloadProgressChangedEventArgs() { CurrentValue = CurrentValue });
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex.Message);
+                }
+            }
+        }
+
+        private static void DownClient_DownloadDataCompleted(object sender, DownloadDataCompletedEventArgs e)
+        {
+            try
+            {
+                byte[] btArray = e.Result;
+                FileStream fs = new FileStream(SavePath, FileMode.Create);
+                BinaryWriter bw = new BinaryWriter(fs);
+                bw.Write(btArray);
+                bw.Flush();
+                bw.Close();
+
+                if (DownloadComplate != null)
+                {
+                    DownloadComplate(null, new DownloadComplateEventArgs() { UpdatePackPath = SavePath });
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex.Message);
+            }
+
+        }
+        #endregion
+
+    }
+}

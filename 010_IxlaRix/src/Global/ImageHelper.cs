@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Windows;
+using System.Drawing.Drawing2D;
+using System.Windows.Media;
+
+namespace IxlaRix.Global
+{
+    public class ImageHelper
+    {
+        /// <summary>
+        /// size is the image's own size, so xCoef is always 1, and h and w are computed but unused.
+        /// The result is a copy at full size drawn with low-quality settings.
+        /// </summary>
+        public static string GetImageThumb(string filename)
+        {
+            double xCoef = 0.0, h = 0, w = 0;
+            int x = 0, y = 0;
+             
+            System.Drawing.Bitmap img = new System.Drawing.Bitmap(filename);
+            System.Drawing.Size size = img.Size;
+           
+            if (img.Width / System.Convert.ToDouble(size.Width) > img.Height / System.Convert.ToDouble(size.Height))
+                xCoef = System.Convert.ToDouble(img.Width) / System.Convert.ToDouble(size.Width);
+            else
+                xCoef = System.Convert.ToDouble(img.Height) / System.Convert.ToDouble(size.Height);
+            h =System.Math.Ceiling(img.Height / xCoef);
+            w = System.Math.Ceiling(img.Width / xCoef);
+            System.Drawing.Size newSize = new System.Drawing.Size(size.Width, size.Height);
+            Bitmap ImageOutput;
+            ImageOutput = new Bitmap(size.Width, size.Height);
+           
+            x = System.Convert.ToInt32((size.Width - newSize.Width) / 2);
+            y = size.Height - newSize.Height;
+            System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(ImageOutput);
+            g.SmoothingMode = SmoothingMode.None;
+            g.InterpolationMode = InterpolationMode.Low;
+            g.PixelOffsetMode = PixelOffsetMode.None;
+           
+            System.Drawing.Rectangle rectDestination = new System.Drawing.Rectangle(x, y, newSize.Width, newSize.Height);
+            g.DrawImage(img, rectDestination, 0, 0, img.Width, img.Height, System.Drawing.GraphicsUnit.Pixel);
+            g.Dispose();
+            img.Dispose();
+
+            // The output name drops the first three characters of the file name. For example
+            // "tmpcard.jpg" is saved as "card.jpg" in the same folder. Names shorter than three
+            // characters throw.
+            ImageOutput.Save(Path.Combine(Path.GetDirectoryName(filename), Path.GetFileName(filename).Substring(3)));
+            ImageOutput.Dispose();
+            return Path.Combine(Path.GetDirectoryName(filename), Path.GetFileName(filename).Substring(3));
+        }
+
+        /// <summary>  
+        /// 压缩图片  
+        /// </summary>  
+        /// <param name="sFile">原图片</param>  
+        /// <param name="dFile">压缩后保存位置</param>  
+        /// <param name="flag">压缩质量(1-100)</param>  
+        /// <param name="size">压缩后图片的最大大小</param>  
+        /// <param name="sfsc">是否是第一次调用</param>  
+        public static bool CompressImage(string sFile, string dFile, int flag = 80, int size = 600, bool sfsc = true)
+        {
+            System.IO.FileInfo firstFileInfo = new System.IO.FileInfo(sFile);
+            //如果是第一次调用，原始图片大小小于要压缩的大小，则直接复制文件，并且返回true  
+            if (sfsc == true && firstFileInfo.Length < size * 1024)
+            {
+                firstFileInfo.CopyTo(dFile, true);
+                return true;
+            }
+
+            System.Drawing.Image iSource = System.Drawing.Image.FromFile(sFile);
+            System.Drawing.Imaging.ImageFormat tFormat = iSource.RawFormat; ;
+            // Width and height are stored under each other's names, then swapped back, so the new
+            // bitmap has the source's real width and height, drawn at offset 0,0.
+            int iWidth = iSource.Height;
+            int iHeight = iSource.Width;
+            int ow = iHeight; int oh = iWidth;
+            int dWidth = ow;
+            int dHeight = oh;
+            Bitmap newImage = new System.Drawing.Bitmap(iHeight, iWidth);
+            Graphics g = System.Drawing.Graphics.FromImage(newImage);
+            g.Clear(System.Drawing.Color.WhiteSmoke);
+            g.CompositingQuality = CompositingQuality.HighSpeed;
+            g.SmoothingMode = SmoothingMode.None;
+            g.InterpolationMode = InterpolationMode.Default;
+            g.DrawImage(iSource, new Rectangle((iHeight - dWidth) / 2, (iWidth - dHeight) / 2, dWidth, dHeight), 0, 0, iSource.Width, iSource.Height, GraphicsUnit.Pixel);
+            g.Dispose();
+
+            #region 以下代码为保存图片时，设置压缩质量  
+            System.Drawing.Imaging.EncoderParameters ep = new System.Drawing.Imaging.EncoderParameters();
+            long[] qy = new long[1];
+            // Quality starts at 80 and drops by 20 on each retry: 80, 60, 40, 20, 0. Below 0 the
+            // encoder call fails and the method returns false, but the catch also covers the other
+            // failures.
+            qy[0] = flag;//设置压缩的比例1-100  
+            System.Drawing.Imaging.EncoderParameter eParam = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.Quality, qy);
+            ep.Param[0] = eParam;
+
+            try
+            {
+                System.Drawing.Imaging.ImageCodecInfo[] arrayICI = System.Drawing.Imaging.ImageCodecInfo.GetImageEncoders();
+                System.Drawing.Imaging.ImageCodecInfo jpegICIinfo = null;
+                for (int x = 0; x < arrayICI.Length; x++)
+                {
+                    // The first encoder whose FormatDescription is "JPEG" is used. Without one,
+                    // the original format is saved with no quality setting and no size check.
+                    if (arrayICI[x].FormatDescription.Equals("JPEG"))
+                    {
+                        jpegICIinfo = arrayICI[x];
+                        break;
+                    }
+                }
+                if (jpegICIinfo != null)
+                {
+                    newImage.Save(dFile, jpegICIinfo, ep);//dFile是压缩后的新路径  
+                    System.IO.FileInfo fi = new System.IO.FileInfo(dFile);
+                    // The limit is size KB, so the default 600 means 614400 bytes. If the file is
+                    // larger, the sources are released and the method retries at a lower quality.
+                    // The retry's result is ignored, so true is returned even if it failed.
+                    if (fi.Length > 1024 * size)
+                    {
+                        // Disposing here and again in finally is a repeat dispose of the same
+                        // objects.
+                        iSource.Dispose();
+                        newImage.Dispose();
+                        flag = flag - 20;
+                        CompressImage(sFile, dFile, flag, size, false);
+                    }
+                }
+                else
+                {
+                    newImage.Save(dFile, tFormat);
+                }
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+            finally
+            {
+                iSource.Dispose();
+                newImage.Dispose();
+            }
+            #endregion
+
+
+        }
+
+        public static string CompressImg(string filePath)
+        {
+            // Same naming rule as GetImageThumb: the first three characters of the name are
+            // removed.
+            string outfilePath = Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).Substring(3));
+            CompressImage(filePath, outfilePath);
+            return outfilePath;
+        }
+
+        
+     
+    }
+}

@@ -1,0 +1,9 @@
+using System.Security.Claims;
+
+namespace IxlaRix.Model
+{
+    public class CheckVerifyCodeModel
+    {
+        public string token { get; set; }
+    }
+}
