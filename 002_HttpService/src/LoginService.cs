@@ -367,15 +367,4 @@ namespace HttpService
 
         #endregion
     }
-    public enum VerifyCodeType
-    {
-        /// <summary>
-        /// 注册
-        /// </summary>
-        Regist=1,
-        /// <summary>
-        /// 修改密码
-        /// </summary>
-        ModifyPassword =2
-    }
 }
