@@ -47,6 +47,9 @@ namespace ImageProcService
                //百度 Secret key
         static string clientSecret = "YOUR_BAIDU_SECRET_KEY";
 
+        //百度服务地址，环境变量 IXLARIX_BAIDU_HOST 可指向本机
+        static string host = Environment.GetEnvironmentVariable("IXLARIX_BAIDU_HOST") ?? "https://aip.baidubce.com";
+
         //等待识别名片队列
         Queue<string> waitProcImage = new Queue<string>();
         #endregion
@@ -104,7 +107,7 @@ namespace ImageProcService
             // Client-credentials grant: the API key and secret key are exchanged for an access
             // token.
             string parameter = string.Format("grant_type=client_credentials&client_id={0}&client_secret={1}", clientId, clientSecret);
-            string getTokenURL = "https://aip.baidubce.com/oauth/2.0/token?" + parameter;
+            string getTokenURL = host + "/oauth/2.0/token?" + parameter;
 
             var result = HttpHelper.Get(getTokenURL, "", "", "application/json");
 
@@ -136,7 +139,7 @@ namespace ImageProcService
                 string result;
 
                 // Uses whatever token the worker loop holds when this call starts.
-                string mUrl = "https://aip.baidubce.com/rest/2.0/ocr/v1/business_card?access_token=" + token;
+                string mUrl = host + "/rest/2.0/ocr/v1/business_card?access_token=" + token;
                 Encoding _encoding = Encoding.Default;
 
                 HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(mUrl);

@@ -1,4 +1,4 @@
-using CmCaptureSDKHelper;
+using static CmCaptureService.CmCaptureSDKHelper;
 using CmCaptureService.Enum;
 using System;
 using System.Collections.Generic;

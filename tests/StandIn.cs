@@ -1,0 +1,48 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using StandInServer;
+
+namespace IxlaRix.Tests
+{
+    /// <summary>One stand-in server for the whole test run, on a free loopback port.</summary>
+    public static class StandIn
+    {
+        private static readonly Lazy<Server> server = new Lazy<Server>(() =>
+        {
+            var s = new Server(new ServerOptions());
+            s.Start();
+            Environment.SetEnvironmentVariable("IXLARIX_BAIDU_HOST", s.BaseUrl);
+            Environment.SetEnvironmentVariable("IXLARIX_TENCENT_ENDPOINT", s.BaseUrl);
+            return s;
+        });
+
+        public static Server Server => server.Value;
+
+        public static string Url => Server.BaseUrl;
+
+        public static string TempFolder()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "ixlarix-tests", Path.GetRandomFileName());
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        /// <summary>A white card image with one line of black text per argument.</summary>
+        public static string CardImage(params string[] lines)
+        {
+            string path = Path.Combine(TempFolder(), "card.png");
+            using (var bitmap = new Bitmap(1400, 120 + 90 * lines.Length))
+            using (var g = Graphics.FromImage(bitmap))
+            using (var font = new Font("DejaVu Sans", 36))
+            {
+                g.Clear(Color.White);
+                for (int i = 0; i < lines.Length; i++)
+                    g.DrawString(lines[i], font, Brushes.Black, 60, 60 + 90 * i);
+                bitmap.Save(path, ImageFormat.Png);
+            }
+            return path;
+        }
+    }
+}
