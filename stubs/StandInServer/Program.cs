@@ -28,6 +28,7 @@ namespace StandInServer
                 }
             }
             var server = new Server(options);
+            server.Outbox.Sent += message => Console.WriteLine("outbox: " + message);
             server.Start(port);
             Console.WriteLine("stand-in server on " + server.BaseUrl);
             Thread.Sleep(Timeout.Infinite);

@@ -85,6 +85,11 @@ namespace StandInServer
         {
             this.options = options ?? new ServerOptions();
             RegisterOcr();
+            RegisterAccounts();
+            RegisterOrganization();
+            RegisterCards();
+            RegisterMessages();
+            RegisterUpdate();
         }
 
         /// <summary>Starts listening on 127.0.0.1; port 0 takes a free port.</summary>
@@ -126,7 +131,11 @@ namespace StandInServer
             {
                 var request = Read(context.Request);
                 object reply;
-                if (!routes.TryGetValue(request.Path, out var handler))
+                if (request.Path.StartsWith("/files/", StringComparison.Ordinal))
+                    lock (sync) reply = ServeFile(request.Path.Substring(7));
+                else if (request.Path.StartsWith("/releases/", StringComparison.Ordinal))
+                    reply = ServeRelease(request.Path.Substring(10));
+                else if (!routes.TryGetValue(request.Path, out var handler))
                     reply = new RawReply { Status = 404, Data = Encoding.UTF8.GetBytes("not found"), ContentType = "text/plain" };
                 else
                     lock (sync) reply = handler(request);
@@ -150,6 +159,30 @@ namespace StandInServer
                 try { response.Close(); } catch (Exception) { }
             }
         }
+
+        private readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+
+        /// <summary>Keeps an uploaded file; returns the bare name it is served under, at BaseUrl/files/name.</summary>
+        private string StoreFile(string fileName, byte[] data)
+        {
+            string name = Guid.NewGuid().ToString("N") + Path.GetExtension(fileName ?? "");
+            files[name] = data;
+            return name;
+        }
+
+        private string FileUrl(string name) => name == null ? null : BaseUrl + "/files/" + name;
+
+        private object ServeFile(string name)
+        {
+            if (!files.TryGetValue(name, out var data))
+                return new RawReply { Status = 404, Data = Encoding.UTF8.GetBytes("not found"), ContentType = "text/plain" };
+            return new RawReply { Data = data, ContentType = "application/octet-stream" };
+        }
+
+        /// <summary>The card server's envelope.</summary>
+        private static object Ok(object data = null, string msg = "成功") => new { result = true, code = "0", msg, data };
+
+        private static object Fail(string msg, string code = "1") => new { result = false, code, msg, data = (object)null };
 
         private static Request Read(HttpListenerRequest request)
         {

@@ -161,7 +161,7 @@ namespace IxlaRix.ViewModel
             {
                 MToolKit.Helper.HttpHelper.ResponseContent<RegistSucModel> rst =
                     ServiceHelper.Instance()
-                        .Login.MobileRegist<RegistSucModel>(phoneNumber, NickName, pwd, token, avatarPath);
+                        .Login.MobileRegist<RegistSucModel>(phoneNumber, NickName, pwd, avatarPath, token);
                 if (rst != null && rst.Result == Properties.Resources.True)
                 {
                     GetUserInfo(rst.Data);

@@ -4,7 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Text;
-using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace MToolKit.Helper
 {
@@ -45,7 +45,15 @@ namespace MToolKit.Helper
         internal static ResponseContent<T> Parse<T>(string body)
         {
             if (string.IsNullOrEmpty(body)) return null;
-            try { return JsonConvert.DeserializeObject<ResponseContent<T>>(body); }
+            try
+            {
+                var json = JObject.Parse(body);
+                var content = json.ToObject<ResponseContent<T>>();
+                // A JSON true or false reads as "True" or "False", the form the callers compare with.
+                var result = json.GetValue("result", StringComparison.OrdinalIgnoreCase);
+                if (result != null && result.Type == JTokenType.Boolean) content.Result = ((bool)result).ToString();
+                return content;
+            }
             catch (Exception) { return null; }
         }
 
