@@ -16,6 +16,18 @@ namespace IxlaRix.Tests
         public static IOrganizationService Organization { get { IOrganizationService s = new OrganizaitionService(); s.Init(StandIn.Url); return s; } }
         public static IMessageNoticeService Messages { get { IMessageNoticeService s = new MessageNoticeService(); s.Init(StandIn.Url); return s; } }
 
+        private static readonly System.Collections.Generic.Dictionary<int, string> members = new System.Collections.Generic.Dictionary<int, string>();
+
+        /// <summary>Member n of the stand-in's company Acme (1 is its admin, 2 and 3 are in Sales), registered on first use.</summary>
+        public static string Member(int n)
+        {
+            lock (members)
+            {
+                if (!members.ContainsKey(n)) members[n] = Register(phone: "1370000000" + n);
+                return members[n];
+            }
+        }
+
         public static string NewPhone() => "139" + Interlocked.Increment(ref next).ToString("D8");
 
         public static string NewEmail() => "u" + Interlocked.Increment(ref next) + "@example.com";
@@ -29,9 +41,9 @@ namespace IxlaRix.Tests
         }
 
         /// <summary>Registers a phone account as RegisterViewModel and ImproveProfileViewModel do.</summary>
-        public static string Register(string password = "secret1", string avatar = null)
+        public static string Register(string password = "secret1", string avatar = null, string phone = null)
         {
-            string phone = NewPhone();
+            phone = phone ?? NewPhone();
             var token = Login.CheckVerifyCode<CheckVerifyCodeModel>(phone, Code(phone, "0"), VerifyCodeType.Regist).Data.token;
             var registered = Login.MobileRegist<RegistSucModel>(phone, "Nick" + phone, password, avatar ?? StandIn.CardImage("avatar"), token);
             Assert.Equal("True", registered.Result);
