@@ -12,6 +12,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using TwainService;
+using IxlaRix.Model;
 
 namespace TwainShell
 {

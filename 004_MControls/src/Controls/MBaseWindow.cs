@@ -49,6 +49,14 @@ namespace MControls.Controls
         }
 
         /// <summary>
+        /// Every window derived from this one takes the theme's MBaseWindow style (Themes/Generic.xaml).
+        /// </summary>
+        static MBaseWindow()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(MBaseWindow), new FrameworkPropertyMetadata(typeof(MBaseWindow)));
+        }
+
+        /// <summary>
         /// The commands are created and class-bound per instance. The handlers act on the window
         /// that created the binding, because each delegate captures that window.
         /// </summary>

@@ -1,5 +1,4 @@
 using MToolKit.MVVM.Framework;
-using MToolKit.MVVM.MVVMCommand;
 using System;
 
 namespace IxlaRix.Model

@@ -6,7 +6,6 @@ using System.Windows;
 using MControls.Themes.Styles;
 using MToolKit.Helper;
 using MToolKit.MVVM.Framework;
-using MToolkit.Controls.EmailManager.Models;
 using MToolkit.Log;
 using IxlaRix.Global;
 using IxlaRix.Model;

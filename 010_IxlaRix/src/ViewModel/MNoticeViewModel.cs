@@ -2,7 +2,6 @@ using MToolKit.MVVM.Framework;
 using MToolKit.Helper;
 using IxlaRix.Properties;
 using MToolkit.Log;
-using MToolKit.Helper.HttpHelper;
 using System.Windows;
 
 namespace IxlaRix.ViewModel

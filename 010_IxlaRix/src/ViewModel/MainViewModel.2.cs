@@ -5,8 +5,6 @@ using MControls;
 using MToolKit.Helper;
 using MToolKit.Helper.ShellHelper;
 using MToolKit.MVVM.Framework;
-using MToolKit.MVVM.Framework.Command;
-using MToolKit.MVVM.Framework.Message;
 using MToolkit.Log;
 using Newtonsoft.Json;
 using System;

@@ -20,7 +20,6 @@ using IxlaRix.MultiLang;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using MToolKit.MVVM.Framework;
-using MToolKit.MVVM.Framework.Controls;
 using IxlaRix.Global;
 
 namespace IxlaRix.ViewModel

@@ -21,7 +21,6 @@ using IxlaRix.Http;
 using IxlaRix.Service;
 using IxlaRix.Model;
 using IxlaRix.Global;
-using MToolKit.MVVM.Framework.Command;
 
 
 namespace IxlaRix.ViewModel

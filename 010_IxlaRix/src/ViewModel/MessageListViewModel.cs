@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Windows;
 using MToolKit.Helper;
-using MToolKit.Helper.HttpHelper;
 using MToolkit.Log;
 using MToolKit.MVVM.Framework;
 using IxlaRix.Global;

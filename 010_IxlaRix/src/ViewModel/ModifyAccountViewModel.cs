@@ -1,6 +1,5 @@
 using MToolKit.Helper;
 using MToolKit.MVVM.Framework;
-using MToolKit.MVVM.ViewModel;
 using System;
 using System.Text.RegularExpressions;
 using System.Windows;

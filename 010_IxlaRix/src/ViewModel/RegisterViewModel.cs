@@ -1,6 +1,5 @@
 using System;
 using MToolKit.MVVM.Framework;
-using MToolKit.MVVM.ViewModel;
 using MToolKit.Helper;
 using IxlaRix.Service;
 using MControls.Themes.Styles;
