@@ -14,22 +14,25 @@ namespace IxlaRix.Tests
             string data = TempFolder();
             File.WriteAllText(Path.Combine(data, "org.json"), "{\"companies\":[{\"code\":\"ACME\",\"name\":\"Acme Ltd\",\"admins\":[\"13700000001\"],"
                 + "\"root\":{\"name\":\"Acme Ltd\",\"members\":[\"13700000001\"],\"children\":[{\"name\":\"Sales\",\"members\":[\"13700000002\",\"13700000003\"]}]}}]}");
-            AdFolder = Directory.CreateDirectory(Path.Combine(data, "ads")).FullName;
-            ReleaseFolder = Directory.CreateDirectory(Path.Combine(data, "releases")).FullName;
             var s = new Server(new ServerOptions
             {
-                OrganizationFile = Path.Combine(data, "org.json"), AdFolder = AdFolder, ReleaseFolder = ReleaseFolder, ClientVersion = "2.1.0"
+                OrganizationFile = Path.Combine(data, "org.json"), ClientVersion = "2.1.0",
+                AdFolder = Directory.CreateDirectory(Path.Combine(data, "ads")).FullName,
+                ReleaseFolder = Directory.CreateDirectory(Path.Combine(data, "releases")).FullName
             });
             s.Start();
             Environment.SetEnvironmentVariable("IXLARIX_BAIDU_HOST", s.BaseUrl);
             Environment.SetEnvironmentVariable("IXLARIX_TENCENT_ENDPOINT", s.BaseUrl);
+            Environment.SetEnvironmentVariable("IXLARIX_UPDATE_URL", s.BaseUrl);
             return s;
         });
 
         public static Server Server => server.Value;
 
         /// <summary>The banner pictures and release packages the stand-in serves; empty at start.</summary>
-        public static string AdFolder, ReleaseFolder;
+        public static string AdFolder => Server.Options.AdFolder;
+
+        public static string ReleaseFolder => Server.Options.ReleaseFolder;
 
         public static string Url => Server.BaseUrl;
 

@@ -81,6 +81,8 @@ namespace StandInServer
 
         public string BaseUrl { get; private set; }
 
+        public ServerOptions Options => options;
+
         public Server(ServerOptions options = null)
         {
             this.options = options ?? new ServerOptions();

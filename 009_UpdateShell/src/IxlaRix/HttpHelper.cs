@@ -11,7 +11,7 @@ namespace IxlaRix
     public class HttpHelper
     {
         //正式服
-        private const string URL = "http://updates.example";
+        private static readonly string URL = Environment.GetEnvironmentVariable("IXLARIX_UPDATE_URL") ?? "http://updates.example";
         //测试服
         private const string TestURL = "http://test.updates.example";
 
@@ -28,7 +28,7 @@ namespace IxlaRix
             {
                 MToolkit.Log.LogHelper.LogInfo("GetNewSoftWareVersion Start");
 
-                string path = $"{URL}/restapi/checkNew?app=IxlaRix&ver={Version}=&scope={scope}";
+                string path = $"{URL}/restapi/checkNew?app=IxlaRix&ver={Version}&scope={scope}";
                 HttpWebRequest req = (HttpWebRequest)WebRequest.Create(path);
                 req.Method = "Get";
                 req.Timeout = 5000;
