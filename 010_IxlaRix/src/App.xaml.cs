@@ -140,6 +140,10 @@ namespace IxlaRix
             WindowOprHelper.Register<ModifyAccountView>("ModifyAccountView");
             WindowOprHelper.Register<SecurityVerificationView>("SecurityVerificationView");
             WindowOprHelper.Register<ChooseGroupView>("ChooseGroupView");
+            WindowOprHelper.Register<RegisterView>("RegisterView");
+            WindowOprHelper.Register<ImproveProfileView>("ImproveProfileView");
+            WindowOprHelper.Register<ResetPwdView>("ResetPwdView");
+            WindowOprHelper.Register<ConfirmPwdView>("ConfirmPwdView");
         }
 
         /// <summary>

@@ -153,9 +153,10 @@ namespace IxlaRix.Global
 
         public static string CompressImg(string filePath)
         {
-            // Same naming rule as GetImageThumb: the first three characters of the name are
-            // removed.
-            string outfilePath = Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileName(filePath).Substring(3));
+            // The compressed copy goes to the processing folder under a new name, never beside the
+            // user's own file.
+            Directory.CreateDirectory(PathHelper.GetProcPath());
+            string outfilePath = Path.Combine(PathHelper.GetProcPath(), Guid.NewGuid().ToString("N") + Path.GetExtension(filePath));
             CompressImage(filePath, outfilePath);
             return outfilePath;
         }

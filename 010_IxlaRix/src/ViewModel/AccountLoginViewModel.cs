@@ -234,7 +234,8 @@ namespace IxlaRix.ViewModel
         /// <param name="obj"></param>
         private void ForgotPasswordAction(object obj)
         {
-            Process.Start(PathHelper.IxlaRixServerUrl + "/page/forgetPwd");
+            WindowOprHelper.CreateWindow(Resources.ResetPwdView);
+            WindowOprHelper.HideWindow(Resources.AccountLoginView);
         }
 
         /// <summary>
@@ -243,7 +244,8 @@ namespace IxlaRix.ViewModel
         /// <param name="obj"></param>
         private void RegisterAction(object obj)
         {
-            Process.Start(PathHelper.IxlaRixServerUrl + "/page/register");
+            WindowOprHelper.CreateWindow("RegisterView");
+            WindowOprHelper.HideWindow(Resources.AccountLoginView);
         }
 
 
@@ -307,8 +309,16 @@ namespace IxlaRix.ViewModel
                 {
                     if (res.Data.Length > 1)
                     {
-                        GetUserCompanyInfo(res.Data[0]);
-                        return true;
+                        // Several companies: the user picks one in ChooseGroupView, and
+                        // ChooseGroupVM_OnChooseGroup goes on with the stored login.
+                        groupNameList = res.Data.ToList();
+                        Application.Current.Dispatcher.Invoke(() =>
+                        {
+                            ViewModelLocator.GetInstance().ChooseGroupVM.GroupList = groupNameList;
+                            ViewModelLocator.GetInstance().ChooseGroupVM.OnChooseGroup += ChooseGroupVM_OnChooseGroup;
+                            WindowOprHelper.CreateWindow(Resources.ChooseGroupView);
+                        });
+                        return false;
                     }
                     else if (res.Data.Length == 1)
                     {

@@ -154,7 +154,7 @@ namespace IxlaRix.ViewModel
         private void WinClosingAction(object obj)
         {
             ViewModelLocator.GetInstance().MainVM.IsShowMainViewMasking = false;
-            WindowOprHelper.RemoveWindowInstance(Resources.MNoticeView);
+            WindowOprHelper.RemoveWindowInstance(Resources.CardImportView);
         }
         public void CloseCardImportView()
         {

@@ -10,9 +10,7 @@ using System.Windows.Controls;
 using IxlaRix.Global;
 using IxlaRix.Model;
 using IxlaRix.Properties;
-using IxlaRix.Resource.ShowMsgBox;
 using IxlaRix.View;
-using IxlaRix.View.Account;
 
 namespace IxlaRix.ViewModel
 {

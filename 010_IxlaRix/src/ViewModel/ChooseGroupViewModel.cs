@@ -9,9 +9,7 @@ using System.Windows;
 using IxlaRix.Global;
 using IxlaRix.Model;
 using IxlaRix.Properties;
-using IxlaRix.Resource.ShowMsgBox;
 using IxlaRix.View;
-using IxlaRix.View.Account;
 
 namespace IxlaRix.ViewModel
 {

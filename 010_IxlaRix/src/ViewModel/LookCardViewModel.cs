@@ -196,7 +196,7 @@ namespace IxlaRix.ViewModel
                 }
                 else
                 {
-                    prevVisibility = System.Windows.Visibility.Visible;
+                    PrevVisibility = System.Windows.Visibility.Visible;
                 }
                 NextVisibility = System.Windows.Visibility.Visible;
                 // CurrImgIndex is shown 1-based, so index 0 displays as 1.

@@ -345,7 +345,7 @@ namespace IxlaRix.ViewModel
                 SetDataGridColumnVisibility(true, true, false, false, true, true, true, false);
                 // Folder ids are numeric strings; Convert.ToInt32 throws on anything else. Page 1
                 // with 30 rows is the fixed first page.
-                GetCommonViewCard(PathHelper.GetPhoneOrEmail(), BusinessCardTypeEnum.Common, 1, 30, Convert.ToInt32(CurrFolderId));
+                GetCommonViewCard(PathHelper.GetPhoneOrEmail(), BusinessCardTypeEnum.Personal, 1, 30, Convert.ToInt32(CurrFolderId));
             }
         }
 
@@ -393,13 +393,13 @@ namespace IxlaRix.ViewModel
                     break;
                 case 2://通讯录
                     // Folder id 0 selects the contacts list.
-                    GetCommonViewCard(PathHelper.GetPhoneOrEmail(), BusinessCardTypeEnum.Contacts, 1, 30, 0);//0表示通讯录
+                    GetCommonViewCard(PathHelper.GetPhoneOrEmail(), BusinessCardTypeEnum.Group, 1, 30, 0);//0表示通讯录
                     SetDataGridColumnVisibility(true, true, true, false, false, true, true, false);
                     break;
                 case 3://个人名片夹
                     InitChoosePersonalCard();
                     // Folder id 6 selects the personal card folder.
-                    GetCommonViewCard(PathHelper.GetPhoneOrEmail(), BusinessCardTypeEnum.Common, 1, 30, 6);//6表示个人名片夹
+                    GetCommonViewCard(PathHelper.GetPhoneOrEmail(), BusinessCardTypeEnum.Personal, 1, 30, 6);//6表示个人名片夹
                     SetDataGridColumnVisibility(true, true, false, false, true, true, true, false);
                     break;
                 case 4://我发送的
@@ -448,7 +448,7 @@ namespace IxlaRix.ViewModel
                 PersonalFolderInit();
                 //设置DataGrid显示的列
                 SetDataGridColumnVisibility(true, true, false, false, true, true, true, false);
-                GetCommonViewCard(PathHelper.GetPhoneOrEmail(), BusinessCardTypeEnum.Common, 1, 30, Convert.ToInt32(CurrFolderId));
+                GetCommonViewCard(PathHelper.GetPhoneOrEmail(), BusinessCardTypeEnum.Personal, 1, 30, Convert.ToInt32(CurrFolderId));
                 return;
             }
             // Only the personal folder (mode 3) is reloaded after a scan; the other built-in lists
@@ -546,7 +546,7 @@ namespace IxlaRix.ViewModel
                 // below, whether the server call succeeds or not.
                 Task.Factory.StartNew(() =>
                 {
-                    var res = ServiceHelper.Instance().BusinessCard.DeleteCard<object>(PathHelper.GetPhoneOrEmail(), CardListType.NormalCard, cardListId.ListId);
+                    var res = ServiceHelper.Instance().BusinessCard.DeleteCard<object>(PathHelper.GetPhoneOrEmail(), CardListType.PersonalCardList, cardListId.ListId);
                     if (res != null && res.Result == Resources.True)
                     {
                         Application.Current.Dispatcher.Invoke(new Action(() =>
@@ -587,23 +587,23 @@ namespace IxlaRix.ViewModel
             // nothing is deleted.
             if (IsCheckedLastViewed)
             {
-                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.Viewed, cardId);
+                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.RecentViewCardList, cardId);
             }
             else if (IsCheckedPersonalCardFolder)
             {
-                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.NormalCard, cardId);
+                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.PersonalCardList, cardId);
             }
             else if (IsCheckedRecycleBin)
             {
-                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.Recycle, cardId);
+                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.RecycleCardList, cardId);
             }
             else if (IsCheckedMyShared)
             {
-                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.MyShared, cardId);
+                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.MySharedCardList, cardId);
             }
             else if (IsCheckedOtherShared)
             {
-                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.OtherShared, cardId);
+                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.OtherSharedCardList, cardId);
             }
         }
 

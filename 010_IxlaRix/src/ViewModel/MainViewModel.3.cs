@@ -16,7 +16,6 @@ using HttpService.model;
 using HttpService;
 using IxlaRix.Service;
 using System.Threading;
-using IxlaRix.MultiLang;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using MToolKit.MVVM.Framework;
@@ -430,7 +429,7 @@ namespace IxlaRix.ViewModel
             foreach (DataRow folderIdDr in folderIdDS.Tables["ds"].Select())
             {
                 // Page 1 with a size of 99999 fetches a folder's cards in a single request.
-                GetCommonViewCard(PathHelper.GetPhoneOrEmail(), BusinessCardTypeEnum.PersonalCard, 1, 99999, Convert.ToInt32(folderIdDr[0]));
+                GetCommonViewCard(PathHelper.GetPhoneOrEmail(), BusinessCardTypeEnum.Personal, 1, 99999, Convert.ToInt32(folderIdDr[0]));
                 // Spaces the requests for the folders 400 ms apart.
                 Thread.Sleep(400);
             }
@@ -569,9 +568,9 @@ namespace IxlaRix.ViewModel
         private void DataGridScrollTurnPageAction(object obj)
         {
             var e = obj as ScrollChangedEventArgs;
-            var scrollViewer = e.OriginalSource as ScrollViewer;
             if (e != null)
             {
+                var scrollViewer = e.OriginalSource as ScrollViewer;
                 if (IsScrollBarAtButtom(scrollViewer))
                 {
                     IsTurnPage = true;
@@ -604,15 +603,15 @@ namespace IxlaRix.ViewModel
                 SetDataGridColumnVisibility(true, true, true, true, false, true, false, false);
                 if(IsCheckedGroupCardFolder)
                 {
-                    QueryAllCard(PathHelper.GetPhoneOrEmail(), SereachCardTypeEnum.PersonalCardSearch, SearchText, 1, 30);
+                    QueryAllCard(PathHelper.GetPhoneOrEmail(), SereachCardTypeEnum.Group, SearchText, 1, 30);
                 }
                 else if(IsCheckedOtherShared || IsCheckedMyShared)
                 {
-                    QueryAllCard(PathHelper.GetPhoneOrEmail(), SereachCardTypeEnum.ShareCardSearch, SearchText, 1, 30);
+                    QueryAllCard(PathHelper.GetPhoneOrEmail(), SereachCardTypeEnum.Shared, SearchText, 1, 30);
                 }
                 else
                 {
-                    QueryAllCard(PathHelper.GetPhoneOrEmail(), SereachCardTypeEnum.FolderCardSearch, SearchText, 1, 30); 
+                    QueryAllCard(PathHelper.GetPhoneOrEmail(), SereachCardTypeEnum.Other, SearchText, 1, 30); 
                 }
             }
             else { IsSearch = false; }

@@ -15,7 +15,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using TwainService;
-using IxlaRix.CustomButton;
 using IxlaRix.Global;
 using IxlaRix.Model;
 using IxlaRix.Properties;
@@ -123,23 +122,23 @@ namespace IxlaRix.ViewModel
             // checked, no request is sent, even though the list was already cleared.
             if (IsCheckedLastViewed)
             {
-                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.lastView, cardIdString);
+                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.RecentViewCardList, cardIdString);
             }
             else if (IsCheckedPersonalCardFolder)
             {
-                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.personal, cardIdString);
+                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.PersonalCardList, cardIdString);
             }
             else if (IsCheckedRecycleBin)
             {
-                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.recycled, cardIdString);
+                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.RecycleCardList, cardIdString);
             }
             else if (IsCheckedMyShared)
             {
-                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.mySend, cardIdString);
+                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.MySharedCardList, cardIdString);
             }
             else if (IsCheckedOtherShared)
             {
-                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.otherSend, cardIdString);
+                DeleteCard(PathHelper.GetPhoneOrEmail(), CardListType.OtherSharedCardList, cardIdString);
             }
         }
         /// <summary>
@@ -428,35 +427,35 @@ namespace IxlaRix.ViewModel
             {
                 if (MainCardListDPLService.CompanyCardPageIndex * 30 < MainCardListDPLService.CompanyCardDataCount)
                 {
-                    GetCommonViewCard(PathHelper.GetPhoneOrEmail(), BusinessCardTypeEnum.Company, ++MainCardListDPLService.CompanyCardPageIndex, 30, 0);
+                    GetCommonViewCard(PathHelper.GetPhoneOrEmail(), BusinessCardTypeEnum.Group, ++MainCardListDPLService.CompanyCardPageIndex, 30, 0);
                 }
             }
             else if (IsCheckedPersonalCardFolder)
             {
                 if (MainCardListDPLService.PersonalCardPageIndex * 30 < MainCardListDPLService.PersonalCardDataCount)
                 {
-                    GetCommonViewCard(PathHelper.GetPhoneOrEmail(), BusinessCardTypeEnum.Common, ++MainCardListDPLService.PersonalCardPageIndex, 30, Convert.ToInt32(CurrFolderId));
+                    GetCommonViewCard(PathHelper.GetPhoneOrEmail(), BusinessCardTypeEnum.Personal, ++MainCardListDPLService.PersonalCardPageIndex, 30, Convert.ToInt32(CurrFolderId));
                 }
             }
             else if (IsCheckedMyShared)
             {
                 if (MainCardListDPLService.MySharedPageIndex * 30 < MainCardListDPLService.MySharedDataCount)
                 {
-                    GetSharedViewCard(PathHelper.GetPhoneOrEmail(), HttpService.SharedTypeEnum.MySend, ++MainCardListDPLService.MySharedPageIndex, 30, "");
+                    GetSharedViewCard(PathHelper.GetPhoneOrEmail(), HttpService.SharedTypeEnum.MyShared, ++MainCardListDPLService.MySharedPageIndex, 30, "");
                 }
             }
             else if (IsCheckedOtherShared)
             {
                 if (MainCardListDPLService.OtherSharedPageIndex * 30 < MainCardListDPLService.OtherSharedDataCount)
                 {
-                    GetSharedViewCard(PathHelper.GetPhoneOrEmail(), HttpService.SharedTypeEnum.OtherSend, ++MainCardListDPLService.OtherSharedPageIndex, 30, "");
+                    GetSharedViewCard(PathHelper.GetPhoneOrEmail(), HttpService.SharedTypeEnum.OtherShared, ++MainCardListDPLService.OtherSharedPageIndex, 30, "");
                 }
             }
             else if (IsCheckedRecycleBin)
             {
                 if (MainCardListDPLService.RecycledPageIndex * 30 < MainCardListDPLService.RecycledDataCount)
                 {
-                    GetRecycleViewCard(PathHelper.GetPhoneOrEmail(), BusinessCardTypeEnum.Recycled, ++MainCardListDPLService.RecycledPageIndex, 30);
+                    GetRecycleViewCard(PathHelper.GetPhoneOrEmail(), BusinessCardTypeEnum.Recycle, ++MainCardListDPLService.RecycledPageIndex, 30);
                 }
             }
         }

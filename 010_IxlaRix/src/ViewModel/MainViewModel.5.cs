@@ -14,10 +14,6 @@ using MToolkit.Log;
 using MToolKit.MVVM.Framework;
 using MControls.Controls;
 
-using IxlaRix.Controls.PageNavigation;
-using IxlaRix.Controls.ImageViewer;
-using IxlaRix.Enums;
-using IxlaRix.Http;
 using IxlaRix.Service;
 using IxlaRix.Model;
 using IxlaRix.Global;
@@ -309,9 +305,7 @@ namespace IxlaRix.ViewModel
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
                     ToolTipText = ResourceHelper.LoadLanFromKey("Common_NetworkUnstable");
-                    // This sets the backing field, not the property, so the view may not be told
-                    // about the visibility change. The text is set through the property.
-                    toolTipVisibility = Visibility.Visible;
+                    ToolTipVisibility = Visibility.Visible;
                     LogHelper.LogError("GetAttachmentsFiles MWebClient:" + ie.Message);
                 }));
             }
@@ -740,7 +734,7 @@ namespace IxlaRix.ViewModel
             {
                 PersonalFolderInit();
                 SetDataGridColumnVisibility(true, true, false, false, true, true, true, false);
-                GetCommonViewCard(PathHelper.GetPhoneOrEmail(), HttpService.BusinessCardTypeEnum.common, 1, 30, Convert.ToInt32(CurrFolderId));
+                GetCommonViewCard(PathHelper.GetPhoneOrEmail(), HttpService.BusinessCardTypeEnum.Personal, 1, 30, Convert.ToInt32(CurrFolderId));
             }
             else
             {
@@ -1015,7 +1009,7 @@ namespace IxlaRix.ViewModel
                     DgCardSource.Add(item);
                 }
                 // Galaxy lists always get the flag set, like empty lists do.
-                if (DgCardSource.Count == 0 || type == HttpService.BusinessCardTypeEnum.galaxy)
+                if (DgCardSource.Count == 0 || type == HttpService.BusinessCardTypeEnum.Group)
                 {
                     IsAllCheckVisibility = true;
                 }
@@ -1025,7 +1019,7 @@ namespace IxlaRix.ViewModel
                 }
                 // Only common folders select the first row automatically and load its details.
                 // Other list types just reset the selected count.
-                if (type == HttpService.BusinessCardTypeEnum.common)
+                if (type == HttpService.BusinessCardTypeEnum.Personal)
                 {
                     if (DgCardSource.Count > 0)
                     {

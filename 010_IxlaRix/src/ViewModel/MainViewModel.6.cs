@@ -1,4 +1,3 @@
-using MControls.Controls.Interface;
 using MToolKit.Helper;
 using MToolKit.MVVM.Framework;
 using System;

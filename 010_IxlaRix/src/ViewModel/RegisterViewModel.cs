@@ -291,14 +291,14 @@ namespace IxlaRix.ViewModel
         {
             Task<bool> task = Task.Factory.StartNew(() => 
             {
-                var response = ServiceHelper.Instance().Login.GetVerifyCode<Object>(phoneNumber, type, LanguageEnum.zh_cn);
+                var response = ServiceHelper.Instance().Login.GetVerifyCode<Object>(phoneNumber, type, LanguageEnum.CN);
                 // Success means a non-null response whose Result equals the True resource string;
                 // errorMsg is set only on failure and is shown by the caller.
                 if (response != null && response.Result == Resources.True)
                 {
                     return true;
                 }
-                errorMsg = response.Msg;
+                errorMsg = response != null ? response.Msg : null;
                 return false;
             });
             // The task is already finished here, so the await that follows returns without
@@ -317,7 +317,7 @@ namespace IxlaRix.ViewModel
         {
             Task<bool> task = Task.Factory.StartNew(() =>
             {
-                var response = ServiceHelper.Instance().Login.CheckVerifyCode<CheckVerifyCodeModel>(phoneNumber, code, VerifyCodeType.CommonVerificationCode);
+                var response = ServiceHelper.Instance().Login.CheckVerifyCode<CheckVerifyCodeModel>(phoneNumber, code, VerifyCodeType.Regist);
                 if (response != null && response.Result == Resources.True)
                 {
                     // The token is kept in the public Token field so later steps can read it after
@@ -325,7 +325,7 @@ namespace IxlaRix.ViewModel
                     Token = response.Data.token;
                     return true;
                 }
-                errorMsg = response.Msg;
+                errorMsg = response != null ? response.Msg : null;
                 return false;
             });
             Task.WaitAll(task);

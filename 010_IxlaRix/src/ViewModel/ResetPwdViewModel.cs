@@ -142,16 +142,16 @@ namespace IxlaRix.ViewModel
 
             GetAuthContent = ResourceHelper.LoadLanFromKey("ResetPwdView_GetVerificationCode");
             // WeChat login reuses this window to bind a phone, so the title and verify type
-            // change; CheckVerify still always sends VerifyCodeType.mobile.
+            // change; CheckVerify still always sends VerifyCodeType.ModifyPassword.
             if (ViewModelLocator.GetInstance().WeChatLoginVM.WeChatFlag)//微信
             {
                 ConfirmPwdTitle = ResourceHelper.LoadLanFromKey("ResetPwdView_BindPhone");
-                type = VerifyCodeType.mobile;
+                type = VerifyCodeType.ModifyPassword;
             }
             else
             {
                 ConfirmPwdTitle = ResourceHelper.LoadLanFromKey("ConfirmPwdView_Title");
-                type = VerifyCodeType.password;
+                type = VerifyCodeType.ModifyPassword;
             }
 
         }
@@ -201,8 +201,6 @@ namespace IxlaRix.ViewModel
             }
             else//失败提示
             {
-                // GetVerify never sets errorMsg, so this shows whatever the last CheckVerify
-                // failure left, or null.
                 NoticeView notice = new NoticeView(errorMsg);
                 notice.ShowDialog();
             }
@@ -282,13 +280,14 @@ namespace IxlaRix.ViewModel
         {
             Task<bool> task = Task.Factory.StartNew<bool>(() =>
             {
-                MToolKit.Helper.HttpHelper.ResponseContent<object> re = ServiceHelper.Instance().Login.GetVerifyCode<object>(phoneNumber, type, LanguageEnum.US);
+                MToolKit.Helper.HttpHelper.ResponseContent<object> re = ServiceHelper.Instance().Login.GetVerifyCode<object>(phoneNumber, type, LanguageEnum.EN);
                 if (re != null && re.Result == Resources.True)
                 {
                     return true;
                 }
                 else
                 {
+                    errorMsg = re != null ? re.Msg : null;
                     return false;
                 }
             });
@@ -306,7 +305,7 @@ namespace IxlaRix.ViewModel
         {
             Task<bool> task = Task.Factory.StartNew<bool>(() =>
             {
-                MToolKit.Helper.HttpHelper.ResponseContent<CheckVerifyCodeModel> re = ServiceHelper.Instance().Login.CheckVerifyCode<CheckVerifyCodeModel>(phoneNumber, code, VerifyCodeType.mobile);
+                MToolKit.Helper.HttpHelper.ResponseContent<CheckVerifyCodeModel> re = ServiceHelper.Instance().Login.CheckVerifyCode<CheckVerifyCodeModel>(phoneNumber, code, VerifyCodeType.ModifyPassword);
                 if (re != null && re.Result == Resources.True && re.Data != null)
                 {
                     // Token and errorMsg are written from the worker thread; the caller reads them

@@ -448,7 +448,7 @@ namespace IxlaRix.ViewModel
                 // Sends the unmasked account from the modify-account view model, not the masked
                 // AccountNum.
                 MToolKit.Helper.HttpHelper.ResponseContent<object> re = ServiceHelper.Instance().Login.GetVerifyCode<object>(ViewModelLocator.GetInstance().ModifyAccountVM.AccountText,
-                                                          type.ToString(), LanguageEnum.US);
+                                                          type.ToString(), LanguageEnum.EN);
                 if (re != null && re.Result == Resources.True)
                 {
                     // The timer is a DispatcherTimer, so it is started on the UI thread.

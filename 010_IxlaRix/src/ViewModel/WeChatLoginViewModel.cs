@@ -135,7 +135,8 @@ namespace IxlaRix.ViewModel
         {
             if (timer == null)
             {
-                timer = new DispatcherTimer();
+                // Loaded runs on a worker thread; the timer must tick on the UI thread's dispatcher.
+                timer = new DispatcherTimer(DispatcherPriority.Normal, Application.Current.Dispatcher);
                 timer.Interval = TimeSpan.FromSeconds(60);
                 timer.Tick += Timer_Tick;
             }
@@ -454,7 +455,9 @@ namespace IxlaRix.ViewModel
 
         private void RegisterAction(object obj)
         {
-            System.Diagnostics.Process.Start(PathHelper.IxlaRixServerUrl + "/page/register");
+            // Back to the account login window, which opens the register window over it.
+            AccountLoginAction(obj);
+            ViewModelLocator.GetInstance().AccountLoginVM.RegisterCommand.Execute(obj);
         }
 
         private void AccountLoginAction(object obj)

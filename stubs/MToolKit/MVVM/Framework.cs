@@ -2,6 +2,8 @@
 // attached property for the views, and a container that makes each view model once.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Specialized;
+using System.Linq;
 using System.ComponentModel;
 using System.Reflection;
 using System.Windows;
@@ -81,38 +83,99 @@ namespace MToolKit.MVVM.Framework
     }
 
     /// <summary>
-    /// Runs a command when an event of the element is raised, with an EventCommandParameter:
-    /// &lt;Grid fw:EventCommand.Event="SizeChanged" fw:EventCommand.Command="{Binding X}" fw:EventCommand.CommandParameter="..."/&gt;.
+    /// Runs a command when an event of the element is raised, with an EventCommandParameter, or with the event's own
+    /// arguments when PassEventArgs is true. One event: &lt;Grid fw:EventCommand.Event="SizeChanged"
+    /// fw:EventCommand.Command="{Binding X}"/&gt;; several: &lt;fw:EventCommand.Bindings&gt;&lt;fw:EventBinding
+    /// Event="..." Command="..."/&gt;...&lt;/fw:EventCommand.Bindings&gt;. A routed event (such as ScrollChanged) is
+    /// also heard when it comes up from a child.
     /// </summary>
     public static class EventCommand
     {
         public static readonly DependencyProperty CommandProperty = DependencyProperty.RegisterAttached("Command", typeof(ICommand), typeof(EventCommand));
         public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.RegisterAttached("CommandParameter", typeof(object), typeof(EventCommand));
+        public static readonly DependencyProperty PassEventArgsProperty = DependencyProperty.RegisterAttached("PassEventArgs", typeof(bool), typeof(EventCommand));
         public static readonly DependencyProperty EventProperty = DependencyProperty.RegisterAttached("Event", typeof(string), typeof(EventCommand), new PropertyMetadata(null, OnEventChanged));
+        private static readonly DependencyProperty BindingsProperty = DependencyProperty.RegisterAttached("ShadowBindings", typeof(EventBindingCollection), typeof(EventCommand));
 
         public static ICommand GetCommand(DependencyObject d) => (ICommand)d.GetValue(CommandProperty);
         public static void SetCommand(DependencyObject d, ICommand value) => d.SetValue(CommandProperty, value);
         public static object GetCommandParameter(DependencyObject d) => d.GetValue(CommandParameterProperty);
         public static void SetCommandParameter(DependencyObject d, object value) => d.SetValue(CommandParameterProperty, value);
+        public static bool GetPassEventArgs(DependencyObject d) => (bool)d.GetValue(PassEventArgsProperty);
+        public static void SetPassEventArgs(DependencyObject d, bool value) => d.SetValue(PassEventArgsProperty, value);
         public static string GetEvent(DependencyObject d) => (string)d.GetValue(EventProperty);
         public static void SetEvent(DependencyObject d, string value) => d.SetValue(EventProperty, value);
 
-        private static readonly MethodInfo RaiseMethod = typeof(EventCommand).GetMethod(nameof(Raise), BindingFlags.NonPublic | BindingFlags.Static);
+        public static EventBindingCollection GetBindings(DependencyObject d)
+        {
+            var bindings = (EventBindingCollection)d.GetValue(BindingsProperty);
+            if (bindings == null)
+            {
+                bindings = new EventBindingCollection();
+                d.SetValue(BindingsProperty, bindings);
+                ((INotifyCollectionChanged)bindings).CollectionChanged += (s, e) =>
+                {
+                    foreach (EventBinding binding in e.NewItems ?? new EventBinding[0])
+                        Hook(d, binding.Event, binding, typeof(EventBinding).GetMethod(nameof(EventBinding.Raise)));
+                };
+            }
+            return bindings;
+        }
 
         private static void OnEventChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var info = d.GetType().GetEvent((string)e.NewValue);
-            if (info == null) return;
-            var handler = Delegate.CreateDelegate(info.EventHandlerType, d, RaiseMethod);
-            info.AddEventHandler(d, handler);
+            Hook(d, (string)e.NewValue, d, typeof(EventCommand).GetMethod(nameof(Raise), BindingFlags.NonPublic | BindingFlags.Static));
+        }
+
+        private static void Hook(DependencyObject d, string name, object target, MethodInfo method)
+        {
+            var info = d.GetType().GetEvent(name ?? "");
+            if (info != null)
+            {
+                info.AddEventHandler(d, Delegate.CreateDelegate(info.EventHandlerType, target, method));
+                return;
+            }
+            var routed = EventManager.GetRoutedEvents().FirstOrDefault(r => r.Name == name);
+            if (routed != null && d is UIElement element)
+                element.AddHandler(routed, Delegate.CreateDelegate(routed.HandlerType, target, method));
         }
 
         private static void Raise(DependencyObject element, object sender, EventArgs args)
         {
-            var parameter = new EventCommandParameter(sender, args, GetCommandParameter(element));
-            var command = GetCommand(element);
+            Execute(GetCommand(element), GetPassEventArgs(element), GetCommandParameter(element), sender, args);
+        }
+
+        internal static void Execute(ICommand command, bool passEventArgs, object commandParameter, object sender, EventArgs args)
+        {
+            object parameter = passEventArgs ? (object)args : new EventCommandParameter(sender, args, commandParameter);
             if (command != null && command.CanExecute(parameter)) command.Execute(parameter);
         }
+    }
+
+    /// <summary>One event of the element and the command it runs, inside EventCommand.Bindings.</summary>
+    public class EventBinding : Freezable
+    {
+        public static readonly DependencyProperty EventProperty = DependencyProperty.Register("Event", typeof(string), typeof(EventBinding));
+        public static readonly DependencyProperty CommandProperty = DependencyProperty.Register("Command", typeof(ICommand), typeof(EventBinding));
+        public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.Register("CommandParameter", typeof(object), typeof(EventBinding));
+        public static readonly DependencyProperty PassEventArgsProperty = DependencyProperty.Register("PassEventArgs", typeof(bool), typeof(EventBinding));
+
+        public string Event { get { return (string)GetValue(EventProperty); } set { SetValue(EventProperty, value); } }
+        public ICommand Command { get { return (ICommand)GetValue(CommandProperty); } set { SetValue(CommandProperty, value); } }
+        public object CommandParameter { get { return GetValue(CommandParameterProperty); } set { SetValue(CommandParameterProperty, value); } }
+        public bool PassEventArgs { get { return (bool)GetValue(PassEventArgsProperty); } set { SetValue(PassEventArgsProperty, value); } }
+
+        public void Raise(object sender, EventArgs args)
+        {
+            EventCommand.Execute(Command, PassEventArgs, CommandParameter, sender, args);
+        }
+
+        protected override Freezable CreateInstanceCore() => new EventBinding();
+    }
+
+    public class EventBindingCollection : FreezableCollection<EventBinding>
+    {
+        protected override Freezable CreateInstanceCore() => new EventBindingCollection();
     }
 
     /// <summary>Nothing registers view models: each is made on first use and the same instance is given after.</summary>
