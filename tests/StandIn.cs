@@ -12,6 +12,8 @@ namespace IxlaRix.Tests
         private static readonly Lazy<Server> server = new Lazy<Server>(() =>
         {
             string data = TempFolder();
+            // The main program keeps its files under the user's application data: a folder of the test run's own.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(data, "appdata")).FullName);
             File.WriteAllText(Path.Combine(data, "org.json"), "{\"companies\":[{\"code\":\"ACME\",\"name\":\"Acme Ltd\",\"admins\":[\"13700000001\"],"
                 + "\"root\":{\"name\":\"Acme Ltd\",\"members\":[\"13700000001\"],\"children\":[{\"name\":\"Sales\",\"members\":[\"13700000002\",\"13700000003\"]}]}}]}");
             var s = new Server(new ServerOptions
@@ -21,6 +23,8 @@ namespace IxlaRix.Tests
                 ReleaseFolder = Directory.CreateDirectory(Path.Combine(data, "releases")).FullName
             });
             s.Start();
+            // As the login window does before the main program's services are made.
+            IxlaRix.Global.PathHelper.IxlaRixServerUrl = s.BaseUrl;
             Environment.SetEnvironmentVariable("IXLARIX_BAIDU_HOST", s.BaseUrl);
             Environment.SetEnvironmentVariable("IXLARIX_TENCENT_ENDPOINT", s.BaseUrl);
             Environment.SetEnvironmentVariable("IXLARIX_UPDATE_URL", s.BaseUrl);

@@ -168,6 +168,8 @@ namespace ImageProcService
 
                 StreamReader streamReader = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
                 result = streamReader.ReadToEnd();
+                // Closing the response frees its connection; the framework keeps only two per host.
+                response.Close();
                 return result;
             }
             catch (Exception e)

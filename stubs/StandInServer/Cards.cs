@@ -120,6 +120,8 @@ namespace StandInServer
             var body = Body(r);
             var user = FindUser((string)body["mobileNumber"]) ?? Caller(r);
             long parent = Id((string)body["parentFolderID"]);
+            // The client names the top level by its view numbers of the personal folder (3, 6).
+            if (parent == 3 || parent == 6) parent = DefaultFolder;
             if (user == null) return Fail(AccountNotExist);
             if (!OwnsFolder(user, parent)) return Fail("父文件夹不存在");
             string name = (string)body["folderName"];
@@ -296,15 +298,17 @@ namespace StandInServer
             });
         }
 
-        /// <summary>Type 0 is the company's cards (folderId 0, or one group by groupId), 1 a personal folder (6 is the default), 2 the recycle bin.</summary>
+        /// <summary>Type 0 is the company's cards (all, or those of one group and its sub-groups by groupId), 1 a personal folder (6 is the default), 2 the recycle bin.</summary>
         private IEnumerable<Entry> ListOf(Request r, int type, long folderId, string groupId)
         {
             var user = Caller(r);
             switch (type)
             {
                 case 0:
-                    var groups = CompaniesOf(user).SelectMany(c => c.Root.All()).Select(g => g.Id).ToList();
-                    return entries.Where(e => e.Kind == InGroup && !e.Deleted && groups.Contains(e.FolderId) && (groupId == null || e.FolderId == Id(groupId)));
+                    var all = CompaniesOf(user).SelectMany(c => c.Root.All()).ToList();
+                    var chosen = groupId == null ? all : all.Where(g => g.Id == Id(groupId)).SelectMany(g => g.All());
+                    var groups = chosen.Select(g => g.Id).ToList();
+                    return entries.Where(e => e.Kind == InGroup && !e.Deleted && groups.Contains(e.FolderId));
                 case 1:
                     long folder = folderId == 6 ? DefaultFolder : folderId;
                     return entries.Where(e => e.User == user && e.Kind == InFolder && !e.Deleted && e.FolderId == folder);

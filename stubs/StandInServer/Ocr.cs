@@ -127,6 +127,8 @@ namespace StandInServer
                 else if (Regex.IsMatch(value, @"(经理|总监|主管|工程师|总裁|\b(manager|director|engineer|ceo|cto|president|officer|sales|consultant)\b)", RegexOptions.IgnoreCase)) key = "TITLE";
                 else if (!fields.Any(f => f.Key == "NAME")) key = "NAME";
                 else continue;
+                // An address never holds a space; OCR sometimes puts one after a dot.
+                if (key == "EMAIL" || key == "URL") value = Regex.Replace(value, @"\s+", "");
                 fields.Add(new KeyValuePair<string, string>(key, value));
             }
             return fields;
