@@ -124,13 +124,9 @@ namespace StandInServer
 
         private object MobileRegister(Request request)
         {
-            var form = request.Form();
-            // The client sends the JSON in one of its two text fields, the other may be empty.
-            var json = new[] { "data1", "data2" }.Where(form.ContainsKey).Select(k => System.Text.Encoding.UTF8.GetString(form[k].Data))
-                .FirstOrDefault(t => t.TrimStart().StartsWith("{"));
-            if (json == null) return Fail("参数错误");
-            var body = JObject.Parse(json);
-            string avatar = form.ContainsKey("file") && form["file"].Data.Length > 0 ? StoreFile(form["file"].FileName, form["file"].Data) : null;
+            var upload = Upload(request);
+            string avatar = upload.Data != null && upload.Data.Length > 0 ? StoreFile(upload.FileName, upload.Data) : null;
+            var body = upload.Params;
             return AddUser((string)body["mobileNumber"], null, (string)body["password"], (string)body["nickName"], (string)body["token"], avatar);
         }
 
