@@ -4,8 +4,8 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Specialized;
 using System.Linq;
+using Expression = System.Linq.Expressions.Expression;
 using System.ComponentModel;
-using System.Reflection;
 using System.Windows;
 using System.Windows.Input;
 
@@ -116,7 +116,7 @@ namespace MToolKit.MVVM.Framework
                 ((INotifyCollectionChanged)bindings).CollectionChanged += (s, e) =>
                 {
                     foreach (EventBinding binding in e.NewItems ?? new EventBinding[0])
-                        Hook(d, binding.Event, binding, typeof(EventBinding).GetMethod(nameof(EventBinding.Raise)));
+                        Hook(d, binding.Event, binding.Raise);
                 };
             }
             return bindings;
@@ -124,30 +124,37 @@ namespace MToolKit.MVVM.Framework
 
         private static void OnEventChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            Hook(d, (string)e.NewValue, d, typeof(EventCommand).GetMethod(nameof(Raise), BindingFlags.NonPublic | BindingFlags.Static));
+            Hook(d, (string)e.NewValue, (sender, args) => Execute(GetCommand(d), GetPassEventArgs(d), GetCommandParameter(d), sender, args));
         }
 
-        private static void Hook(DependencyObject d, string name, object target, MethodInfo method)
+        /// <summary>Adds a handler of the event's own delegate type that hands its sender and arguments to raise.</summary>
+        private static void Hook(DependencyObject d, string name, Action<object, object> raise)
         {
+            Type handlerType;
+            Action<Delegate> add;
             var info = d.GetType().GetEvent(name ?? "");
             if (info != null)
             {
-                info.AddEventHandler(d, Delegate.CreateDelegate(info.EventHandlerType, target, method));
-                return;
+                handlerType = info.EventHandlerType;
+                add = handler => info.AddEventHandler(d, handler);
             }
-            var routed = EventManager.GetRoutedEvents().FirstOrDefault(r => r.Name == name);
-            if (routed != null && d is UIElement element)
-                element.AddHandler(routed, Delegate.CreateDelegate(routed.HandlerType, target, method));
+            else
+            {
+                var routed = EventManager.GetRoutedEvents().FirstOrDefault(r => r.Name == name);
+                var element = d as UIElement;
+                if (routed == null || element == null) return;
+                handlerType = routed.HandlerType;
+                add = handler => element.AddHandler(routed, handler);
+            }
+            var parameters = handlerType.GetMethod("Invoke").GetParameters().Select(p => Expression.Parameter(p.ParameterType)).ToArray();
+            var body = Expression.Invoke(Expression.Constant(raise),
+                Expression.Convert(parameters[0], typeof(object)), Expression.Convert(parameters[1], typeof(object)));
+            add(Expression.Lambda(handlerType, body, parameters).Compile());
         }
 
-        private static void Raise(DependencyObject element, object sender, EventArgs args)
+        internal static void Execute(ICommand command, bool passEventArgs, object commandParameter, object sender, object args)
         {
-            Execute(GetCommand(element), GetPassEventArgs(element), GetCommandParameter(element), sender, args);
-        }
-
-        internal static void Execute(ICommand command, bool passEventArgs, object commandParameter, object sender, EventArgs args)
-        {
-            object parameter = passEventArgs ? (object)args : new EventCommandParameter(sender, args, commandParameter);
+            object parameter = passEventArgs ? args : new EventCommandParameter(sender, args as EventArgs, commandParameter);
             if (command != null && command.CanExecute(parameter)) command.Execute(parameter);
         }
     }
@@ -165,7 +172,7 @@ namespace MToolKit.MVVM.Framework
         public object CommandParameter { get { return GetValue(CommandParameterProperty); } set { SetValue(CommandParameterProperty, value); } }
         public bool PassEventArgs { get { return (bool)GetValue(PassEventArgsProperty); } set { SetValue(PassEventArgsProperty, value); } }
 
-        public void Raise(object sender, EventArgs args)
+        public void Raise(object sender, object args)
         {
             EventCommand.Execute(Command, PassEventArgs, CommandParameter, sender, args);
         }
