@@ -1,9 +1,11 @@
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Threading.Tasks;
 using HttpService;
 using HttpService.model;
 using IxlaRix.Model;
+using MToolKit.Helper;
 using Xunit;
 
 namespace IxlaRix.Tests
@@ -76,11 +78,24 @@ namespace IxlaRix.Tests
         public void WechatSignInUnboundThenBound()
         {
             var qr = Accounts.Login.GetWechatLoginQRCode<WechatQRCodeInfo>().Data;
-            Assert.Contains("uuid=", new WebClient().DownloadString(qr.Url));
-            Assert.Equal("False", Accounts.Login.GetWechatUserInfo<WechatUserInfo>(qr.SessionKey).Result);
+            // As WeChatLoginViewModel.GetHtmlImage reads the QR page, shows its picture and long-polls the scan state.
+            string html = HtmlHelper.DownloadHtml(qr.Url);
+            int index = html.IndexOf("uuid=");
+            string uuid = html.Substring(index, html.IndexOf("\"", index) - index);
+            Assert.True(new WebClient().DownloadData(StandIn.Url + HtmlHelper.GetHtmlImageUrlList(html).First()).Length > 100);
+            string Poll(string query) => new WebClient().DownloadString(StandIn.Url + "/connect/l/qrconnect?" + query + "&_=1");
+            Assert.Contains("wx_errcode=408", Poll(uuid));
+            var scanned = Task.Run(() => Poll(uuid));
             Assert.True(StandIn.Server.ScanWechat(qr.SessionKey, "open-" + qr.SessionKey, "Wei"));
+            Assert.Contains("wx_errcode=404", scanned.Result);
+            string code = Poll(uuid).Split('\'')[1];
+            Assert.Contains("wx_errcode=403", Poll("uuid=gone"));
 
+            Assert.Equal("False", Accounts.Login.GetWechatUserInfo<WechatUserInfo>(qr.SessionKey).Result);
+            Assert.Contains("\"result\":false", new WebClient().DownloadString(StandIn.Url + "/notify/wx/login?code=x&state=" + qr.SessionKey));
+            Assert.Contains("\"result\":true", new WebClient().DownloadString(StandIn.Url + "/notify/wx/login?code=" + code + "&state=" + qr.SessionKey));
             var user = Accounts.Login.GetWechatUserInfo<WechatUserInfo>(qr.SessionKey).Data;
+            Assert.Equal("Wei", user.NickName);
             var unbound = Accounts.Login.WechatLoginCheckUser<WechatBindingModel>(user.Openid, user.Token);
             Assert.Equal("False", unbound.Result);
             Assert.Equal("60001", unbound.Code);

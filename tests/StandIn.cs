@@ -23,8 +23,9 @@ namespace IxlaRix.Tests
                 ReleaseFolder = Directory.CreateDirectory(Path.Combine(data, "releases")).FullName
             });
             s.Start();
-            // As the login window does before the main program's services are made.
-            IxlaRix.Global.PathHelper.IxlaRixServerUrl = s.BaseUrl;
+            // As the login window does (no Version.xml: the official address) before the main program's services are made.
+            Environment.SetEnvironmentVariable("IXLARIX_SERVER_URL", s.BaseUrl);
+            IxlaRix.Global.PathHelper.IxlaRixServerUrl = IxlaRix.Global.PathHelper.GetOfficialUrl();
             Environment.SetEnvironmentVariable("IXLARIX_BAIDU_HOST", s.BaseUrl);
             Environment.SetEnvironmentVariable("IXLARIX_TENCENT_ENDPOINT", s.BaseUrl);
             Environment.SetEnvironmentVariable("IXLARIX_UPDATE_URL", s.BaseUrl);

@@ -1,9 +1,13 @@
-// Stand-in card server, the rest: messages, the advertising banner, the newest client version and WeChat QR sign-in
-// (a plain stand-in for the sign-in service: a test, or GET /wechat/scan, marks a session as scanned).
+// Stand-in card server, the rest: messages, the advertising banner, the newest client version and WeChat QR sign-in,
+// with a plain stand-in for the WeChat open platform (QR picture and scan-state long-poll): a test, or GET /wechat/scan,
+// plays the WeChat user who scans the QR code and confirms.
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Web;
 
 namespace StandInServer
@@ -20,7 +24,17 @@ namespace StandInServer
     public partial class Server
     {
         private readonly List<Message> messages = new List<Message>();
-        private readonly Dictionary<string, (string OpenId, string NickName, string Token)?> wechatSessions = new Dictionary<string, (string, string, string)?>();
+        /// <summary>A QR sign-in session, by its key (also the QR code's uuid): scanned, then confirmed with a code that notify ties to it.</summary>
+        private class WechatSession
+        {
+            public string OpenId, NickName, Token, Code;
+            public bool ScanSeen, SignedIn;
+        }
+
+        private readonly Dictionary<string, WechatSession> wechatSessions = new Dictionary<string, WechatSession>();
+
+        /// <summary>How long the scan-state long-poll holds a request while nobody has scanned.</summary>
+        private static readonly TimeSpan LongPollWait = TimeSpan.FromSeconds(5);
 
         private void RegisterMessages()
         {
@@ -37,6 +51,9 @@ namespace StandInServer
                 Data = System.Text.Encoding.UTF8.GetBytes("<html><body><img class=\"qrcode\" src=\"/wechat/qrcode?uuid=" + HttpUtility.UrlEncode(r.Query["state"])
                     + "\"/><script>var uuid=\"" + HttpUtility.HtmlEncode(r.Query["state"]) + "\";</script></body></html>")
             };
+            routes["/wechat/qrcode"] = r => new RawReply { ContentType = "image/png", Data = QRPicture(r.Query["uuid"] ?? "") };
+            routes["/connect/l/qrconnect"] = WechatLongPoll;
+            routes["/notify/wx/login"] = WechatNotify;
             routes["/wechat/scan"] = r => ScanWechat(r.Query["sessionKey"], r.Query["openid"], r.Query["nickName"]) ? Ok() : Fail("会话不存在");
             routes["/user/queryWXUserInfo"] = WechatUserInfo;
             routes["/user/WXLogin"] = WechatLogin;
@@ -87,30 +104,83 @@ namespace StandInServer
         private object WechatQRCode(Request r)
         {
             string sessionKey = Guid.NewGuid().ToString("N");
-            wechatSessions[sessionKey] = null;
+            wechatSessions[sessionKey] = new WechatSession();
+            Console.WriteLine("wechat: QR session " + sessionKey);
             return Ok(new { sessionKey, url = BaseUrl + "/wechat/qrconnect?state=" + sessionKey });
         }
 
-        /// <summary>Marks the session as scanned by the WeChat user; false for an unknown session.</summary>
+        /// <summary>Marks the session as scanned and confirmed by the WeChat user; false for an unknown session.</summary>
         public bool ScanWechat(string sessionKey, string openId, string nickName)
         {
             lock (sync)
             {
-                if (sessionKey == null || !wechatSessions.ContainsKey(sessionKey) || string.IsNullOrEmpty(openId)) return false;
-                wechatSessions[sessionKey] = (openId, nickName ?? openId, Guid.NewGuid().ToString("N"));
+                if (sessionKey == null || !wechatSessions.TryGetValue(sessionKey, out var session) || string.IsNullOrEmpty(openId)) return false;
+                session.OpenId = openId;
+                session.NickName = nickName ?? openId;
+                session.Token = Guid.NewGuid().ToString("N");
+                session.Code = Guid.NewGuid().ToString("N");
+                Monitor.PulseAll(sync);
                 return true;
+            }
+        }
+
+        /// <summary>
+        /// The open platform's scan-state long-poll for the QR code's uuid: held while nobody has scanned, then 408;
+        /// 404 at the first answer after the scan, 405 with the code after that; 403 for a uuid it does not know.
+        /// </summary>
+        private object WechatLongPoll(Request r)
+        {
+            string state;
+            if (!wechatSessions.TryGetValue(r.Query["uuid"] ?? "", out var session)) state = "403;window.wx_code=''";
+            else
+            {
+                var until = DateTime.UtcNow + LongPollWait;
+                while (session.OpenId == null && DateTime.UtcNow < until) Monitor.Wait(sync, until - DateTime.UtcNow);
+                if (session.OpenId == null) state = "408;window.wx_code=''";
+                else if (!session.ScanSeen)
+                {
+                    session.ScanSeen = true;
+                    state = "404;window.wx_code=''";
+                }
+                else state = "405;window.wx_code='" + session.Code + "'";
+            }
+            return new RawReply { ContentType = "text/javascript", Data = System.Text.Encoding.UTF8.GetBytes("window.wx_errcode=" + state + ";") };
+        }
+
+        /// <summary>The code that the long-poll gave, handed on with the session key as state: the session is signed in.</summary>
+        private object WechatNotify(Request r)
+        {
+            if (!wechatSessions.TryGetValue(r.Query["state"] ?? "", out var session) || session.Code == null || session.Code != r.Query["code"])
+                return Fail("code无效");
+            session.SignedIn = true;
+            return Ok();
+        }
+
+        /// <summary>A plain QR-like picture: 21 by 21 squares drawn from the bytes of the uuid's hash.</summary>
+        private static byte[] QRPicture(string uuid)
+        {
+            byte[] hash = new System.Security.Cryptography.SHA512Managed().ComputeHash(System.Text.Encoding.UTF8.GetBytes(uuid));
+            using (var bitmap = new Bitmap(200, 200))
+            using (var g = Graphics.FromImage(bitmap))
+            using (var png = new MemoryStream())
+            {
+                g.Clear(Color.White);
+                for (int i = 0; i < 21 * 21; i++)
+                    if ((hash[i / 8] >> (i % 8) & 1) == 1) g.FillRectangle(Brushes.Black, 16 + i % 21 * 8, 16 + i / 21 * 8, 8, 8);
+                bitmap.Save(png, ImageFormat.Png);
+                return png.ToArray();
             }
         }
 
         private object WechatUserInfo(Request r)
         {
             string key = r.Query["sessionkey"] ?? "";
-            if (!wechatSessions.TryGetValue(key, out var scan)) return Fail("会话不存在");
-            if (scan == null) return Fail("尚未扫码");
-            return Ok(new { nickName = scan.Value.NickName, openid = scan.Value.OpenId, headimgurl = "", token = scan.Value.Token });
+            if (!wechatSessions.TryGetValue(key, out var session)) return Fail("会话不存在");
+            if (!session.SignedIn) return Fail("尚未扫码");
+            return Ok(new { nickName = session.NickName, openid = session.OpenId, headimgurl = "", token = session.Token });
         }
 
-        private bool WechatTokenFits(string openId, string token) => wechatSessions.Values.Any(s => s != null && s.Value.OpenId == openId && s.Value.Token == token);
+        private bool WechatTokenFits(string openId, string token) => wechatSessions.Values.Any(s => s.SignedIn && s.OpenId == openId && s.Token == token);
 
         private object WechatAccount(User user) => new
         {

@@ -10,15 +10,20 @@ namespace IxlaRix.Global
     {
         #region 2019年8月30日 切换到新版名片夹后台地址
         /// <summary>
-        /// Base addresses for the test server and the live card server.
+        /// Base addresses for the test server and the live card server; the environment variable
+        /// IXLARIX_SERVER_URL, where set, replaces both (e.g. a card server on this machine).
         /// </summary>
         public static string GetTestUrl()
         {
-            return "https://test.bizserver.example";
+            return GetServerSetting() ?? "https://test.bizserver.example";
         }
         public static string GetOfficialUrl()
         {
-            return "https://bizserver.example";
+            return GetServerSetting() ?? "https://bizserver.example";
+        }
+        public static string GetServerSetting()
+        {
+            return Environment.GetEnvironmentVariable("IXLARIX_SERVER_URL");
         }
         #endregion
 

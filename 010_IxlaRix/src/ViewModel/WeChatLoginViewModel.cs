@@ -176,7 +176,10 @@ namespace IxlaRix.ViewModel
         /// This field is static, so every instance of this view model shares one scan flag.
         /// </summary>
         private static bool isScan = false;
-        private static string WeChatOpenServer = "https://open.weixin.qq.com";
+        //微信开放平台地址，环境变量 IXLARIX_WECHAT_URL 可指向本机（二维码图片与扫码状态长轮询）
+        private static string WeChatOpenServer = Environment.GetEnvironmentVariable("IXLARIX_WECHAT_URL") ?? "https://open.weixin.qq.com";
+        private static string WeChatPollServer = Environment.GetEnvironmentVariable("IXLARIX_WECHAT_URL") ?? "https://lp.open.weixin.qq.com";
+        private static string WeChatNotifyServer = PathHelper.GetServerSetting() ?? "https://api.cardservice.example";
         void GetHtmlImage(WechatQRCodeInfo qr)
         {
             var html = HtmlHelper.DownloadHtml(qr.Url);
@@ -225,7 +228,7 @@ namespace IxlaRix.ViewModel
                                 // from the QR page. The "_" value starts at the page's
                                 // Unix-seconds stamp and grows by one per request, so each poll
                                 // URL differs from the last.
-                                HttpWebRequest QRCodeRequest = (HttpWebRequest)(WebRequest.Create("https://lp.open.weixin.qq.com/connect/l/qrconnect?" + hadScanUrl + "&_=" + time));
+                                HttpWebRequest QRCodeRequest = (HttpWebRequest)(WebRequest.Create(WeChatPollServer + "/connect/l/qrconnect?" + hadScanUrl + "&_=" + time));
                                 QRCodeRequest.Method = "Get";
                                 HttpWebResponse response = (HttpWebResponse)QRCodeRequest.GetResponse();
                                 Stream resStream = response.GetResponseStream();
@@ -255,7 +258,7 @@ namespace IxlaRix.ViewModel
                                 {
                                     string[] values = data.Split('\'');
                                     var code = values[1];
-                                    HttpWebRequest LoginStateRequest = (HttpWebRequest)(WebRequest.Create("https://api.cardservice.example/notify/wx/login?code=" + code + "&state=" + qr.SessionKey));
+                                    HttpWebRequest LoginStateRequest = (HttpWebRequest)(WebRequest.Create(WeChatNotifyServer + "/notify/wx/login?code=" + code + "&state=" + qr.SessionKey));
                                     LoginStateRequest.Method = "Get";
                                     HttpWebResponse resLogin = (HttpWebResponse)LoginStateRequest.GetResponse();
                                     Stream resStreamLogin = resLogin.GetResponseStream();
