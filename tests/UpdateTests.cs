@@ -64,17 +64,18 @@ namespace IxlaRix.Tests
             Assert.True(UpdateLib.UpdateHelper.CheckUpdateStatus("IxlaRix", "2.0.9", program));
             Assert.False(UpdateLib.UpdateHelper.CheckUpdateStatus("IxlaRix", "2.1.0", program));
 
-            int progress = -1;
+            // Progress and completion are reported on pool threads, in no fixed order.
+            var whole = new ManualResetEventSlim();
             string saved = null;
             var done = new ManualResetEventSlim();
-            UpdateLib.HttpHelper.ProgressChanged += (s, e) => progress = e.CurrentValue;
+            UpdateLib.HttpHelper.ProgressChanged += (s, e) => { if (e.CurrentValue == 100) whole.Set(); };
             UpdateLib.HttpHelper.DownloadComplate += (s, e) => { saved = e.UpdatePackPath; done.Set(); };
             string target = Path.Combine(program, "package.zip");
             UpdateLib.HttpHelper.DownLoadFile(StandIn.Url + "/releases/" + Package, target);
 
             Assert.True(done.Wait(30000));
             Assert.Equal(target, saved);
-            Assert.Equal(100, progress);
+            Assert.True(whole.Wait(30000));
             Assert.Equal(File.ReadAllBytes(package), File.ReadAllBytes(target));
         }
     }
