@@ -11,7 +11,7 @@ namespace IxlaRix.Tests
 {
     public class CardTests
     {
-        private const string DefaultFolder = "-16";
+        private const string DefaultFolder = "6";
 
         /// <summary>Adds a card into the folder as MainViewModel's add-card path does; returns its card id and list id.</summary>
         public static AddCardInfoResultModel AddCard(string phone, string name, string folder = DefaultFolder)
@@ -47,7 +47,7 @@ namespace IxlaRix.Tests
             string phone = Accounts.Register();
             var root = Accounts.Group.GetGroupInfo<List<GroupInfoModel>>(phone).Data.Single();
             Assert.True(root.IsDefaultFolder);
-            Assert.Equal(DefaultFolder, root.FolderId);
+            Assert.Equal(Properties.Resources.PersonalDefaultId, root.FolderId);
 
             Assert.Equal("True", Accounts.Group.AddGroup<object>(phone, DefaultFolder, "Clients").Result);
             var clients = Accounts.Group.GetGroupInfo<List<GroupInfoModel>>(phone).Data.Single().Children.Single();
@@ -169,6 +169,7 @@ namespace IxlaRix.Tests
             Assert.Contains(List(sales, BusinessCardTypeEnum.Personal, 6).Datas, d => d.CardId == cardId);
 
             var sent = Accounts.Cards.GetSharedBusinessCardList<SharedCardModel>(admin, SharedTypeEnum.MyShared, 1, 30).Data.Datas.Single(d => d.CardId == cardId);
+            Assert.Equal("Nick" + sales, sent.ShareToOther);
             Assert.Equal("True", Accounts.Cards.CancelShareCard<object>(admin, sent.Id).Result);
             Assert.DoesNotContain(Accounts.Cards.GetSharedBusinessCardList<SharedCardModel>(sales, SharedTypeEnum.OtherShared, 1, 30).Data.Datas, d => d.Id == received.Id);
         }

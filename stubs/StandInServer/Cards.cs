@@ -41,8 +41,8 @@ namespace StandInServer
 
     public partial class Server
     {
-        /// <summary>The default personal folder, as the client names it; 1 to 6 are the client's own view numbers.</summary>
-        public const long DefaultFolder = -16;
+        /// <summary>The default personal folder, 6 as the client names it; the user's own folders have ids above 6.</summary>
+        public const long DefaultFolder = 6;
         private const string InFolder = "folder", Viewed = "recent", Sent = "sent", Received = "received", InGroup = "group";
 
         /// <summary>The order in which the client reads a card's attributes.</summary>
@@ -120,8 +120,8 @@ namespace StandInServer
             var body = Body(r);
             var user = FindUser((string)body["mobileNumber"]) ?? Caller(r);
             long parent = Id((string)body["parentFolderID"]);
-            // The client names the top level by its view numbers of the personal folder (3, 6).
-            if (parent == 3 || parent == 6) parent = DefaultFolder;
+            // The client names the top level of a new folder by its view number of the personal folder, 3.
+            if (parent == 3) parent = DefaultFolder;
             if (user == null) return Fail(AccountNotExist);
             if (!OwnsFolder(user, parent)) return Fail("父文件夹不存在");
             string name = (string)body["folderName"];
@@ -281,7 +281,7 @@ namespace StandInServer
             address = First(e.Card, "address"), remark = e.Card.Remark, createTime = e.Time.ToString("yyyy-MM-dd HH:mm:ss"),
             message = e.Remark, fromUser = e.From?.NickName ?? e.From?.Account, folderName = FolderName(e.User, e.FolderId),
             folderId = e.FolderId.ToString(), frontPic = FileUrl(e.Card.FrontPic), backPic = FileUrl(e.Card.BackPic),
-            shareToOther = e.Kind == Sent ? e.User.Account : null,
+            shareToOther = e.Kind == Sent ? e.From.NickName ?? e.From.Account : null,
             attachments = e.Card.Attachments.Select(a => FileUrl(a.File)).ToArray()
         };
 
@@ -310,8 +310,7 @@ namespace StandInServer
                     var groups = chosen.Select(g => g.Id).ToList();
                     return entries.Where(e => e.Kind == InGroup && !e.Deleted && groups.Contains(e.FolderId));
                 case 1:
-                    long folder = folderId == 6 ? DefaultFolder : folderId;
-                    return entries.Where(e => e.User == user && e.Kind == InFolder && !e.Deleted && e.FolderId == folder);
+                    return entries.Where(e => e.User == user && e.Kind == InFolder && !e.Deleted && e.FolderId == folderId);
                 case 2:
                     return entries.Where(e => e.User == user && e.Kind == InFolder && e.Deleted);
                 default:

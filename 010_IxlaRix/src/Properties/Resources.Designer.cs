@@ -228,7 +228,7 @@ namespace IxlaRix.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to -16.
+        ///   Looks up a localized string similar to 6.
         /// </summary>
         public static string PersonalDefaultId {
             get {

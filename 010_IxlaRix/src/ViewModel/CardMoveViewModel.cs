@@ -92,6 +92,8 @@ namespace IxlaRix.ViewModel
         {
             //遍历复制
             CardTreeViewContent = ViewModelLocator.GetInstance().MainVM.PersonalCardModels;
+            // No folder is shown ticked, so no target is kept from an earlier opening.
+            selectItemOnly = null;
             foreach (GroupInfoModel moveList in CardTreeViewContent)
             {
                 moveList.IsSelected = false;

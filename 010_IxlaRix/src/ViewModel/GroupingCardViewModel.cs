@@ -126,9 +126,10 @@ namespace IxlaRix.ViewModel
             // thread.
             Application.Current.Dispatcher.Invoke(() =>
             {
-                // Clearing the tree does not clear selectFolder, so a second load adds admin group
-                // ids again as duplicates.
+                // The chosen group ids are cleared with the tree, so a second load starts with only
+                // the admin groups it ticks.
                 CardTreeViewContent.Clear();
+                selectFolder.Clear();
                 TbCompanyNameText = data.GroupName;
                 foreach (var item in data.Children)
                 {
@@ -243,7 +244,8 @@ namespace IxlaRix.ViewModel
         /// <summary>
         /// Bottom up: children are settled before their parent. A parent with none of its children
         /// selected becomes unselected, and one with all of them selected becomes selected; mixed
-        /// states leave the parent as it is. Parent changes made here do not update selectFolder.
+        /// states leave the parent as it is. A parent unselected here is taken out of selectFolder;
+        /// one selected here is not added.
         /// </summary>
         private void RefreshGroupingTree(ObservableCollection<OrganizationInfoModel> nodeList)
         {
@@ -256,7 +258,11 @@ namespace IxlaRix.ViewModel
                     RefreshGroupingTree(new ObservableCollection<OrganizationInfoModel>(model.Children));
                 }
                 if (model.Children==null||model.Children.Count==0) continue;
-                if (model.Children.Count(t => t.IsSelected) == 0) model.IsSelected = false;
+                if (model.Children.Count(t => t.IsSelected) == 0)
+                {
+                    model.IsSelected = false;
+                    selectFolder.RemoveAll(id => id == model.GroupId);
+                }
                 if (model.Children.Count(t => t.IsSelected) == model.Children.Count) model.IsSelected = true;
             }
         }

@@ -48,6 +48,8 @@ namespace IxlaRix.ViewModel
                             LoadOwnerFolderTable(folder, folder, folder);
                         }
                         ClearAndLoadElseTable();
+                        // Each folder's request took the flag when it was made: the cache write ends with the Sync.
+                        IsSqlite = false;
                     }
                 }
                 else if (rst != null)
@@ -341,9 +343,7 @@ namespace IxlaRix.ViewModel
                     ToolTipText = rst != null ? rst.Msg : ResourceHelper.LoadLanFromKey("Common_NetworkUnstable");
                 }
                 ToolTipVisibility = Visibility.Visible;
-                // The default personal folder is shown as view 3.
-                if (CurrFolderId == Resources.PersonalDefaultId) DataGridColumnVisibilitySet(3);
-                else UpdateListRecord();
+                UpdateListRecord();
                 ControlBtnEnabledSet();
             }));
         }
