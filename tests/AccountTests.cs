@@ -45,6 +45,17 @@ namespace IxlaRix.Tests
         }
 
         [Fact]
+        public void RegisterWithoutAvatarSendsTheDefaultPicture()
+        {
+            // ImproveProfileView with no picture chosen: the placeholder beside the program is sent.
+            string phone = Accounts.NewPhone();
+            string token = Accounts.Login.CheckVerifyCode<CheckVerifyCodeModel>(phone, Accounts.Code(phone, "0"), VerifyCodeType.Regist).Data.token;
+            Assert.Equal("True", Accounts.Login.MobileRegist<RegistSucModel>(phone, "n", "p1", null, token).Result);
+            string avatar = Accounts.Login.Login<LoginSucModel>(phone, "p1").Data.Avatar;
+            Assert.Equal(System.IO.File.ReadAllBytes(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Image", "timg.jpg")), new WebClient().DownloadData(avatar));
+        }
+
+        [Fact]
         public void RegisterByEmailThenLogIn()
         {
             string email = Accounts.NewEmail();

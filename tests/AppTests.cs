@@ -67,8 +67,9 @@ namespace IxlaRix.Tests
             string phone = Accounts.NewPhone();
             Assert.Equal("True", Services.Login.BindAccount<object>(phone, Accounts.Code(phone, "4"), 1, email).Result);
             Assert.Equal("False", Services.Login.BindAccount<object>(Accounts.NewPhone(), "123456", 1, email).Result);
+            // The bound phone is now the account the program names the user by (PathHelper.GetPhoneOrEmail).
             string newPhone = Accounts.NewPhone();
-            Assert.Equal("True", Services.Login.UpdateAccount<object>(newPhone, Accounts.Code(newPhone, "4"), 1, email).Result);
+            Assert.Equal("True", Services.Login.UpdateAccount<object>(newPhone, Accounts.Code(newPhone, "4"), 1, phone).Result);
             Assert.Equal("True", Services.Login.Login<LoginSucModel>(newPhone, "mailpw").Result);
             Assert.Equal(Properties.Resources.LoginAccNotExist, Services.Login.Login<LoginSucModel>(phone, "mailpw").Msg);
         }

@@ -89,7 +89,8 @@ namespace HttpService
                     Password=passowrd,
                     Token=token
                 };
-                string path = string.IsNullOrEmpty(avatarPath) ? "D:\\Image\\timg.jpg" : avatarPath;
+                // Without a chosen picture the default avatar beside the program is sent.
+                string path = string.IsNullOrEmpty(avatarPath) ? System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Image\\timg.jpg") : avatarPath;
                var json=Newtonsoft.Json.JsonConvert.SerializeObject(register);
                 var getInfo = UploadFiles.HttpUpLoadFile<T>(address, path, json, "");
                 return getInfo;

@@ -30,7 +30,8 @@ namespace TwainShell
             InitializeComponent();
 
             #region MluiLanguage_Init
-            if (XmlHelper.Read<SoftwareInfoModel>(softwareInfoPath).Language == "cn-zh")
+            // The main program writes the file at its first sign-in; without it the window is English.
+            if (XmlHelper.Read<SoftwareInfoModel>(softwareInfoPath)?.Language == "cn-zh")
             {
                 ResourceDictionary res = new ResourceDictionary()
                 {

@@ -28,7 +28,7 @@ namespace MControls.Controls
         /// <summary>
         /// Passed to the decoder. A width of 0 decodes at the image's own width.
         /// </summary>
-        public static readonly DependencyProperty DecodePixelWidthProperty = DependencyProperty.Register("DecodePixelWidth", typeof(int), typeof(MImage), new FrameworkPropertyMetadata(null));
+        public static readonly DependencyProperty DecodePixelWidthProperty = DependencyProperty.Register("DecodePixelWidth", typeof(int), typeof(MImage), new FrameworkPropertyMetadata(0));
         public int DecodePixelWidth
         {
             set { this.SetValue(DecodePixelWidthProperty, value); }

@@ -122,6 +122,8 @@ namespace IxlaRix.ViewModel
             var main = ViewModelLocator.GetInstance().MainVM;
             main.IsCardScan = false;
             main.IsShowMainViewMasking = false;
+            // The batch ends here: in front-and-back mode the backs go to the cards made for their fronts.
+            main.CardAddBackFile();
             main.CardShootUpdate();
             WindowOprHelper.RemoveWindowInstance(Resources.BusinessCardScanView);
         }

@@ -344,12 +344,13 @@ namespace IxlaRix.ViewModel
         /// <summary>
         /// ProsCons扫描添加名片背面文件
         /// </summary>
-        private void CardAddBackFile()
+        public void CardAddBackFile()
         {
             var businessCardScanVM = ViewModelLocator.GetInstance().BusinessCardScanVM;
-            // Backs are attached only once every front has a completed card. Fronts and backs are
-            // paired by list index, and only as many pairs as the shorter list holds are sent.
-            if (CompleteCard.Count == businessCardScanVM.ProsPictures.Count && businessCardScanVM.ConsPictures.Count > 0)
+            // Backs are attached only once every front has a completed card (CompleteCard holds the
+            // merged backs too). Fronts and backs are paired by list index, and only as many pairs
+            // as the shorter list holds are sent.
+            if (businessCardScanVM.ProsPictures.All(t => CompleteCard.ContainsKey(t.Path)) && businessCardScanVM.ConsPictures.Count > 0)
             {
                 if (businessCardScanVM.ConsPictures.Count > businessCardScanVM.ProsPictures.Count)
                 {

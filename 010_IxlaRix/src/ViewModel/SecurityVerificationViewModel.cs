@@ -340,10 +340,18 @@ namespace IxlaRix.ViewModel
                         ClosedAction(type);
                         mainView.ToolTipText = account + ResourceHelper.LoadLanFromKey("ModifyAccountView_Succ");
                         mainView.ToolTipVisibility = Visibility.Visible;
+                        // The bound account is recorded, as UpdateAccount does, so the settings show it
+                        // and a later change is sent as an update.
                         if (type == 1)
+                        {
                             MToolkit.Log.LogHelper.LogInfo("Bind mobile number:" + account);
+                            UserInfoDPLService.UserAccount.Mobile = account;
+                        }
                         else
+                        {
                             MToolkit.Log.LogHelper.LogInfo("Bind email:" + account);
+                            UserInfoDPLService.UserAccount.Email = account;
+                        }
                     }));
                 }
                 else
