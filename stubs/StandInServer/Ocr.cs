@@ -86,6 +86,9 @@ namespace StandInServer
                 {
                     UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true
                 };
+                // One thread: tesseract's OpenMP threads spin while waiting for each other, and on a busy
+                // machine one picture then takes seconds, past the Baidu engine's 4 s request timeout.
+                start.EnvironmentVariables["OMP_THREAD_LIMIT"] = "1";
                 string text;
                 using (var process = Process.Start(start))
                 {
