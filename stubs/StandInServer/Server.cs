@@ -138,7 +138,7 @@ namespace StandInServer
                 else if (request.Path.StartsWith("/releases/", StringComparison.Ordinal))
                     reply = ServeRelease(request.Path.Substring(10));
                 else if (!routes.TryGetValue(request.Path, out var handler))
-                    reply = new RawReply { Status = 404, Data = Encoding.UTF8.GetBytes("not found"), ContentType = "text/plain" };
+                    reply = NotFound();
                 else
                     lock (sync) reply = handler(request);
                 var raw = reply as RawReply ?? new RawReply
@@ -174,10 +174,12 @@ namespace StandInServer
 
         private string FileUrl(string name) => name == null ? null : BaseUrl + "/files/" + name;
 
+        private static RawReply NotFound() => new RawReply { Status = 404, Data = Encoding.UTF8.GetBytes("not found"), ContentType = "text/plain" };
+
         private object ServeFile(string name)
         {
             if (!files.TryGetValue(name, out var data))
-                return new RawReply { Status = 404, Data = Encoding.UTF8.GetBytes("not found"), ContentType = "text/plain" };
+                return NotFound();
             return new RawReply { Data = data, ContentType = "application/octet-stream" };
         }
 

@@ -49,7 +49,7 @@ namespace StandInServer
         {
             string path = options.ReleaseFolder == null ? null : Path.Combine(options.ReleaseFolder, Path.GetFileName(name));
             if (path == null || !File.Exists(path) || !PackageName.IsMatch(Path.GetFileName(name)))
-                return new RawReply { Status = 404, Data = System.Text.Encoding.UTF8.GetBytes("not found"), ContentType = "text/plain" };
+                return NotFound();
             return new RawReply { Data = File.ReadAllBytes(path), ContentType = "application/zip" };
         }
     }

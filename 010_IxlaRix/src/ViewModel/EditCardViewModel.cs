@@ -185,7 +185,7 @@ namespace IxlaRix.ViewModel
 
         private void ChooseFrontAction(object obj)
         {
-            var file = ChooseFile(ResourceHelper.LoadLanFromKey("MainView_ImageFile") + "(*.png;*.jpg;*.bmp)|*.png;*.jpg;*.bmp");
+            var file = ChooseImage();
             if (file == null) return;
             FrontPic = file;
             frontChanged = true;
@@ -193,7 +193,7 @@ namespace IxlaRix.ViewModel
 
         private void ChooseBackAction(object obj)
         {
-            var file = ChooseFile(ResourceHelper.LoadLanFromKey("MainView_ImageFile") + "(*.png;*.jpg;*.bmp)|*.png;*.jpg;*.bmp");
+            var file = ChooseImage();
             if (file == null) return;
             BackPic = file;
             backChanged = true;
@@ -201,7 +201,7 @@ namespace IxlaRix.ViewModel
 
         private void AddAttachmentAction(object obj)
         {
-            var file = ChooseFile(ResourceHelper.LoadLanFromKey("MainView_ImageFile") + "(*.png;*.jpg;*.bmp)|*.png;*.jpg;*.bmp");
+            var file = ChooseImage();
             if (file == null) return;
             Attachments.Add(new Attachment { cardAttachmentPath = file });
         }
@@ -321,9 +321,9 @@ namespace IxlaRix.ViewModel
             return File.Exists(path) ? path : null;
         }
 
-        private static string ChooseFile(string filter)
+        private static string ChooseImage()
         {
-            var dialog = new Microsoft.Win32.OpenFileDialog { Filter = filter };
+            var dialog = new Microsoft.Win32.OpenFileDialog { Filter = ResourceHelper.LoadLanFromKey("MainView_ImageFile") + "(*.png;*.jpg;*.bmp)|*.png;*.jpg;*.bmp" };
             return dialog.ShowDialog() == true ? dialog.FileName : null;
         }
 
