@@ -146,7 +146,7 @@ namespace IxlaRix.ViewModel
             if (ViewModelLocator.GetInstance().WeChatLoginVM.WeChatFlag)//微信
             {
                 ConfirmPwdTitle = ResourceHelper.LoadLanFromKey("ResetPwdView_BindPhone");
-                type = VerifyCodeType.ModifyPassword;
+                type = VerifyCodeType.BindPhone;
             }
             else
             {
