@@ -290,7 +290,7 @@ namespace HttpService
                     new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore });
                 string address = prefix + "/card/clientModifyCardFile";
 
-                var getInfo = UploadFiles.HttpUpLoadFile<T>(address, url, jsonParam, "");
+                var getInfo = UploadFiles.HttpUpLoadFile<T>(address, url, param.MobileNumber, jsonParam);
                 return getInfo;
             }
             catch (Exception e)

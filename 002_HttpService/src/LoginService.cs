@@ -105,10 +105,9 @@ namespace HttpService
         {
             try
             {
-                string param = string.Format
-                    ("mobileNumber={0}&password={1}&token={2}", WebUtility.UrlEncode(mobileNumber), WebUtility.UrlEncode(newPassword), WebUtility.UrlEncode(token));
-                string address = prefix+"/user/modifyPWD?" + param;
-                var getInfo = HttpHelper.Get<T>(address);
+                var json = Newtonsoft.Json.JsonConvert.SerializeObject(new { mobileNumber, password = newPassword, token });
+                string address = prefix+"/user/modifyPWD";
+                var getInfo = HttpHelper.Post<T>(address, json);
                 return getInfo;
             }
             catch (Exception e)
@@ -121,10 +120,9 @@ namespace HttpService
         {
             try
             {
-                string param = string.Format
-                    ("mobileNumber={0}&password={1}", WebUtility.UrlEncode(mobileNumber), WebUtility.UrlEncode(password));
-                string address = prefix+"/user/login?" + param;
-                var getInfo = HttpHelper.Get<T>(address);
+                var json = Newtonsoft.Json.JsonConvert.SerializeObject(new { mobileNumber, password });
+                string address = prefix+"/user/login";
+                var getInfo = HttpHelper.Post<T>(address, json);
                 return getInfo;
             }
             catch (Exception e)
@@ -296,10 +294,9 @@ namespace HttpService
         {
             try
             {
-                string param = string.Format
-                    ("email={0}&password={1}&token={2}", WebUtility.UrlEncode(email),WebUtility.UrlEncode(password),WebUtility.UrlEncode(token));
-                string address = prefix+"/user/email/modifyPWD?" + param;
-                var getInfo = HttpHelper.Get<T>(address);
+                var json = Newtonsoft.Json.JsonConvert.SerializeObject(new { email, password, token });
+                string address = prefix+"/user/email/modifyPWD";
+                var getInfo = HttpHelper.Post<T>(address, json);
                 return getInfo;
             }
             catch (Exception e)
@@ -312,10 +309,9 @@ namespace HttpService
         {
             try
             {
-                string param = string.Format
-                    ("email={0}&password={1}", WebUtility.UrlEncode(email),WebUtility.UrlEncode(password));
-                string address =prefix+ "/user/email/login?" + param;
-                var getInfo = HttpHelper.Get<T>(address);
+                var json = Newtonsoft.Json.JsonConvert.SerializeObject(new { email, password });
+                string address =prefix+ "/user/email/login";
+                var getInfo = HttpHelper.Post<T>(address, json);
                 return getInfo;
             }
             catch (Exception e)

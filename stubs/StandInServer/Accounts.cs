@@ -59,11 +59,11 @@ namespace StandInServer
             routes["/user/email/comparedVerifyCode"] = r => CheckCode(r.Query["email"], r.Query["requestedType"], r.Query["verifyCode"]);
             routes["/user/register"] = MobileRegister;
             routes["/user/email/register"] = EmailRegister;
-            routes["/user/login"] = r => Login(FindUser(r.Query["mobileNumber"]), r.Query["password"]);
-            routes["/user/email/login"] = r => Login(FindUser(r.Query["email"]), r.Query["password"]);
+            routes["/user/login"] = r => Login(JObject.Parse(r.Text), "mobileNumber");
+            routes["/user/email/login"] = r => Login(JObject.Parse(r.Text), "email");
             routes["/user/logOut"] = r => FindUser(r.Query["mobileNumber"]) == null ? Fail(AccountNotExist) : Ok();
-            routes["/user/modifyPWD"] = r => ModifyPassword(r.Query["mobileNumber"], r.Query["password"], r.Query["token"]);
-            routes["/user/email/modifyPWD"] = r => ModifyPassword(r.Query["email"], r.Query["password"], r.Query["token"]);
+            routes["/user/modifyPWD"] = r => ModifyPassword(JObject.Parse(r.Text), "mobileNumber");
+            routes["/user/email/modifyPWD"] = r => ModifyPassword(JObject.Parse(r.Text), "email");
             routes["/user/bindAccount"] = r => ChangeAccount(r, true);
             routes["/user/updateAccount"] = r => ChangeAccount(r, false);
             routes["/user/queryUserInfo"] = QueryUserInfo;
@@ -124,7 +124,7 @@ namespace StandInServer
 
         private object MobileRegister(Request request)
         {
-            var upload = Upload(request);
+            var upload = Upload(request, "data1");
             string avatar = upload.Data != null && upload.Data.Length > 0 ? StoreFile(upload.FileName, upload.Data) : null;
             var body = upload.Params;
             return AddUser((string)body["mobileNumber"], null, (string)body["password"], (string)body["nickName"], (string)body["token"], avatar);
@@ -157,15 +157,19 @@ namespace StandInServer
             email = user.Email, avatar = FileUrl(user.Avatar), mzNumber = user.MzNumber, userType = user.OpenId == null ? "1" : "2"
         };
 
-        private object Login(User user, string password)
+        /// <summary>Login and password bodies are JSON: the account under its key, the password and (to change it) the token.</summary>
+        private object Login(JObject body, string accountKey)
         {
+            var user = FindUser((string)body[accountKey]);
+            string password = (string)body["password"];
             if (user == null) return Fail(AccountNotExist);
             if (user.Password != password) return Fail(WrongPassword);
             return Ok(UserData(user));
         }
 
-        private object ModifyPassword(string account, string password, string token)
+        private object ModifyPassword(JObject body, string accountKey)
         {
+            string account = (string)body[accountKey], password = (string)body["password"], token = (string)body["token"];
             var user = FindUser(account);
             if (user == null) return Fail(AccountNotExist);
             if (string.IsNullOrEmpty(password)) return Fail("参数错误");

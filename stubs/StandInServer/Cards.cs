@@ -190,12 +190,13 @@ namespace StandInServer
             return Ok();
         }
 
-        /// <summary>The JSON parameters and the file of an upload; the client puts the JSON in either text field.</summary>
-        private static (JObject Params, string FileName, byte[] Data) Upload(Request r)
+        /// <summary>The JSON parameters and the file of an upload: card uploads send the account in data1 and the JSON in data2,
+        /// the register sends the JSON in data1.</summary>
+        private static (JObject Params, string FileName, byte[] Data) Upload(Request r, string jsonField = "data2")
         {
             var form = r.Form();
-            var json = new[] { "data1", "data2" }.Where(form.ContainsKey).Select(k => Encoding.UTF8.GetString(form[k].Data))
-                .FirstOrDefault(t => t.TrimStart().StartsWith("{"));
+            var json = form.ContainsKey(jsonField) ? Encoding.UTF8.GetString(form[jsonField].Data) : null;
+            if (json != null && !json.TrimStart().StartsWith("{")) json = null;
             var file = form.ContainsKey("file") ? form["file"] : (null, null);
             return (json == null ? new JObject() : JObject.Parse(json), file.Item1, file.Item2);
         }
