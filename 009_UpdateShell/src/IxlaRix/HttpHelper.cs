@@ -33,13 +33,11 @@ namespace IxlaRix
                 req.Method = "Get";
                 req.Timeout = 5000;
 
-                HttpWebResponse httpWebResp = (HttpWebResponse)req.GetResponse();
-                Stream stream = httpWebResp.GetResponseStream();
-                StreamReader read = new StreamReader(stream, Encoding.UTF8);
-                string result = read.ReadToEnd();
-                read.Close();
-                stream.Close();
-                httpWebResp.Close();
+                string result;
+                using (HttpWebResponse httpWebResp = (HttpWebResponse)req.GetResponse())
+                using (Stream stream = httpWebResp.GetResponseStream())
+                using (StreamReader read = new StreamReader(stream, Encoding.UTF8))
+                    result = read.ReadToEnd();
                 req.Abort();
 
                 if (string.IsNullOrEmpty(result))
@@ -79,7 +77,6 @@ namespace IxlaRix
                 MToolkit.Log.LogHelper.LogInfo("Downlaod New Version Start");
 
                 url = url.Replace("\"", "");
-                url = url.Replace("https", "http");
                 string path = TempDir + "\\" + url.Split('/').Last();
 
                 if (Directory.Exists(TempDir))
@@ -88,22 +85,19 @@ namespace IxlaRix
                 }
                 Directory.CreateDirectory(TempDir);
 
-                FileStream fileStream = new FileStream(path, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
-
                 HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
-                HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-                Stream stream = httpWebResponse.GetResponseStream();
-                byte[] buffer = new byte[1024];
-                int size = stream.Read(buffer, 0, buffer.Length);
-                while (size > 0)
+                using (FileStream fileStream = new FileStream(path, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
+                using (HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse())
+                using (Stream stream = httpWebResponse.GetResponseStream())
                 {
-                    fileStream.Write(buffer, 0, size);
-                    size = stream.Read(buffer, 0, buffer.Length);
+                    byte[] buffer = new byte[1024];
+                    int size = stream.Read(buffer, 0, buffer.Length);
+                    while (size > 0)
+                    {
+                        fileStream.Write(buffer, 0, size);
+                        size = stream.Read(buffer, 0, buffer.Length);
+                    }
                 }
-
-                fileStream.Close();
-                stream.Close();
-                httpWebResponse.Close();
                 httpWebRequest.Abort();
 
                 return path;

@@ -1,6 +1,7 @@
 namespace IxlaRix
 {
     using System;
+    using System.IO;
     using System.Threading;
     using System.Text;
 
@@ -48,10 +49,14 @@ namespace IxlaRix
                 var readOptions = new Ionic.Zip.ReadOptions();
                 readOptions.Encoding = Encoding.Default;
 
+                string root = Path.GetFullPath( DecompressionPath ).TrimEnd( '\\', '/' ) + Path.DirectorySeparatorChar;
                 using ( Ionic.Zip.ZipFile zip = Ionic.Zip.ZipFile.Read( strZipPath, readOptions ) )
                 {
                     foreach ( Ionic.Zip.ZipEntry e in zip )
                     {
+                        // An entry must stay inside the program folder.
+                        if ( !Path.GetFullPath( Path.Combine( root, e.FileName.Replace( '\\', '/' ) ) ).StartsWith( root, StringComparison.OrdinalIgnoreCase ) )
+                            throw new InvalidOperationException( "Entry outside the folder: " + e.FileName );
                         if ( overWrite )
                         {         
                             e.Extract( DecompressionPath, Ionic.Zip.ExtractExistingFileAction.OverwriteSilently );

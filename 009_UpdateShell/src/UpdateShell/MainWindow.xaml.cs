@@ -95,16 +95,20 @@ namespace UpdateShell
 
             try
             {
+                // Only an unpacked package is recorded as the new version; else the next start checks again.
+                bool installed = false;
                 if (!string.IsNullOrEmpty(zipPath))
                 {
                     ZipService.Instance.SetPath(zipPath, CurrentDir);
+                    ZipService.Instance.InstallCompleted += (s, a) => installed = true;
                     ZipService.Instance.Decompression();
                 }
 
                 // 延时，避免解压没完全结束
                 System.Threading.Thread.Sleep(100);
 
-                SaveSettings(version);
+                if (installed)
+                    SaveSettings(version);
                 IsClose = true;
                 if (IsTime)
                 {
