@@ -41,6 +41,21 @@ namespace IxlaRix.Tests
             var saved = HistoryLoginPoolModel.GetInstance().LoadHistoryLoginList().Single(p => p.Mobile == phone);
             Assert.NotEqual("p@ss word", saved.Password);
             Assert.Equal("p@ss word", Md5Helper.Md5Decrypt(saved.Password));
+
+            // Another server's logins outlast a load and save under this one.
+            string server = SoftwareInfoModel.Instance.GetSysConfigUrl;
+            try
+            {
+                SoftwareInfoModel.Instance.GetSysConfigUrl = "http://other.example";
+                HistoryLoginPoolModel.GetInstance().AddHistoryLoginModel("Other", "pw", phone);
+                HistoryLoginPoolModel.SaveHistotyLoginList();
+                SoftwareInfoModel.Instance.GetSysConfigUrl = server;
+                Assert.DoesNotContain(HistoryLoginPoolModel.GetInstance().LoadHistoryLoginList(), p => p.Number == "Other");
+                HistoryLoginPoolModel.SaveHistotyLoginList();
+                SoftwareInfoModel.Instance.GetSysConfigUrl = "http://other.example";
+                Assert.Contains(HistoryLoginPoolModel.GetInstance().LoadHistoryLoginList(), p => p.Number == "Other");
+            }
+            finally { SoftwareInfoModel.Instance.GetSysConfigUrl = server; }
         }
 
         [Fact]

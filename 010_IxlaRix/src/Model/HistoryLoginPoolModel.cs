@@ -41,16 +41,14 @@ namespace IxlaRix.Model
             // The file sits under the roaming AppData folder, not the per-user image folders.
             string path = PathHelper.GetApplicationDataPath() + "\\IxlaRixData\\HistoryLoginList.data";
             var list = XmlHelper.Read<HistoryList>(path, null);
-            // If the file is missing or unreadable, the earlier in-memory list is returned
-            // unchanged.
+            // If the file is missing or unreadable, the earlier in-memory list is kept. The pool
+            // keeps every server's logins, so that saving writes them all back.
             if (list != null)
             {
-                //只加载当前系统配置下的历史登录，其余的不显示
-                histories = list.LoginModellist.Where(x => x.ServerAddress == SoftwareInfoModel.Instance.GetSysConfigUrl).ToList();
+                histories = list.LoginModellist;
             }
-            // The returned list is the shared list itself, so changes by callers go straight into
-            // the pool.
-            return histories;
+            //只返回当前系统配置下的历史登录，其余的不显示
+            return histories.Where(x => x.ServerAddress == SoftwareInfoModel.Instance.GetSysConfigUrl).ToList();
         }
 
         /// <summary>
@@ -75,8 +73,8 @@ namespace IxlaRix.Model
                     list.LoginModellist.Add(item);
                 }
             }
-            // Entries from other server addresses are saved only if they are still in memory.
-            // After LoadHistoryLoginList has filtered the list, they are lost from the file.
+            // Entries from other server addresses are kept in memory by LoadHistoryLoginList, so
+            // they stay in the file.
             XmlHelper.Write(list, dirPath + "\\HistoryLoginList.data");
         }
 

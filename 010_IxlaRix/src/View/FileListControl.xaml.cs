@@ -55,7 +55,7 @@ namespace IxlaRix.View
         #region 按钮点击事件
         /// <summary>
         /// Deletes from the single list. In scan mode the item goes to CardShootDelete before
-        /// leaving Pictures, then the count and 1-based numbering are refreshed.
+        /// leaving Pictures; in both modes the count and 1-based numbering are then refreshed.
         /// </summary>
         private void delete_Click(object sender, RoutedEventArgs e)
         {
@@ -65,8 +65,6 @@ namespace IxlaRix.View
             {
                 ViewModelLocator.GetInstance().MainVM.CardShootDelete(Pictures.FirstOrDefault(x => x == data));
                 Pictures.Remove(Pictures.FirstOrDefault(x => x == data));
-                vm.ImgCurrCount = Pictures.Count.ToString();
-                UpdateCollectionIndex(Pictures);
             }
             else
             {
@@ -74,6 +72,8 @@ namespace IxlaRix.View
                 string picId = ViewModelLocator.GetInstance().MainVM.CompleteCard[vm.Cards[vm.Cards.Count - 1].Path].CardId;
                 Pictures.Remove(Pictures.FirstOrDefault(x => x == data));
             }
+            vm.ImgCurrCount = Pictures.Count.ToString();
+            UpdateCollectionIndex(Pictures);
 
             // Emptiness is judged by vm.Cards, not Pictures. In scan mode, attaching a scan is
             // also turned off.
@@ -96,9 +96,9 @@ namespace IxlaRix.View
             var borderGrid = border.Child as Grid;
             Image image = borderGrid.Children[0] as Image;
             PictureModel model = (sender as Button).DataContext as PictureModel;
-            // The angle accumulates without wrapping: four clicks from 0 give 360. Positive angles
-            // turn clockwise in WPF.
-            model.CurrentAngel += 90;
+            // The angle accumulates without wrapping: four clicks from 0 give -360. Positive angles
+            // turn clockwise in WPF, so turning left lowers the angle.
+            model.CurrentAngel -= 90;
             RotateTransform rt = new RotateTransform(model.CurrentAngel);
             image.RenderTransform = rt;
         }
@@ -110,8 +110,8 @@ namespace IxlaRix.View
             var borderGrid = border.Child as Grid;
             Image image = borderGrid.Children[0] as Image;
             PictureModel model = (sender as Button).DataContext as PictureModel;
-            // The angle decreases here, e.g. 0, -90, -180.
-            model.CurrentAngel -= 90;
+            // The angle increases here, e.g. 0, 90, 180: clockwise.
+            model.CurrentAngel += 90;
             RotateTransform rt = new RotateTransform(model.CurrentAngel);
             image.RenderTransform = rt;
         }
@@ -157,9 +157,9 @@ namespace IxlaRix.View
                     vm.ImgConsCurrCount = ConsPictures.Count.ToString();
                     UpdateCollectionIndex(ConsPictures);
                 }
-                if (ConsPictures.Count == 0 && ProsPictures.Count == 0)
-                    vm.IsHavePicture = false;
             }
+            if ((ConsPictures == null || ConsPictures.Count == 0) && ProsPictures.Count == 0)
+                vm.IsHavePicture = false;
 
         }
         /// <summary>
@@ -198,6 +198,8 @@ namespace IxlaRix.View
                 vm.ImgProsCurrCount = ProsPictures.Count.ToString();
                 UpdateCollectionIndex(ProsPictures);
             }
+            if ((ProsPictures == null || ProsPictures.Count == 0) && ConsPictures.Count == 0)
+                vm.IsHavePicture = false;
         }
         #region 图片序号
         /// <summary>

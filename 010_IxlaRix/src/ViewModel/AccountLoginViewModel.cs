@@ -270,7 +270,7 @@ namespace IxlaRix.ViewModel
             {
                 if (!Regex.IsMatch(UserIDText, @"^1[34578]\d{9}$"))//电话验证
                 {
-                    if (!Regex.IsMatch(UserIDText, "^[A-Za-z0-9._]+@[a-z0-9]+.[a-z]{2,4}$"))
+                    if (!Regex.IsMatch(UserIDText, @"^[A-Za-z0-9._%+-]+@[A-Za-z0-9-]+(\.[A-Za-z0-9-]+)*\.[A-Za-z]{2,4}$"))
                     {
                         ToolTipText = ResourceHelper.LoadLanFromKey("Common_PhoneInvalid");
                         ToolTipVisibility = Visibility.Visible;
@@ -362,7 +362,8 @@ namespace IxlaRix.ViewModel
         /// </summary>
         /// <param name="userName"></param>
         /// <param name="password"></param>
-        public void Login(string userName, string password, bool isEmail)
+        /// <param name="tries">the tries made already without a reply from the server</param>
+        public void Login(string userName, string password, bool isEmail, int tries = 0)
         {
             ServiceHelper service = ServiceHelper.Instance();
             Task.Factory.StartNew(() =>
@@ -427,10 +428,20 @@ namespace IxlaRix.ViewModel
                         }
                         ));
                     }
-                    else//服务器出错-重试
+                    else if (tries < 2)//服务器出错-重试
                     {
                         Thread.Sleep(500);
-                        Login(userName, password, isEmail);
+                        Login(userName, password, isEmail, tries + 1);
+                    }
+                    else//三次无应答：回到登录窗口并提示
+                    {
+                        Application.Current.Dispatcher.Invoke(new Action(() =>
+                        {
+                            WindowOprHelper.ShowWindow(Resources.AccountLoginView);
+                            WindowOprHelper.CloseWindow(Resources.LoginingView);
+                            ToolTipText = ResourceHelper.LoadLanFromKey("Common_NetworkUnstable");
+                            ToolTipVisibility = Visibility.Visible;
+                        }));
                     }
                 }
             });

@@ -213,6 +213,8 @@ namespace IxlaRix.ViewModel
         private void PrimaryAction(object obj)
         {
             MainViewModel vm = ViewModelLocator.GetInstance().MainVM;
+            if (null == selectItemOnly)
+                return;
             if (vm.IsCurrCardGrouping)
             {
 
@@ -233,14 +235,14 @@ namespace IxlaRix.ViewModel
                 if (vm.IsCheckedPersonalCardFolder)
                 {
                     // With several checked cards their IDs are joined by commas, for example
-                    // "a,b,c". If no card is checked, cardIDList[0] throws.
+                    // "a,b,c". If no card is checked, nothing is sent.
                     List<string> cardIDList = vm.DgCardSource.Where(t => t.IsCheck).Select(t => t.CardID).ToList();
                     if (cardIDList.Count > 1)
                     {
                         string cardIDs = string.Join(",", cardIDList);
                         MoveToOwnFolder(PathHelper.GetPhoneOrEmail(), cardIDs, vm.CurrFolderId, selectItemOnly.FolderId);
                     }
-                    else
+                    else if (cardIDList.Count == 1)
                     {
                         MoveToOwnFolder(PathHelper.GetPhoneOrEmail(), cardIDList[0], vm.CurrFolderId, selectItemOnly.FolderId);
                     }
@@ -254,7 +256,7 @@ namespace IxlaRix.ViewModel
                         string cardIDs = string.Join(",", cardIDList);
                         SaveToOwnFolder(PathHelper.GetPhoneOrEmail(), cardIDs, selectItemOnly.FolderId);
                     }
-                    else
+                    else if (cardIDList.Count == 1)
                     {
                         SaveToOwnFolder(PathHelper.GetPhoneOrEmail(), cardIDList[0], selectItemOnly.FolderId);
                     }

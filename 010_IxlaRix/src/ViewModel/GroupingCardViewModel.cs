@@ -205,7 +205,7 @@ namespace IxlaRix.ViewModel
 
         /// <summary>
         /// Depth first: a child's descendants are handled before the child. Ids already in
-        /// selectFolder are added again, so the list can hold duplicates.
+        /// selectFolder are not added again, so the list holds each id once.
         /// </summary>
         private void AddChildren(OrganizationInfoModel model)
         {
@@ -217,13 +217,12 @@ namespace IxlaRix.ViewModel
                 }
 
                 child.IsSelected = true;
-                selectFolder.Add(child.GroupId);
+                if (!selectFolder.Contains(child.GroupId)) selectFolder.Add(child.GroupId);
             }
         }
 
         /// <summary>
-        /// List.Remove drops only the first match, so a duplicated id can stay in selectFolder
-        /// after unchecking.
+        /// List.Remove drops the one entry of each unchecked id.
         /// </summary>
         private void DelChildren(OrganizationInfoModel model)
         {

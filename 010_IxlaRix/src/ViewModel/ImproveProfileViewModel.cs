@@ -177,6 +177,9 @@ namespace IxlaRix.ViewModel
                 {
                     if (rst != null)
                         Application.Current.Dispatcher.Invoke(() => { LogHelper.LogError("Register:" + rst.Msg); });
+                    // The user is told why the account was not made.
+                    Application.Current.Dispatcher.Invoke(() => new MControls.Themes.Styles.NoticeView(
+                        rst != null ? rst.Msg : ResourceHelper.LoadLanFromKey("Common_NetworkUnstable")).ShowDialog());
                 }
             });
         }

@@ -167,6 +167,7 @@ namespace IxlaRix.ViewModel
             // Cleared first because LoadCardPicList appends, so reopening would otherwise keep the
             // previous card's pictures.
             imagePaths.Clear();
+            frontPath = backPath = string.Empty;
             currentImageIndex = 0;
             ImagePath = "";
             Item = ViewModelLocator.GetInstance().MainVM.DataGirdItem;
@@ -238,8 +239,8 @@ namespace IxlaRix.ViewModel
             if (string.IsNullOrEmpty(frontPath)) return;
             try
             {
-                System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(frontPath);
-                System.Windows.Forms.Clipboard.SetImage(bitmap);
+                using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(frontPath))
+                    System.Windows.Forms.Clipboard.SetImage(bitmap);
                 TipText = ResourceHelper.LoadLanFromKey("LookCardView_CopyPicSucc");
                 TipVisibility = System.Windows.Visibility.Visible;
                 LogHelper.LogInfo("Copy Pic To Clipboard:" + Item.CardID);
@@ -378,7 +379,7 @@ namespace IxlaRix.ViewModel
                         imagePaths.Add(attachPath);
                     }
                 }
-                this.CurrImgCount = Item.AttachmentsPic.Length;
+                this.CurrImgCount = imagePaths.Count;
                 return;
             }
             this.CurrImgCount = 0;
@@ -394,17 +395,17 @@ namespace IxlaRix.ViewModel
             if (IsBack)
             {
                 // The back is index 1 only when both pictures exist; with one picture the index
-                // stays 0.
+                // stays 0, and with none nothing is shown. Prev shows only when a picture is left of it.
                 if (imagePaths.Count == 2)
                 {
                     ImagePath = imagePaths[1];
                     currentImageIndex = 1;
                 }
-                else
+                else if (imagePaths.Count > 0)
                 {
                     ImagePath = imagePaths[currentImageIndex];
                 }
-                PrevVisibility = System.Windows.Visibility.Visible;
+                PrevVisibility = currentImageIndex > 0 ? System.Windows.Visibility.Visible : System.Windows.Visibility.Hidden;
                 NextVisibility = System.Windows.Visibility.Hidden;
             }
             else

@@ -251,8 +251,8 @@ namespace IxlaRix.ViewModel
             #endregion
             //开启线程监测网速
             Thread NetRemoteThread = new Thread(NetRemote);
-            // The thread is not a background thread and its loop never ends, so it can keep the
-            // process alive after the window closes.
+            // Its loop never ends, so it runs in the background and ends with the program.
+            NetRemoteThread.IsBackground = true;
             NetRemoteThread.Start();
 
             // Short pause before the first list load; it only delays the UI thread.

@@ -253,7 +253,7 @@ namespace IxlaRix.ViewModel
         /// <summary>
         /// Writes every descendant of tree into ts_owner_folder, depth first. Each child is stored
         /// with the parentId and parentName given by the caller, and its own children are then
-        /// stored under tree's id and name. A node with no children writes nothing and ends the
+        /// stored under the child's id and name. A node with no children writes nothing and ends the
         /// recursion.
         /// </summary>
         private void RecursivePersonalFolder(GroupInfoModel tree, string parentId, string parentName)
@@ -266,7 +266,7 @@ namespace IxlaRix.ViewModel
                     // overwrites its row instead of failing.
                     ServiceHelper.Instance().SQLite.ExecuteNonQuery("INSERT OR REPLACE INTO [ts_owner_folder](folder_id, folder_name, parent_id, parent_name, status, user_mobile_number, update_user, update_date)" +
                         $"VALUES ('{EscapeSql(child.FolderId)}', '{EscapeSql(child.FolderName)}', '{EscapeSql(parentId)}', '{EscapeSql(parentName)}', '{"1"}', '{EscapeSql(PathHelper.GetPhoneOrEmail())}', '{EscapeSql(UserInfoDPLService.UserAccount.UserName)}', '{DateTime.Now}');");
-                    RecursivePersonalFolder(child, tree.FolderId, tree.FolderName);
+                    RecursivePersonalFolder(child, child.FolderId, child.FolderName);
                 }
             }
         }

@@ -151,7 +151,7 @@ namespace IxlaRix.ViewModel
             {
                 foreach (var item in pathList)
                 {
-                    return IsPictureBeOccupied(PathHelper.GetCardFrontPath() + Path.GetFileName(item));
+                    if (IsPictureBeOccupied(PathHelper.GetCardFrontPath() + Path.GetFileName(item))) return true;
                 }
             }
             else
@@ -170,7 +170,7 @@ namespace IxlaRix.ViewModel
                 {
                     foreach (var item in DataGirdItem.AttachmentsPic)
                     {
-                        return IsPictureBeOccupied(PathHelper.GetCardAttachPath() + Path.GetFileName(item));
+                        if (IsPictureBeOccupied(PathHelper.GetCardAttachPath() + Path.GetFileName(item))) return true;
                     }
                 }
             }

@@ -480,11 +480,9 @@ namespace IxlaRix.ViewModel
                 new ParallelOptions { MaxDegreeOfParallelism = 5 },//并发下载5个文件
                 (url) =>
                 {
-                    // Each download uses its own client instance. If DownloadFile throws, Dispose
-                    // is not reached.
-                    MWebClient wc = new MWebClient();
-                    wc.DownloadFile(new Uri(url), file[url]);
-                    wc.Dispose();
+                    // Each download uses its own client instance, released also when DownloadFile throws.
+                    using (MWebClient wc = new MWebClient())
+                        wc.DownloadFile(new Uri(url), file[url]);
                 });
         }
         
@@ -573,9 +571,10 @@ namespace IxlaRix.ViewModel
                 // A back picture (Cons) is paired with the front (Pros) at the same index. The
                 // card created for that front is reused, so both sides share one CardId.
                 CompleteCard.TryGetValue(businessCardScanViewModel.ProsPictures[businessCardScanViewModel.ConsPictures.IndexOf(businessCardScanViewModel.ConsPictures.FirstOrDefault(t => t.Path == path))].Path,out aimedCard);
+                // TryGetValue leaves aimedCard null if the paired side was never recorded; the
+                // picture then makes a card of its own.
+                if (aimedCard == null) { DealAddNewCard(att, path); return; }
                 CompleteCard.Add(path, aimedCard);
-                // TryGetValue leaves aimedCard null if the paired side was never recorded. This
-                // line would then throw.
                 cardId = aimedCard.CardId;
             }
             else
@@ -584,6 +583,7 @@ namespace IxlaRix.ViewModel
                 // This is the reverse pairing: a front picture looks up its back at the same
                 // index. It needs both lists to have the same length and order.
                 CompleteCard.TryGetValue(businessCardScanViewModel.ConsPictures[businessCardScanViewModel.ProsPictures.IndexOf(businessCardScanViewModel.ProsPictures.FirstOrDefault(t => t.Path == path))].Path, out aimedCard);
+                if (aimedCard == null) { DealAddNewCard(att, path); return; }
                 CompleteCard.Add(path, aimedCard);
                 cardId = aimedCard.CardId;
             }
@@ -665,8 +665,8 @@ namespace IxlaRix.ViewModel
         private void DealEditCardReIdentification(HttpService.model.Attributelist[] att)
         {
             // The slot indexes follow the fixed order built by AttributeItemToList and
-            // DealRecogResult: 2 is jobTitle, 3 is company. A null detail array is joined as an
-            // empty string.
+            // DealRecogResult: 2 is jobTitle, 3 is company. RecogResultAdd and TencentResultConvert
+            // have made every missing detail array empty, so it joins as an empty string.
             CardDataGridModel cardDataModel = new CardDataGridModel()
             {
                 CardUserName = string.Join(",", att[0].detailInfoArray),

@@ -224,7 +224,7 @@ namespace IxlaRix.ViewModel
         /// </summary>
         private void ModifyEmail(bool isBind)
         {
-            if (!Regex.IsMatch(AccountText, @"^[A-Za-z0-9._]+@[a-z0-9]+\.[a-z]{2,4}$"))
+            if (!Regex.IsMatch(AccountText, @"^[A-Za-z0-9._%+-]+@[A-Za-z0-9-]+(\.[A-Za-z0-9-]+)*\.[A-Za-z]{2,4}$"))
             {
                 ToolTipText = ResourceHelper.LoadLanFromKey("Common_PhoneInvalid");
                 ToolTipVisibility = Visibility.Visible;

@@ -137,9 +137,9 @@ namespace IxlaRix.ViewModel
                 GetAuthContent = ResourceHelper.LoadLanFromKey("RegisterView_GetVerificationCode");
                 CanGetVerification = true;
             }
-            // Runs after the reset as well, so the next countdown starts its first tick from 59
-            // rather than 60.
-            i--;
+            // Not after the reset, so the next countdown starts its first tick from 60 again.
+            else
+                i--;
         }
 
         /// <summary>
@@ -298,7 +298,7 @@ namespace IxlaRix.ViewModel
                 {
                     return true;
                 }
-                errorMsg = response != null ? response.Msg : null;
+                errorMsg = response != null ? response.Msg : ResourceHelper.LoadLanFromKey("Common_NetworkUnstable");
                 return false;
             });
             // The task is already finished here, so the await that follows returns without
@@ -325,7 +325,7 @@ namespace IxlaRix.ViewModel
                     Token = response.Data.token;
                     return true;
                 }
-                errorMsg = response != null ? response.Msg : null;
+                errorMsg = response != null ? response.Msg : ResourceHelper.LoadLanFromKey("Common_NetworkUnstable");
                 return false;
             });
             Task.WaitAll(task);

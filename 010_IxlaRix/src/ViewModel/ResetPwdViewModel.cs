@@ -164,13 +164,13 @@ namespace IxlaRix.ViewModel
             if (i == 0)
             {
                 this.AuthCodeTimer.Stop();
-                // Resets to 60 and the i-- below drops it to 59, so the next countdown starts at
-                // 59 unless WinLoadedAction resets it first.
+                // Resets to 60, left as it is by the i-- below, so the next countdown starts at 60.
                 i = 60;
                 GetAuthContent = ResourceHelper.LoadLanFromKey("ResetPwdView_GetVerificationCode");
                 CanGetVerification = true;
             }
-            i--;
+            else
+                i--;
         }
         /// <summary>
         /// 获取验证码
@@ -287,7 +287,7 @@ namespace IxlaRix.ViewModel
                 }
                 else
                 {
-                    errorMsg = re != null ? re.Msg : null;
+                    errorMsg = re != null ? re.Msg : ResourceHelper.LoadLanFromKey("Common_NetworkUnstable");
                     return false;
                 }
             });
@@ -315,7 +315,7 @@ namespace IxlaRix.ViewModel
                 }
                 else//失败提示
                 {
-                    errorMsg = re != null ? re.Msg : null;
+                    errorMsg = re != null ? re.Msg : ResourceHelper.LoadLanFromKey("Common_NetworkUnstable");
                     return false;
                 }
             });

@@ -166,12 +166,14 @@ namespace IxlaRix.ViewModel
             ToolTipVisibility = Visibility.Collapsed;
             Account = ViewModelLocator.GetInstance().ModifyAccountVM.AccountText;
             InputVerification = string.Empty;
-            CanGetVerification = true;
+            // Also reached through WinVisibleChangedAction: a countdown still running when the
+            // window shows again goes on, with the button off and its count kept.
+            bool counting = this.AuthCodeTimer != null && this.AuthCodeTimer.IsEnabled;
+            CanGetVerification = !counting;
 
             #region 定时
-            // Also reached through WinVisibleChangedAction, so showing the window again resets the
-            // countdown text but does not stop a running timer.
-            i = 60;
+            if (!counting)
+                i = 60;
             if (this.AuthCodeTimer == null)
             {
                 this.AuthCodeTimer = new DispatcherTimer();
@@ -179,7 +181,8 @@ namespace IxlaRix.ViewModel
                 this.AuthCodeTimer.Tick += AuthCodeTimer_Tick;
             }
 
-            GetAuthContent = ResourceHelper.LoadLanFromKey("ResetPwdView_GetVerificationCode");
+            if (!counting)
+                GetAuthContent = ResourceHelper.LoadLanFromKey("ResetPwdView_GetVerificationCode");
 
             #endregion
             if (WindowOprHelper.IsExist(Resources.WeChatLoginView))
@@ -238,7 +241,7 @@ namespace IxlaRix.ViewModel
         private void AuthCodeTimer_Tick(object sender, EventArgs e)
         {
             // Same countdown as the reset window: it shows 60 down to 0, then the next run starts
-            // from 59 unless the window reloads.
+            // from 60 again.
             GetAuthContent = ResourceHelper.LoadLanFromKey("ResetPwdView_GetAgain") + "(" + i.ToString() + ")";
             if (i == 0)
             {
@@ -247,7 +250,8 @@ namespace IxlaRix.ViewModel
                 GetAuthContent = ResourceHelper.LoadLanFromKey("ResetPwdView_GetVerificationCode");
                 CanGetVerification = true;
             }
-            i--;
+            else
+                i--;
         }
 
      

@@ -176,6 +176,8 @@ namespace IxlaRix.ViewModel
         /// This field is static, so every instance of this view model shares one scan flag.
         /// </summary>
         private static bool isScan = false;
+        // Counts the QR codes shown; a polling loop ends once a newer code has its own loop.
+        private volatile int qrGeneration;
         //微信开放平台地址，环境变量 IXLARIX_WECHAT_URL 可指向本机（二维码图片与扫码状态长轮询）
         private static string WeChatOpenServer = Environment.GetEnvironmentVariable("IXLARIX_WECHAT_URL") ?? "https://open.weixin.qq.com";
         private static string WeChatPollServer = Environment.GetEnvironmentVariable("IXLARIX_WECHAT_URL") ?? "https://lp.open.weixin.qq.com";
@@ -216,24 +218,37 @@ namespace IxlaRix.ViewModel
 
                         // The refresh timer is started only after the image has been shown. If the
                         // download fails, the catch hides the QR and no refresh is scheduled.
+                        // A new code waits for a new scan.
+                        isScan = false;
                         timer.Start();
+                        int generation = ++qrGeneration;
                         // 监听扫描状态
                         Task.Factory.StartNew(() =>
                         {
-                            while (true)
+                            while (generation == qrGeneration)
                             {
                                 Thread.Sleep(10);
                                 LogHelper.LogInfo("Start check QRCode States");
                                 // Polls the WeChat long-poll endpoint with the uuid fragment cut
                                 // from the QR page. The "_" value starts at the page's
                                 // Unix-seconds stamp and grows by one per request, so each poll
-                                // URL differs from the last.
-                                HttpWebRequest QRCodeRequest = (HttpWebRequest)(WebRequest.Create(WeChatPollServer + "/connect/l/qrconnect?" + hadScanUrl + "&_=" + time));
-                                QRCodeRequest.Method = "Get";
-                                HttpWebResponse response = (HttpWebResponse)QRCodeRequest.GetResponse();
-                                Stream resStream = response.GetResponseStream();
-                                StreamReader result = new StreamReader(resStream, System.Text.Encoding.UTF8);
-                                var data = result.ReadToEnd();
+                                // URL differs from the last. A failed poll is logged and tried again.
+                                string data;
+                                try
+                                {
+                                    HttpWebRequest QRCodeRequest = (HttpWebRequest)(WebRequest.Create(WeChatPollServer + "/connect/l/qrconnect?" + hadScanUrl + "&_=" + time));
+                                    QRCodeRequest.Method = "Get";
+                                    using (HttpWebResponse response = (HttpWebResponse)QRCodeRequest.GetResponse())
+                                    using (Stream resStream = response.GetResponseStream())
+                                    using (StreamReader result = new StreamReader(resStream, System.Text.Encoding.UTF8))
+                                        data = result.ReadToEnd();
+                                }
+                                catch (Exception pollException)
+                                {
+                                    LogHelper.LogInfo("QRCode poll failed:" + pollException.Message);
+                                    Thread.Sleep(1000);
+                                    continue;
+                                }
                                 LogHelper.LogInfo("QRCode result:" + data);
 
                                 // The counter is bumped after each response and never reset inside
@@ -260,10 +275,12 @@ namespace IxlaRix.ViewModel
                                     var code = values[1];
                                     HttpWebRequest LoginStateRequest = (HttpWebRequest)(WebRequest.Create(WeChatNotifyServer + "/notify/wx/login?code=" + code + "&state=" + qr.SessionKey));
                                     LoginStateRequest.Method = "Get";
-                                    HttpWebResponse resLogin = (HttpWebResponse)LoginStateRequest.GetResponse();
-                                    Stream resStreamLogin = resLogin.GetResponseStream();
-                                    StreamReader resultLogin = new StreamReader(resStreamLogin, System.Text.Encoding.UTF8);
-                                    var loginresult = resultLogin.ReadToEnd();
+                                    using (HttpWebResponse resLogin = (HttpWebResponse)LoginStateRequest.GetResponse())
+                                    using (Stream resStreamLogin = resLogin.GetResponseStream())
+                                    using (StreamReader resultLogin = new StreamReader(resStreamLogin, System.Text.Encoding.UTF8))
+                                    {
+                                        var loginresult = resultLogin.ReadToEnd();
+                                    }
 
                                     GetUserInfo(qr.SessionKey);
                                     return;
