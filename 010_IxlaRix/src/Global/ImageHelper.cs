@@ -23,6 +23,7 @@ namespace IxlaRix.Global
              
             System.Drawing.Bitmap img = new System.Drawing.Bitmap(filename);
             System.Drawing.Size size = img.Size;
+            ImageFormat format = img.RawFormat;
            
             if (img.Width / System.Convert.ToDouble(size.Width) > img.Height / System.Convert.ToDouble(size.Height))
                 xCoef = System.Convert.ToDouble(img.Width) / System.Convert.ToDouble(size.Width);
@@ -49,7 +50,7 @@ namespace IxlaRix.Global
             // The output name drops the first three characters of the file name. For example
             // "tmpcard.jpg" is saved as "card.jpg" in the same folder. Names shorter than three
             // characters throw.
-            ImageOutput.Save(Path.Combine(Path.GetDirectoryName(filename), Path.GetFileName(filename).Substring(3)));
+            ImageOutput.Save(Path.Combine(Path.GetDirectoryName(filename), Path.GetFileName(filename).Substring(3)), format);
             ImageOutput.Dispose();
             return Path.Combine(Path.GetDirectoryName(filename), Path.GetFileName(filename).Substring(3));
         }
@@ -93,9 +94,8 @@ namespace IxlaRix.Global
             #region 以下代码为保存图片时，设置压缩质量  
             System.Drawing.Imaging.EncoderParameters ep = new System.Drawing.Imaging.EncoderParameters();
             long[] qy = new long[1];
-            // Quality starts at 80 and drops by 20 on each retry: 80, 60, 40, 20, 0. Below 0 the
-            // encoder call fails and the method returns false, but the catch also covers the other
-            // failures.
+            // Quality starts at 80 and drops by 20 on each retry: 80, 60, 40, 20, 0. The file saved
+            // at 0 is kept even if it is still too large; the catch covers the other failures.
             qy[0] = flag;//设置压缩的比例1-100  
             System.Drawing.Imaging.EncoderParameter eParam = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.Quality, qy);
             ep.Param[0] = eParam;
@@ -119,16 +119,16 @@ namespace IxlaRix.Global
                     newImage.Save(dFile, jpegICIinfo, ep);//dFile是压缩后的新路径  
                     System.IO.FileInfo fi = new System.IO.FileInfo(dFile);
                     // The limit is size KB, so the default 600 means 614400 bytes. If the file is
-                    // larger, the sources are released and the method retries at a lower quality.
-                    // The retry's result is ignored, so true is returned even if it failed.
-                    if (fi.Length > 1024 * size)
+                    // larger, the sources are released and the method retries at a lower quality,
+                    // whose result is returned.
+                    if (fi.Length > 1024 * size && flag > 0)
                     {
                         // Disposing here and again in finally is a repeat dispose of the same
                         // objects.
                         iSource.Dispose();
                         newImage.Dispose();
                         flag = flag - 20;
-                        CompressImage(sFile, dFile, flag, size, false);
+                        return CompressImage(sFile, dFile, flag, size, false);
                     }
                 }
                 else
@@ -157,8 +157,8 @@ namespace IxlaRix.Global
             // user's own file.
             Directory.CreateDirectory(PathHelper.GetProcPath());
             string outfilePath = Path.Combine(PathHelper.GetProcPath(), Guid.NewGuid().ToString("N") + Path.GetExtension(filePath));
-            CompressImage(filePath, outfilePath);
-            return outfilePath;
+            // Without a compressed copy the picture itself is used.
+            return CompressImage(filePath, outfilePath) ? outfilePath : filePath;
         }
 
         

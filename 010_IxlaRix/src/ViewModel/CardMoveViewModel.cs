@@ -296,15 +296,17 @@ namespace IxlaRix.ViewModel
                         {
                             MToolkit.Log.LogHelper.LogError("SaveToOwnFolder" + rst.Msg);
                             WindowOprHelper.CloseWindow(Resources.CardMoveView);
-                            // Chinese shows the server message as is. English only swaps in a
+                            // Chinese shows the server message as is. English swaps in a
                             // translation when the message contains the known "already exists"
-                            // text; otherwise the tooltip keeps its previous text.
+                            // text, and shows any other message as is.
                             if (SoftwareInfoModel.Instance.Language == Resources.CN)
                                 ViewModelLocator.GetInstance().MainVM.ToolTipText = rst.Msg;
                             else if (SoftwareInfoModel.Instance.Language == Resources.EN)
                             {
                                 if (rst.Msg.Contains(Resources.TargetAlreadyExistsCN))
                                     ViewModelLocator.GetInstance().MainVM.ToolTipText = Resources.TargetAlreadyExistsEN;
+                                else
+                                    ViewModelLocator.GetInstance().MainVM.ToolTipText = rst.Msg;
                             }
                             ViewModelLocator.GetInstance().MainVM.ToolTipVisibility = Visibility.Visible;
                         });
@@ -349,6 +351,8 @@ namespace IxlaRix.ViewModel
                                 // server's wording.
                                 if (rst.Msg.Contains("已在目标文件夹存在"))
                                     ViewModelLocator.GetInstance().MainVM.ToolTipText = "Cannot move to the same directory";
+                                else
+                                    ViewModelLocator.GetInstance().MainVM.ToolTipText = rst.Msg;
                             }
                             ViewModelLocator.GetInstance().MainVM.ToolTipVisibility = Visibility.Visible;
 

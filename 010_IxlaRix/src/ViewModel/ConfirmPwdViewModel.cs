@@ -126,8 +126,8 @@ namespace IxlaRix.ViewModel
 
         /// <summary>
         /// Runs on a worker thread. On success it closes both reset windows and opens the login
-        /// view on the UI thread. A failure is only logged, with no message to the user, and a null
-        /// response is ignored.
+        /// view on the UI thread. A failure is logged and shown to the user, a null response as a
+        /// network failure.
         /// </summary>
         private void ModifyPwd(string phoneNumber,string pwd,string token)
         {
@@ -154,6 +154,8 @@ namespace IxlaRix.ViewModel
                             MToolkit.Log.LogHelper.LogError("modify pwd fail:" + rst.Msg);
                         });
                     }
+                    System.Windows.Application.Current.Dispatcher.Invoke(() => new NoticeView(
+                        rst != null ? rst.Msg : ResourceHelper.LoadLanFromKey("Common_NetworkUnstable")).ShowDialog());
                 }
             });
         }
