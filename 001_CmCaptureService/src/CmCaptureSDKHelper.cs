@@ -28,12 +28,12 @@ namespace CmCaptureService
         /// </summary>
         private const string SDK_DLL_PATH = "CamSDK/CmCapture.dll";
         /// <summary>
-        /// Only the string overload of GetDetectRectMulti binds to this absolute path. Every other
-        /// import, including the IntPtr overload with the same entry point, binds to SDK_DLL_PATH.
-        /// The two overloads can therefore resolve to different native modules, and each loads or
-        /// fails independently.
+        /// Only the string overload of GetDetectRectMulti binds to this path, beside SDK_DLL_PATH in
+        /// the CamSDK folder. Every other import, including the IntPtr overload with the same entry
+        /// point, binds to SDK_DLL_PATH. The two overloads can therefore resolve to different native
+        /// modules, and each loads or fails independently.
         /// </summary>
-        private const string SDK_DLL_PATH4 = "D:\\IxlaRix\\trunk\\Release\\CamSDK\\CmCapture4.dll";
+        private const string SDK_DLL_PATH4 = "CamSDK/CmCapture4.dll";
 
         /// <summary>
         /// Signature the native side calls when a device is added or removed. The instance passed
