@@ -42,6 +42,9 @@ namespace ImageProcService
         //百度识别token
         static string token="";
 
+        //令牌过期时间
+        static DateTime tokenExpiry;
+
         //百度API Key
         static string clientId = "YOUR_BAIDU_API_KEY";
                //百度 Secret key
@@ -51,7 +54,7 @@ namespace ImageProcService
         static string host = Environment.GetEnvironmentVariable("IXLARIX_BAIDU_HOST") ?? "https://aip.baidubce.com";
 
         //等待识别名片队列
-        Queue<string> waitProcImage = new Queue<string>();
+        System.Collections.Concurrent.ConcurrentQueue<string> waitProcImage = new System.Collections.Concurrent.ConcurrentQueue<string>();
         #endregion
 
         #region 初始化
@@ -66,15 +69,15 @@ namespace ImageProcService
                 {
                     Thread.Sleep(100);
                     // token is static, so all instances share it. It is fetched on the first tick
-                    // and fetched again on later ticks only while it is still empty.
-                    if (token == "")
+                    // and fetched again on later ticks while it is still empty or has expired.
+                    if (token == "" || DateTime.Now >= tokenExpiry)
                     {
                         token = getAccessToken();
                     }
-                    // Processes at most one image per 100 ms tick, after the token check.
-                    if (waitProcImage.Count>0)
+                    // Processes at most one image per 100 ms tick, after the token check; images
+                    // wait in the queue while there is no token.
+                    if (token != "" && waitProcImage.TryDequeue(out string path))
                     {
-                        string path = waitProcImage.Dequeue();
 
                         BaiduRecognitionScheduleChanged(@"BussinessCardProc", new BusinessCardProcArgs() { Status = "start", CurrentImagePath = path  });
 
@@ -90,6 +93,8 @@ namespace ImageProcService
                 }
 
             });
+            // The loop never ends, so the thread runs in the background and ends with the program.
+            thread.IsBackground = true;
             thread.Start();
             
             
@@ -120,7 +125,9 @@ namespace ImageProcService
             }
             else
             {
-                return authRes.access_token;
+                // Renewed a minute before the server's expiry.
+                tokenExpiry = DateTime.Now.AddSeconds(authRes.expires_in - 60);
+                return authRes.access_token ?? string.Empty;
             }
         } 
         #endregion
@@ -162,14 +169,14 @@ namespace ImageProcService
                 // bytes as UTF-8. ContentLength is the byte count, for example 8 for "image=ab".
                 byte[] buf = _encoding.GetBytes(content);
                 request.ContentLength = buf.Length;
-                request.GetRequestStream().Write(buf, 0, buf.Length);
+                using (Stream requestStream = request.GetRequestStream())
+                    requestStream.Write(buf, 0, buf.Length);
 
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-
-                StreamReader streamReader = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
-                result = streamReader.ReadToEnd();
-                // Closing the response frees its connection; the framework keeps only two per host.
-                response.Close();
+                // Closing the response frees its connection, on errors too; the framework keeps only
+                // two per host.
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+                using (StreamReader streamReader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+                    result = streamReader.ReadToEnd();
                 return result;
             }
             catch (Exception e)

@@ -24,7 +24,7 @@ namespace ImageProcService
         //账户KEY
         string SecretKey = "YOUR_TENCENT_SECRET_KEY";
         //名片队列
-        Queue<string> waitProcImage = new Queue<string>();
+        System.Collections.Concurrent.ConcurrentQueue<string> waitProcImage = new System.Collections.Concurrent.ConcurrentQueue<string>();
         /// <summary>
         /// Serializes file reads made through this instance's getFileBase64.
         /// </summary>
@@ -48,7 +48,7 @@ namespace ImageProcService
         #region 初始化
         /// <summary>
         /// The constructor starts a worker thread that loops forever, polling the queue every 100
-        /// ms, so each instance owns one long-lived thread.
+        /// ms, so each instance owns one long-lived background thread, which ends with the program.
         /// </summary>
         public BusinessCardTencent()
         {
@@ -58,9 +58,8 @@ namespace ImageProcService
                 while (true)
                 {
                     Thread.Sleep(100);
-                    if (waitProcImage.Count > 0)
+                    if (waitProcImage.TryDequeue(out string path))
                     {
-                        string path = waitProcImage.Dequeue();
 
                         // "start" goes out before the network call so listeners know which path is
                         // in progress while the request runs.
@@ -74,6 +73,7 @@ namespace ImageProcService
                 }
             });
 
+            thread.IsBackground = true;
             thread.Start();   
         } 
         #endregion

@@ -291,8 +291,8 @@ namespace ImageProcService
 
             for (int i=0;i<count;i++)
             {
-                StringBuilder langName = new StringBuilder();
-                // The native side writes the name into langName.
+                StringBuilder langName = new StringBuilder(256);
+                // The native side writes the name into langName, which has room for 256 characters.
                 IRISOCRHelper.CmOCRSDK_GetLanguageName(i, langName);
                 var name = langName.ToString();
 
