@@ -13,15 +13,15 @@ namespace MControls.Controls
     /// </summary>
     public class MBaseWindow: Window
     {
-        private static RoutedCommand dragWindowCommand;
-        private static RoutedCommand closeCommand;
-        private static RoutedCommand minisizeCommand;
-        private static RoutedCommand normalsizeCommand;
-        private static RoutedCommand maxsizeCommand;
+        private static RoutedCommand dragWindowCommand = new RoutedCommand("DragWindowCommand", typeof(MBaseWindow));
+        private static RoutedCommand closeCommand = new RoutedCommand("CloseCommand", typeof(MBaseWindow));
+        private static RoutedCommand minisizeCommand = new RoutedCommand("MinisizeCommand", typeof(MBaseWindow));
+        private static RoutedCommand normalsizeCommand = new RoutedCommand("NormalsizeCommand", typeof(MBaseWindow));
+        private static RoutedCommand maxsizeCommand = new RoutedCommand("MaxsizeCommand", typeof(MBaseWindow));
 
         /// <summary>
-        /// Exposed so templates can bind buttons with {x:Static}. The value is the instance created
-        /// by the most recent MBaseWindow constructor.
+        /// Exposed so templates can bind buttons with {x:Static}. One instance of each serves every
+        /// window.
         /// </summary>
         public static RoutedCommand DragWindowCommand
         {
@@ -57,24 +57,17 @@ namespace MControls.Controls
         }
 
         /// <summary>
-        /// The commands are created and class-bound per instance. The handlers act on the window
-        /// that created the binding, because each delegate captures that window.
+        /// The shared commands are bound on each window to its own handlers, so a command raised
+        /// inside a window acts on that window, and the bindings go with it.
         /// </summary>
         public MBaseWindow()
         {
 
-            MBaseWindow.dragWindowCommand = new RoutedCommand("DragWindowCommand", typeof(MBaseWindow));
-            MBaseWindow.closeCommand = new RoutedCommand("CloseCommand", typeof(MBaseWindow));
-            MBaseWindow.minisizeCommand = new RoutedCommand("MinisizeCommand", typeof(MBaseWindow));
-            MBaseWindow.maxsizeCommand = new RoutedCommand("MaxsizeCommand", typeof(MBaseWindow));
-            MBaseWindow.normalsizeCommand = new RoutedCommand("NormalsizeCommand", typeof(MBaseWindow));
-            // Class bindings apply to every MBaseWindow, so a command raised inside any such
-            // window routes to these handlers.
-            CommandManager.RegisterClassCommandBinding(typeof(MBaseWindow), new CommandBinding(MBaseWindow.dragWindowCommand, new ExecutedRoutedEventHandler(this.OnDragWindow)));
-            CommandManager.RegisterClassCommandBinding(typeof(MBaseWindow), new CommandBinding(MBaseWindow.closeCommand, new ExecutedRoutedEventHandler(this.OnClose)));
-            CommandManager.RegisterClassCommandBinding(typeof(MBaseWindow), new CommandBinding(MBaseWindow.minisizeCommand, new ExecutedRoutedEventHandler(this.OnMinisize)));
-            CommandManager.RegisterClassCommandBinding(typeof(MBaseWindow), new CommandBinding(MBaseWindow.normalsizeCommand, new ExecutedRoutedEventHandler(this.OnNormalsize)));
-            CommandManager.RegisterClassCommandBinding(typeof(MBaseWindow), new CommandBinding(MBaseWindow.maxsizeCommand, new ExecutedRoutedEventHandler(this.OnMaxsize)));
+            this.CommandBindings.Add(new CommandBinding(MBaseWindow.dragWindowCommand, new ExecutedRoutedEventHandler(this.OnDragWindow)));
+            this.CommandBindings.Add(new CommandBinding(MBaseWindow.closeCommand, new ExecutedRoutedEventHandler(this.OnClose)));
+            this.CommandBindings.Add(new CommandBinding(MBaseWindow.minisizeCommand, new ExecutedRoutedEventHandler(this.OnMinisize)));
+            this.CommandBindings.Add(new CommandBinding(MBaseWindow.normalsizeCommand, new ExecutedRoutedEventHandler(this.OnNormalsize)));
+            this.CommandBindings.Add(new CommandBinding(MBaseWindow.maxsizeCommand, new ExecutedRoutedEventHandler(this.OnMaxsize)));
             // Keeps a maximized window from covering the full work area. For example, a 1936-wide
             // maximized area gives MaxWidth 1929.
             this.MaxWidth = SystemParameters.MaximizedPrimaryScreenWidth - 7;

@@ -101,7 +101,8 @@ namespace MControls.Controls
 
         /// <summary>
         /// Re-raises the wheel as a bubbling MouseWheel event with this button as source. Ancestors
-        /// such as a ScrollViewer still receive scroll input that would otherwise stop here.
+        /// such as a ScrollViewer still receive scroll input that would otherwise stop here; the
+        /// original is marked handled, so they receive it once.
         /// </summary>
         protected override void OnPreviewMouseWheel(System.Windows.Input.MouseWheelEventArgs e)
         {
@@ -110,6 +111,7 @@ namespace MControls.Controls
             System.Windows.Input.MouseWheelEventArgs arg = new System.Windows.Input.MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
             arg.RoutedEvent = UIElement.MouseWheelEvent;
             arg.Source = this;
+            e.Handled = true;
             this.RaiseEvent(arg);
         }
 

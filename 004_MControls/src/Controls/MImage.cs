@@ -50,7 +50,7 @@ namespace MControls.Controls
                 // The whole file is read into memory and the stream is closed before decoding.
                 // With OnLoad caching, the bitmap then holds no handle to the file, so it can be
                 // replaced or deleted.
-                using (BinaryReader reader = new BinaryReader(File.Open(e.NewValue.ToString(), FileMode.Open)))
+                using (BinaryReader reader = new BinaryReader(File.Open(e.NewValue.ToString(), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
                 {
                     try
                     {
@@ -66,8 +66,11 @@ namespace MControls.Controls
                         bitmap.EndInit();
                         image.Source = bitmap;
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        // A file that does not decode clears the image too.
+                        image.Source = null;
+                        LogHelper.LogError("decode picture error:" + ex.Message);
                     }
                 }
             }

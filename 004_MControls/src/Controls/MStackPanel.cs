@@ -14,6 +14,8 @@ namespace MControls.Controls
             System.Windows.Input.MouseWheelEventArgs arg = new System.Windows.Input.MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
             arg.RoutedEvent = UIElement.MouseWheelEvent;
             arg.Source = this;
+            // The original would bubble to the same container, which would then scroll twice.
+            e.Handled = true;
             this.RaiseEvent(arg);
         }
     }

@@ -13,10 +13,11 @@ namespace MControls.Controls
     public class MTextbox : TextBox
     {
         #region Constructor
-        public MTextbox()
+        // The command and its class binding are made once for all text boxes; clear acts on the sender.
+        static MTextbox()
         {
             clearCommand = new RoutedCommand("ClearCommand", typeof(MTextbox));
-            CommandBinding commandBinding = new CommandBinding(clearCommand, new ExecutedRoutedEventHandler(this.clear));
+            CommandBinding commandBinding = new CommandBinding(clearCommand, new ExecutedRoutedEventHandler(clear));
             CommandManager.RegisterClassCommandBinding(typeof(MTextbox), commandBinding);
         }
         #endregion
@@ -60,20 +61,24 @@ namespace MControls.Controls
             }
         }
 
-        private void clear(object sender, ExecutedRoutedEventArgs args)
+        private static void clear(object sender, ExecutedRoutedEventArgs args)
         {
             MTextbox textbox = sender as MTextbox;
             textbox.Text = "";
         }
         #endregion
 
+        // The pasting check is added on the first focus only.
+        private bool hasPastingHandler;
+
         protected override void OnGotFocus(RoutedEventArgs e)
         {
             base.OnGotFocus(e);
             // Pasting does not raise PreviewTextInput, so pasted data gets its own check. Only
             // text made entirely of digits is accepted; non-text data is refused.
-            if (IsDigtalTextBox)
+            if (IsDigtalTextBox && !hasPastingHandler)
             {
+                hasPastingHandler = true;
                 //① 控制复制性粘贴  
                 DataObject.AddPastingHandler(this, (sender, args) =>
                 {
@@ -124,12 +129,13 @@ namespace MControls.Controls
 
             // Length is counted in bytes of the system default code page, so one character can
             // count as more than one. Example: with MaxInputLength 4, "1234" is 4 bytes, so the
-            // next input is refused and Text is cut to its first 4 bytes.
+            // next input is refused and Text is cut to its first 4 bytes. Selected text that the
+            // input replaces does not count.
             if (MaxInputLength > 0)
             {
                 byte[] buffer = Encoding.Default.GetBytes(this.Text);
                 int textLength = buffer.Length;
-                if (textLength >= MaxInputLength)
+                if (textLength - Encoding.Default.GetByteCount(this.SelectedText) >= MaxInputLength)
                 {
                     this.Text = Encoding.Default.GetString(buffer, 0, MaxInputLength);
                     this.Select(this.Text.Length, 0);
