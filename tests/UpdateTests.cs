@@ -77,6 +77,12 @@ namespace IxlaRix.Tests
             Assert.Equal(target, saved);
             Assert.True(whole.Wait(30000));
             Assert.Equal(File.ReadAllBytes(package), File.ReadAllBytes(target));
+
+            // A package the server does not have ends the download too, without a path.
+            done.Reset();
+            UpdateLib.HttpHelper.DownLoadFile(StandIn.Url + "/releases/IxlaRix_V9.9.9_full.zip", target);
+            Assert.True(done.Wait(30000));
+            Assert.Null(saved);
         }
     }
 }

@@ -9,9 +9,9 @@ namespace UpdateLib
     public class FileHelper
     {
         [DllImport("kernel32")]//返回0表示失败，非0为成功
-        private static extern long WritePrivateProfileString(string section, string key, string val, string filePath);
+        private static extern int WritePrivateProfileString(string section, string key, string val, string filePath);
         [DllImport("kernel32")]//返回取得字符串缓冲区的长度
-        private static extern long GetPrivateProfileString(string section, string key, string def, StringBuilder retVal, int size, string filePath);
+        private static extern int GetPrivateProfileString(string section, string key, string def, StringBuilder retVal, int size, string filePath);
         /// <summary>
         /// 文件夹复制
         /// </summary>
@@ -35,7 +35,8 @@ namespace UpdateLib
                     {
                         copyFile.Add(Path.GetFileName(name));
                     }
-                    CopyFile(srcDirPath, desDirPath, copyFile);
+                    if (!CopyFile(srcDirPath, desDirPath, copyFile))
+                        return false;
                 }
             }
             catch (Exception e)

@@ -12,9 +12,11 @@ namespace UpdateLib
         {
             try
             {
-                HttpClient client = new HttpClient() { Timeout = new TimeSpan(0, 0, 5) };
-                String resultContent = client.GetStringAsync(url).Result;
-                return resultContent;
+                using (HttpClient client = new HttpClient() { Timeout = new TimeSpan(0, 0, 5) })
+                {
+                    String resultContent = client.GetStringAsync(url).Result;
+                    return resultContent;
+                }
             }
             catch (Exception e)
             {
@@ -46,7 +48,8 @@ namespace UpdateLib
             {
                 try
                 {
-                    int CurrentValue = (int)(e.BytesReceived * 100f / e.TotalBytesToReceive);
+                    // Without a content length (-1) the share is unknown and reported as 0.
+                    int CurrentValue = e.TotalBytesToReceive > 0 ? (int)(e.BytesReceived * 100f / e.TotalBytesToReceive) : 0;
                     ProgressChanged(null, new DownloadProgressChangedEventArgs() { CurrentValue = CurrentValue });
                 }
                 catch (Exception ex)
@@ -61,11 +64,12 @@ namespace UpdateLib
             try
             {
                 byte[] btArray = e.Result;
-                FileStream fs = new FileStream(SavePath, FileMode.Create);
-                BinaryWriter bw = new BinaryWriter(fs);
-                bw.Write(btArray);
-                bw.Flush();
-                bw.Close();
+                using (FileStream fs = new FileStream(SavePath, FileMode.Create))
+                using (BinaryWriter bw = new BinaryWriter(fs))
+                {
+                    bw.Write(btArray);
+                    bw.Flush();
+                }
 
                 if (DownloadComplate != null)
                 {
@@ -75,6 +79,8 @@ namespace UpdateLib
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                // A failed or cancelled download completes too, without a package path.
+                DownloadComplate?.Invoke(null, new DownloadComplateEventArgs());
             }
 
         }
