@@ -129,12 +129,14 @@ namespace IxlaRix
                 hwr.ContentType = "application/json";
                 hwr.Accept = "application/json";
                 hwr.Headers.Add("Cache-Control", "no-cache");
-                HttpWebResponse resp = (HttpWebResponse)hwr.GetResponse();
-                Stream stream = resp.GetResponseStream();
-                StreamReader sr = new StreamReader(stream, Encoding.UTF8);
-                string resultJson = sr.ReadToEnd();
+                using (HttpWebResponse resp = (HttpWebResponse)hwr.GetResponse())
+                using (Stream stream = resp.GetResponseStream())
+                using (StreamReader sr = new StreamReader(stream, Encoding.UTF8))
+                {
+                    string resultJson = sr.ReadToEnd();
 
-                return JsonConvert.DeserializeObject<NewVersionModel>(resultJson);
+                    return JsonConvert.DeserializeObject<NewVersionModel>(resultJson);
+                }
             }
             catch (Exception ex)
             {
