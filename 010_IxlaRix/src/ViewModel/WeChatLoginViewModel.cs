@@ -216,10 +216,10 @@ namespace IxlaRix.ViewModel
                             IsShowQR = true;
                         }
 
-                        // The refresh timer is started only after the image has been shown. If the
-                        // download fails, the catch hides the QR and no refresh is scheduled.
                         // A new code waits for a new scan.
                         isScan = false;
+                        // The refresh timer is started only after the image has been shown. If the
+                        // download fails, the catch hides the QR and no refresh is scheduled.
                         timer.Start();
                         int generation = ++qrGeneration;
                         // 监听扫描状态
