@@ -60,7 +60,7 @@ namespace CmCaptureService
         /// native memory owned by the library, so read it during the call. The delegate instance
         /// has to outlive the capture session until camStopAutoCapture has been called.
         /// </summary>
-        public delegate bool AutoCaptureHandler(int state, bool outOfBounds, IntPtr iamgeIntPtr);
+        public delegate bool AutoCaptureHandler(int state, bool outOfBounds, IntPtr imagePtr);
 
         /// <summary>
         /// Fingerprint callback passed to camStartFingleTranslate. mPoints is native memory, and

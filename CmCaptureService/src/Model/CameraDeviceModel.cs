@@ -91,7 +91,7 @@ namespace CmCaptureService.Model
 
         public WriteableBitmap writeable;
         public int tempWidth = 0;
-        public int temHeight = 0;
+        public int tempHeight = 0;
         public CameraDeviceModel()
         {
             // The property is always null at this point, so the handler is always bound to
@@ -122,11 +122,11 @@ namespace CmCaptureService.Model
             {
                 // The bitmap is rebuilt only when the size changes, e.g. 1280x720 to 1920x1080;
                 // otherwise the same instance is reused, so handlers receive one shared object.
-                if (temHeight != height || tempWidth != width)
+                if (tempHeight != height || tempWidth != width)
                 {
                     writeable = new WriteableBitmap(width, height, 96, 96, PixelFormats.Bgr24, null);
                     tempWidth = width;
-                    temHeight = height;
+                    tempHeight = height;
                 }
                 if (writeable == null)
                     return;

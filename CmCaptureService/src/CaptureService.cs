@@ -92,17 +92,17 @@ namespace CmCaptureService
         /// <returns></returns>
         List<CameraDeviceModel> ICaptureService.GetDeviceList()
         {
-            int caps = 0;
+            int devCount = 0;
 
-            int wRet = CmCaptureSDKHelper.camGetDevCount(ref caps);
+            int wRet = CmCaptureSDKHelper.camGetDevCount(ref devCount);
             // The list is rebuilt from scratch on every call; indices match the library's device
             // indices.
             deviceList.Clear();
             // When no device is found, an empty list is returned.
-            if (caps > 0)
+            if (devCount > 0)
             {
                 int i;
-                for (i = 0; i < caps; i++)
+                for (i = 0; i < devCount; i++)
                 {
                     int usbType = 0;
                     int resCount = 0;
@@ -114,23 +114,23 @@ namespace CmCaptureService
                     StringBuilder sPID = new StringBuilder(256);
                     StringBuilder sVID = new StringBuilder(256);
                     StringBuilder sDimension = new StringBuilder(256);
-                    StringBuilder ssSN = new StringBuilder(256);
+                    StringBuilder snEx = new StringBuilder(256);
                     StringBuilder sFwVersion = new StringBuilder(256);
 
                     //获取设备名称
                     IntPtr camPtr = CmCaptureSDKHelper.camGetDevName(i);
                     string strName = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(camPtr);
                     //获取设备PID
-                    string temPid = CmCaptureSDKHelper.camGetDevPid(i, sPID).ToString();
+                    CmCaptureSDKHelper.camGetDevPid(i, sPID);
                     //获取设备VID
-                    string temVid = CmCaptureSDKHelper.camGetDevVid(i, sVID).ToString();
+                    CmCaptureSDKHelper.camGetDevVid(i, sVID);
                     //获取设备Dimension号
-                    string temDimension = CmCaptureSDKHelper.camGetDevDimension(i, sDimension).ToString();
+                    CmCaptureSDKHelper.camGetDevDimension(i, sDimension);
                     //获取设备SN
-                    IntPtr snPotr = CmCaptureSDKHelper.camGetDevSN(i);
-                    string ss = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(snPotr);
+                    IntPtr snPtr = CmCaptureSDKHelper.camGetDevSN(i);
+                    string sn = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(snPtr);
                     //获取设备SNEX
-                    CmCaptureSDKHelper.camGetDevSNEx(i, ssSN);
+                    CmCaptureSDKHelper.camGetDevSNEx(i, snEx);
                     //获取设备类型，
                     CmCaptureSDKHelper.camGetDevType(i, ref usbType);
                     //获取固件信息
@@ -153,8 +153,8 @@ namespace CmCaptureService
                             DevicePID = sPID.ToString(),
                             DeviceVID = sVID.ToString(),
                             DeviceDimension = sDimension.ToString(),
-                            DeviceSN = ss,
-                            DeviceSNEX = ssSN.ToString(),
+                            DeviceSN = sn,
+                            DeviceSNEX = snEx.ToString(),
                             DeviceType = usbType.ToString(),
                             DeviceFW = sFwVersion.ToString(),
                             DeviceHeight = h,
@@ -220,7 +220,7 @@ namespace CmCaptureService
                 // Clearing the bitmap and its size means the next open has to build a fresh one.
                 deviceList[deviceIndex].writeable = null;
                 deviceList[deviceIndex].tempWidth = 0;
-                deviceList[deviceIndex].temHeight = 0;
+                deviceList[deviceIndex].tempHeight = 0;
                 int ret = -1;
                 try
                 {
