@@ -13,7 +13,7 @@ namespace IxlaRix.Tests
         public static ILoginService Login { get { ILoginService s = new LoginService(); s.Init(StandIn.Url); return s; } }
         public static IGroupService Group { get { IGroupService s = new GroupService(); s.Init(StandIn.Url); return s; } }
         public static IBusinessCardService Cards { get { IBusinessCardService s = new BusinessCardService(); s.Init(StandIn.Url); return s; } }
-        public static IOrganizationService Organization { get { IOrganizationService s = new OrganizaitionService(); s.Init(StandIn.Url); return s; } }
+        public static IOrganizationService Organization { get { IOrganizationService s = new OrganizationService(); s.Init(StandIn.Url); return s; } }
         public static IMessageNoticeService Messages { get { IMessageNoticeService s = new MessageNoticeService(); s.Init(StandIn.Url); return s; } }
 
         private static readonly System.Collections.Generic.Dictionary<int, string> members = new System.Collections.Generic.Dictionary<int, string>();

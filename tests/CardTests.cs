@@ -103,7 +103,7 @@ namespace IxlaRix.Tests
             Assert.Equal(2, page1.Datas.Length);
             Assert.Single(List(phone, BusinessCardTypeEnum.Personal, 6, 2, 2).Datas);
 
-            var found = Accounts.Cards.CardByConditionList<CommonCardModel>(phone, 0, SereachCardTypeEnum.Other, "Bob", 1, 30).Data;
+            var found = Accounts.Cards.CardByConditionList<CommonCardModel>(phone, 0, SearchCardTypeEnum.Other, "Bob", 1, 30).Data;
             Assert.Equal("Bob", found.Datas.Single().Name);
 
             var detail = Accounts.Cards.QueryCardDetailInfo<CardDetailModel>(phone, first).Data;

@@ -48,11 +48,11 @@ namespace IxlaRix.Tests
             Assert.Equal(3, page.dataCount);
             Assert.Equal(2, page.pageCount);
             Assert.Equal(2, page.datas.Length);
-            Assert.Equal("True", Accounts.Messages.RemarkMessageRead<object>(to, page.datas[0].messageId).Result);
+            Assert.Equal("True", Accounts.Messages.MarkMessageRead<object>(to, page.datas[0].messageId).Result);
             Assert.Equal(2, Accounts.Messages.GetMessageList<MessageListModel>(to, 1, 2).Data.dataCount);
 
-            Assert.Equal("False", Accounts.Messages.RemarkMessageRead<object>(to, "987654321").Result);
-            Assert.Equal("False", Accounts.Messages.RemarkMessageRead<object>(from, page.datas[1].messageId).Result);
+            Assert.Equal("False", Accounts.Messages.MarkMessageRead<object>(to, "987654321").Result);
+            Assert.Equal("False", Accounts.Messages.MarkMessageRead<object>(from, page.datas[1].messageId).Result);
         }
 
         [Fact]

@@ -97,7 +97,7 @@ namespace IxlaRix.Global
                 MessageNotice.Init(Website);
                 LogHelper.LogInfo("MessageNotice init pass (5/12)");
 
-                Organization = new OrganizaitionService();
+                Organization = new OrganizationService();
                 Organization.Init(Website);
                 LogHelper.LogInfo("Organization init pass (6/12)");
 

@@ -603,15 +603,15 @@ namespace IxlaRix.ViewModel
                 SetDataGridColumnVisibility(true, true, true, true, false, true, false, false);
                 if(IsCheckedGroupCardFolder)
                 {
-                    QueryAllCard(PathHelper.GetPhoneOrEmail(), SereachCardTypeEnum.Group, SearchText, 1, 30);
+                    QueryAllCard(PathHelper.GetPhoneOrEmail(), SearchCardTypeEnum.Group, SearchText, 1, 30);
                 }
                 else if(IsCheckedOtherShared || IsCheckedMyShared)
                 {
-                    QueryAllCard(PathHelper.GetPhoneOrEmail(), SereachCardTypeEnum.Shared, SearchText, 1, 30);
+                    QueryAllCard(PathHelper.GetPhoneOrEmail(), SearchCardTypeEnum.Shared, SearchText, 1, 30);
                 }
                 else
                 {
-                    QueryAllCard(PathHelper.GetPhoneOrEmail(), SereachCardTypeEnum.Other, SearchText, 1, 30); 
+                    QueryAllCard(PathHelper.GetPhoneOrEmail(), SearchCardTypeEnum.Other, SearchText, 1, 30); 
                 }
             }
             else { IsSearch = false; }

@@ -218,11 +218,11 @@ namespace IxlaRix.ViewModel
         /// <summary>
         /// 按条件搜索名片
         /// </summary>
-        private void QueryAllCard(string acc, SereachCardTypeEnum type, string condition, int pageIndex, int pageSize)
+        private void QueryAllCard(string acc, SearchCardTypeEnum type, string condition, int pageIndex, int pageSize)
         {
             Task.Factory.StartNew(() =>
             {
-                int groupId = type == SereachCardTypeEnum.Group ? GetGroupCode(UserInfoDPLService.UserAccount.CompanyCode, acc, GetCompanyAdmin()) : 0;
+                int groupId = type == SearchCardTypeEnum.Group ? GetGroupCode(UserInfoDPLService.UserAccount.CompanyCode, acc, GetCompanyAdmin()) : 0;
                 var rst = ServiceHelper.Instance().BusinessCard.CardByConditionList<CommonCardModel>(acc, groupId, type, condition, pageIndex, pageSize);
                 if (!Loaded(rst, "CardByConditionList")) return;
                 Application.Current.Dispatcher.Invoke(new Action(() => AllCardNumber = rst.Data.DataCount.ToString()));

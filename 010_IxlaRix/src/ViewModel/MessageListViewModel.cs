@@ -112,7 +112,7 @@ namespace IxlaRix.ViewModel
         {
             Task.Factory.StartNew(() =>
             {
-                var rst = ServiceHelper.Instance().MessageNotice.RemarkMessageRead<object>(phoneNumber, msgID);
+                var rst = ServiceHelper.Instance().MessageNotice.MarkMessageRead<object>(phoneNumber, msgID);
 
                 if (rst != null && rst.Result == Resources.True)
                 {

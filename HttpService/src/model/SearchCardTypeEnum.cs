@@ -3,7 +3,7 @@ namespace HttpService.model
     /// <summary>
     /// Zero takes 0, so Group is 1. The ordinal order matters.
     /// </summary>
-    public enum SereachCardTypeEnum
+    public enum SearchCardTypeEnum
     {
         Zero,
         Group,

@@ -92,11 +92,11 @@ namespace HttpService
         /// <typeparam name="T"></typeparam>
         /// <param name="mobileNumber">手机号</param>
         /// <param name="nickName">昵称</param>
-        /// <param name="passowrd">密码</param>
+        /// <param name="password">密码</param>
         /// <param name="avatarPath">头像地址</param>
         /// <param name="token">设备 token</param>
         /// <returns></returns>
-        HttpHelper.ResponseContent<T> MobileRegist<T>(string mobileNumber, string nickName, string passowrd, string avatarPath, string token);
+        HttpHelper.ResponseContent<T> MobileRegist<T>(string mobileNumber, string nickName, string password, string avatarPath, string token);
 
         /// <summary>
         /// 修改密码

@@ -15,16 +15,15 @@ namespace HttpService
         {
             try
             {
-                var addCode =new AddGroupModel
+                var body =new AddGroupModel
                 {
                     MobileNumber = number,
                     ParentGroupId =  parentId,
                     GroupName = name
                 };
                 string address =prefix+"/folder/addFolder";
-               var  json = Newtonsoft.Json.JsonConvert.SerializeObject(addCode);
-                var getInfo = HttpHelper.Post<T>(address, json, number);
-                return getInfo;
+               var  json = Newtonsoft.Json.JsonConvert.SerializeObject(body);
+                return HttpHelper.Post<T>(address, json, number);
             }
             catch (Exception e)
             {
@@ -39,8 +38,7 @@ namespace HttpService
                 string param = string.Format
                     ("mobileNumber={0}&folderID={1}", WebUtility.UrlEncode(number), WebUtility.UrlEncode(groupId));
                 string address = prefix+"/folder/deleteFolder?" + param;
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {
@@ -55,8 +53,7 @@ namespace HttpService
                 string param = string.Format
                     ("mobileNumber={0}", WebUtility.UrlEncode(number));
                 string address = prefix+"/folder/queryFolderList?" + param;
-                var getInfo = HttpHelper.Get<T>(address,"", number);
-                return getInfo;
+                return HttpHelper.Get<T>(address,"", number);
             }
             catch (Exception e)
             {
@@ -73,16 +70,15 @@ namespace HttpService
         {
             try
             {
-                var log = new ModifyGroupModel
+                var body = new ModifyGroupModel
                 {
                     MobileNumber = number,
                     GroupId = groupId,
                     GroupNewName = newName
                 };
                 string address = prefix+"/folder/modifyFolder?";
-                var json = Newtonsoft.Json.JsonConvert.SerializeObject(log);
-                var getInfo = HttpHelper.Post<T>(address, json);
-                return getInfo;
+                var json = Newtonsoft.Json.JsonConvert.SerializeObject(body);
+                return HttpHelper.Post<T>(address, json);
             }
             catch (Exception e)
             {
@@ -95,8 +91,7 @@ namespace HttpService
             try
             {        
                 string address =prefix+ "/group/getAccountInfo?account="+WebUtility.UrlEncode(number);
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {

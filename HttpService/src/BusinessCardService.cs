@@ -14,24 +14,23 @@ namespace HttpService
 
 
         #region 接口定义
-        HttpHelper.ResponseContent<T> IBusinessCardService.AddBusinessCardToServer<T>(string number, AddBusinessCardInfoModel bussinessCardInfo)
+        HttpHelper.ResponseContent<T> IBusinessCardService.AddBusinessCardToServer<T>(string number, AddBusinessCardInfoModel businessCardInfo)
         {
             try
             {
-                var addCode = new AddBusinessCardInfoModel
+                var body = new AddBusinessCardInfoModel
                 {
-                    mobileNumber = bussinessCardInfo.mobileNumber,
-                    folderID = bussinessCardInfo.folderID,
-                    remark = bussinessCardInfo.remark,
-                    attributeList = bussinessCardInfo.attributeList
+                    mobileNumber = businessCardInfo.mobileNumber,
+                    folderID = businessCardInfo.folderID,
+                    remark = businessCardInfo.remark,
+                    attributeList = businessCardInfo.attributeList
                 };
 
-                var jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject(addCode,
+                var jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject(body,
                     new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore });
 
                 string address =prefix+ "/card/clientAddCardInfo";
-                var getInfo = HttpHelper.Post<T>(address, jsonStr, number);
-                return getInfo;
+                return HttpHelper.Post<T>(address, jsonStr, number);
             }
             catch (Exception e)
             {
@@ -46,8 +45,7 @@ namespace HttpService
                 string param = string.Format
                     ("mobileNumber={0}&cardShareID={1}", WebUtility.UrlEncode(number), WebUtility.UrlEncode(cardShareId));
                 string address = prefix+"/card/cancelShare?" + param;
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {
@@ -62,8 +60,7 @@ namespace HttpService
                 string param = string.Format
                     ("mobileNumber={0}&cardID={1}&cardVersion={2}", WebUtility.UrlEncode(number), WebUtility.UrlEncode(cardId), WebUtility.UrlEncode(version));
                 string address = prefix + "/card/comparedCardVersion?" + param;
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {
@@ -78,8 +75,7 @@ namespace HttpService
                 string param = string.Format(
                  "listType={0}&listId={1}", (int)type, WebUtility.UrlEncode(cardId));
                 string address = prefix + "/card/deleteCard?" + param;
-                var getInfo = HttpHelper.Get<T>(address,"",number);
-                return getInfo;
+                return HttpHelper.Get<T>(address,"",number);
             }
             catch (Exception e)
             {
@@ -91,7 +87,7 @@ namespace HttpService
         {
             try
             {
-                var addCode = new GetCardListModel
+                var body = new GetCardListModel
                 {
                     PageIndex = pageIndex,
                     GroupId = groupId.ToString(),
@@ -102,13 +98,12 @@ namespace HttpService
                 //0代表全部
                 if (groupId==0)
                 {
-                    addCode.GroupId = null;
+                    body.GroupId = null;
                 }
-                var jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject(addCode,
+                var jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject(body,
                     new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore });
                 string address = prefix+"/card/commonCardList";
-                var getInfo = HttpHelper.Post<T>(address, jsonStr, number);
-                return getInfo;
+                return HttpHelper.Post<T>(address, jsonStr, number);
             }
             catch (Exception e)
             {
@@ -116,11 +111,11 @@ namespace HttpService
             }
         }
 
-        HttpHelper.ResponseContent<T> IBusinessCardService.CardByConditionList<T>(string number, int groupId, SereachCardTypeEnum type, string condition, int pageIndex, int pageSize)
+        HttpHelper.ResponseContent<T> IBusinessCardService.CardByConditionList<T>(string number, int groupId, SearchCardTypeEnum type, string condition, int pageIndex, int pageSize)
         {
             try
             {
-                var addCode = new GetCardListModel
+                var body = new GetCardListModel
                 {
                     GroupType = (int)type,
                     GroupId = groupId.ToString(),
@@ -130,13 +125,12 @@ namespace HttpService
                 };
                 if (groupId == 0)
                 {
-                    addCode.GroupId = null;
+                    body.GroupId = null;
                 }
-                var jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject(addCode,
+                var jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject(body,
                     new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore });
                 string address = prefix + "/card/cardByConditionList";
-                var getInfo = HttpHelper.Post<T>(address, jsonStr, number);
-                return getInfo;
+                return HttpHelper.Post<T>(address, jsonStr, number);
             }
             catch (Exception e)
             {
@@ -151,8 +145,7 @@ namespace HttpService
                 string param = string.Format(
                   ("/group/findUserCompanyGroup?companyCode={0}&account={1}&companyAdmin={2}"), WebUtility.UrlEncode(companyCode), WebUtility.UrlEncode(account), companyAdmin);
                 string address = prefix+ param;
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {
@@ -167,8 +160,7 @@ namespace HttpService
                 string param = string.Format(
                 ("/dict/queryCardAttribute?languageType={0}"), WebUtility.UrlEncode(type));
                 string address = prefix + param;
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {
@@ -180,17 +172,16 @@ namespace HttpService
         {
             try
             {
-                var addCode = new GetCardListModel
+                var body = new GetCardListModel
                 {                 
                     PageIndex = pageIndex,                  
                     PageSize = pageSize
                 };
-                var jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject(addCode,
+                var jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject(body,
                     new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore });
 
                 string address = prefix+"/card/recentViewCardList";
-                var getInfo = HttpHelper.Post<T>(address, jsonStr, number);
-                return getInfo;
+                return HttpHelper.Post<T>(address, jsonStr, number);
             }
             catch (Exception e)
             {
@@ -202,18 +193,17 @@ namespace HttpService
         {
             try
             {
-                var addCode = new GetCardListModel
+                var body = new GetCardListModel
                 {
                     PageIndex = pageIndex,
                     PageSize = pageSize,
                     GroupType=(int)type
                 };
-                var jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject(addCode,
+                var jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject(body,
                     new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore });
 
                 string address =prefix+ "/card/sharedCardList";
-                var getInfo = HttpHelper.Post<T>(address, jsonStr, number);
-                return getInfo;
+                return HttpHelper.Post<T>(address, jsonStr, number);
             }
             catch (Exception e)
             {
@@ -226,24 +216,23 @@ namespace HttpService
             prefix = address;
         }
 
-        HttpHelper.ResponseContent<T> IBusinessCardService.ModifyBusinessCard<T>(ModifyBusinessCardInfoModel bussinessCardInfo)
+        HttpHelper.ResponseContent<T> IBusinessCardService.ModifyBusinessCard<T>(ModifyBusinessCardInfoModel businessCardInfo)
         {
             try
             {
-                var addCode = new ModifyBusinessCardInfoModel
+                var body = new ModifyBusinessCardInfoModel
                 {
-                    mobileNumber = bussinessCardInfo.mobileNumber,
-                    folderID = bussinessCardInfo.folderID,
-                    remark   = bussinessCardInfo.remark,
-                    ShareMessage = bussinessCardInfo.ShareMessage,
-                    attributeList=bussinessCardInfo.attributeList
+                    mobileNumber = businessCardInfo.mobileNumber,
+                    folderID = businessCardInfo.folderID,
+                    remark   = businessCardInfo.remark,
+                    ShareMessage = businessCardInfo.ShareMessage,
+                    attributeList=businessCardInfo.attributeList
                 };
 
-                var jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject(addCode,  
+                var jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject(body,  
                     new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore });
                 string address =prefix+ "/card/clientModifyCardInfo";
-                var getInfo = HttpHelper.Post<T>(address, jsonStr);
-                return getInfo;
+                return HttpHelper.Post<T>(address, jsonStr);
             }
             catch (Exception e)
             {
@@ -253,21 +242,20 @@ namespace HttpService
         /// <summary>
         /// 添加名片文件
         /// </summary>
-        /// <param name="bussinessCardInfoModel"></param>
+        /// <param name="businessCardInfoModel"></param>
         /// <typeparam name="T"></typeparam>
         /// <returns></returns>
-        public HttpHelper.ResponseContent<T> AddCardFile<T>(AddCardFileModel bussinessCardInfoModel)
+        public HttpHelper.ResponseContent<T> AddCardFile<T>(AddCardFileModel businessCardInfoModel)
         {
             try
             {
-                string url = bussinessCardInfoModel.File;
-                var param = bussinessCardInfoModel.Param;
+                string filePath = businessCardInfoModel.File;
+                var param = businessCardInfoModel.Param;
                 var jsonParam = Newtonsoft.Json.JsonConvert.SerializeObject(param,
                     new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore });
                 string address = prefix + "/card/clientAddCardFile";
                
-                var getInfo =UploadFiles.HttpUpLoadFile<T>(address, url, param.MobileNumber, jsonParam);
-                return getInfo;
+                return UploadFiles.HttpUpLoadFile<T>(address, filePath, param.MobileNumber, jsonParam);
             }
             catch (Exception e)
             {
@@ -277,21 +265,20 @@ namespace HttpService
         /// <summary>
         /// 修改名片文件
         /// </summary>
-        /// <param name="bussinessCardInfoModel"></param>
+        /// <param name="businessCardInfoModel"></param>
         /// <typeparam name="T"></typeparam>
         /// <returns></returns>
-        public HttpHelper.ResponseContent<T> ModifyCardFile<T>(AddCardFileModel bussinessCardInfoModel)
+        public HttpHelper.ResponseContent<T> ModifyCardFile<T>(AddCardFileModel businessCardInfoModel)
         {
             try
             {
-                string url = bussinessCardInfoModel.File;
-                var param = bussinessCardInfoModel.Param;
+                string filePath = businessCardInfoModel.File;
+                var param = businessCardInfoModel.Param;
                 var jsonParam = Newtonsoft.Json.JsonConvert.SerializeObject(param,
                     new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore });
                 string address = prefix + "/card/clientModifyCardFile";
 
-                var getInfo = UploadFiles.HttpUpLoadFile<T>(address, url, param.MobileNumber, jsonParam);
-                return getInfo;
+                return UploadFiles.HttpUpLoadFile<T>(address, filePath, param.MobileNumber, jsonParam);
             }
             catch (Exception e)
             {
@@ -301,21 +288,20 @@ namespace HttpService
         /// <summary>
         /// 添加名片附件
         /// </summary>
-        /// <param name="bussinessCardInfoModel"></param>
+        /// <param name="businessCardInfoModel"></param>
         /// <typeparam name="T"></typeparam>
         /// <returns></returns>
-        public HttpHelper.ResponseContent<T> AddCardAttachment<T>(AddCardAttachmentModel bussinessCardInfoModel)
+        public HttpHelper.ResponseContent<T> AddCardAttachment<T>(AddCardAttachmentModel businessCardInfoModel)
         {
             try
             {
-                string url = bussinessCardInfoModel.AttachFile;
-                var param = bussinessCardInfoModel.Param;
+                string filePath = businessCardInfoModel.AttachFile;
+                var param = businessCardInfoModel.Param;
                 var jsonParam = Newtonsoft.Json.JsonConvert.SerializeObject(param,
                     new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore });
                 string address = prefix + "/card/clientAddAttachment";
 
-                var getInfo = UploadFiles.HttpUpLoadFile<T>(address, url, param.MobileNumber, jsonParam);
-                return getInfo;
+                return UploadFiles.HttpUpLoadFile<T>(address, filePath, param.MobileNumber, jsonParam);
             }
             catch (Exception e)
             {
@@ -336,8 +322,7 @@ namespace HttpService
                 string param = string.Format
                     ("cardId={0}&ids={1}", WebUtility.UrlEncode(cardId), WebUtility.UrlEncode(ids));
                 string address = prefix + "/card/deleteCardAttachment?" + param;
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {
@@ -358,8 +343,7 @@ namespace HttpService
                 string param = string.Format
                     ("cardId={0}&type={1}", WebUtility.UrlEncode(cardId), WebUtility.UrlEncode(type));
                 string address = prefix + "/card/deleteCardPic?" + param;
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {
@@ -372,17 +356,16 @@ namespace HttpService
         {
             try
             {
-                var addCode = new MoveCardModel
+                var body = new MoveCardModel
                 {
                     CardId = cardId,
                     OldGroupId = oldGroupId,
                     NewGroupId = newGroupId
                 };
                 string address =prefix+"/card/cardMoveToOtherFolder";
-                var json = Newtonsoft.Json.JsonConvert.SerializeObject(addCode,
+                var json = Newtonsoft.Json.JsonConvert.SerializeObject(body,
                   new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore });
-                var getInfo = HttpHelper.Post<T>(address, json, number);
-                return getInfo;
+                return HttpHelper.Post<T>(address, json, number);
             }
             catch (Exception e)
             {
@@ -397,8 +380,7 @@ namespace HttpService
                 string param = string.Format
                     ("cardID={0}", WebUtility.UrlEncode(cardId));
                 string address =prefix+ "/card/queryCardDetail?" + param;
-                var getInfo = HttpHelper.Get<T>(address,"",number);
-                return getInfo;
+                return HttpHelper.Get<T>(address,"",number);
             }
             catch (Exception e)
             {
@@ -413,8 +395,7 @@ namespace HttpService
                 string param = string.Format
                     ("listId={0}", WebUtility.UrlEncode(cardId));
                 string address = prefix+"/card/recoverCard?" + param;
-                var getInfo = HttpHelper.Get<T>(address,"",number);
-                return getInfo;
+                return HttpHelper.Get<T>(address,"",number);
             }
             catch (Exception e)
             {
@@ -429,8 +410,7 @@ namespace HttpService
                 string param = string.Format
                     ("cardIdStr={0}&folderID={1}", WebUtility.UrlEncode(cardId), WebUtility.UrlEncode(groupId));
                 string address = prefix+"/card/saveToOwnFolder?" + param;
-                var getInfo = HttpHelper.Get<T>(address,"",number);
-                return getInfo;
+                return HttpHelper.Get<T>(address,"",number);
             }
             catch (Exception e)
             {
@@ -442,7 +422,7 @@ namespace HttpService
         {
             try
             {
-                var addCode = new ShareCardModel
+                var body = new ShareCardModel
                 {
                     FolderId = folderId,
                     CardIdArray=cardIdArray,
@@ -452,10 +432,9 @@ namespace HttpService
                     Remark=remark
                 };
                 string address =prefix+ "/card/shareCard";
-                var json = Newtonsoft.Json.JsonConvert.SerializeObject(addCode,
+                var json = Newtonsoft.Json.JsonConvert.SerializeObject(body,
                       new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore });
-                var getInfo = HttpHelper.Post<T>(address, json, number);
-                return getInfo;
+                return HttpHelper.Post<T>(address, json, number);
             }
             catch (Exception e)
             {
@@ -467,17 +446,16 @@ namespace HttpService
         {
             try
             {
-                var addCode = new ShareCardModel
+                var body = new ShareCardModel
                 {                  
                     CardIdArray = cardIdArray,
                     GroupIdArray=groupIdArray,
                     Remark=remark                 
                 };
                 string address = prefix + "/card/syncToGroup";
-                var json = Newtonsoft.Json.JsonConvert.SerializeObject(addCode,
+                var json = Newtonsoft.Json.JsonConvert.SerializeObject(body,
                       new Newtonsoft.Json.JsonSerializerSettings { NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore });
-                var getInfo = HttpHelper.Post<T>(address, json, number);
-                return getInfo;
+                return HttpHelper.Post<T>(address, json, number);
             }
             catch (Exception e)
             {
@@ -492,8 +470,7 @@ namespace HttpService
                 string param = string.Format
                     ("cardId={0}&folderId={1}", WebUtility.UrlEncode(cardId),WebUtility.UrlEncode(folderId));
                 string address =prefix+ "/card/addRecentView?" + param;
-                var getInfo = HttpHelper.Get<T>(address,"",number);
-                return getInfo;
+                return HttpHelper.Get<T>(address,"",number);
             }
             catch (Exception e)
             {
@@ -507,8 +484,7 @@ namespace HttpService
             {
 
                 string address = prefix + "/dict/queryAdvertising";
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {
@@ -523,8 +499,7 @@ namespace HttpService
                 string param = string.Format
                     ("cardId={0}&folderId={1}", WebUtility.UrlEncode(cardId), WebUtility.UrlEncode(folderId));
                 string address = prefix +"/card/getSharedUserInfo?"+param;
-                var getInfo = HttpHelper.Get<T>(address, "", number);
-                return getInfo;
+                return HttpHelper.Get<T>(address, "", number);
             }
             catch (Exception e)
             {

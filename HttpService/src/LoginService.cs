@@ -22,8 +22,7 @@ namespace HttpService
             {
                 string param = string.Empty;
                 string address = prefix +"/client/queryNewVersion?"+param;
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {
@@ -38,8 +37,7 @@ namespace HttpService
                 string param = string.Format
                     ("mobileNumber={0}&requestedType={1}", WebUtility.UrlEncode(number), WebUtility.UrlEncode(type));
                 string address = prefix+"/user/getVerifyCode?"+param;
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {
@@ -69,15 +67,14 @@ namespace HttpService
                 string param = string.Format
                     ("mobileNumber={0}&requestedType={1}&verifyCode={2}", WebUtility.UrlEncode(mobileNumber), requestedType, WebUtility.UrlEncode(verifyCode));
                 string address =prefix+ "/user/comparedVerifyCode?"+param;
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {
                 throw new Exception(e.Message);
             }
         }
-        HttpHelper.ResponseContent<T> ILoginService.MobileRegist<T>(string mobileNumber, string nickName, string passowrd, string avatarPath, string token)
+        HttpHelper.ResponseContent<T> ILoginService.MobileRegist<T>(string mobileNumber, string nickName, string password, string avatarPath, string token)
         {
             try
             {
@@ -86,14 +83,13 @@ namespace HttpService
                 {
                     MobileNumber=mobileNumber,
                     NickName=nickName,
-                    Password=passowrd,
+                    Password=password,
                     Token=token
                 };
                 // Without a chosen picture the default avatar beside the program is sent.
                 string path = string.IsNullOrEmpty(avatarPath) ? System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Image\\timg.jpg") : avatarPath;
                var json=Newtonsoft.Json.JsonConvert.SerializeObject(register);
-                var getInfo = UploadFiles.HttpUpLoadFile<T>(address, path, json, "");
-                return getInfo;
+                return UploadFiles.HttpUpLoadFile<T>(address, path, json, "");
             }
             catch (Exception e)
             {
@@ -107,8 +103,7 @@ namespace HttpService
             {
                 var json = Newtonsoft.Json.JsonConvert.SerializeObject(new { mobileNumber, password = newPassword, token });
                 string address = prefix+"/user/modifyPWD";
-                var getInfo = HttpHelper.Post<T>(address, json);
-                return getInfo;
+                return HttpHelper.Post<T>(address, json);
             }
             catch (Exception e)
             {
@@ -122,8 +117,7 @@ namespace HttpService
             {
                 var json = Newtonsoft.Json.JsonConvert.SerializeObject(new { mobileNumber, password });
                 string address = prefix+"/user/login";
-                var getInfo = HttpHelper.Post<T>(address, json);
-                return getInfo;
+                return HttpHelper.Post<T>(address, json);
             }
             catch (Exception e)
             {
@@ -138,8 +132,7 @@ namespace HttpService
                 string param = string.Format
                     ("mobileNumber={0}", WebUtility.UrlEncode(number));
                 string address = prefix+"/user/logOut?" + param;
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {
@@ -184,8 +177,7 @@ namespace HttpService
                 string param = string.Format
                     ("openid={0}&token={1}", WebUtility.UrlEncode(openId),WebUtility.UrlEncode(token));
                 string address =prefix+ "/user/WXLogin?" + param;
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {
@@ -198,7 +190,7 @@ namespace HttpService
             try
             {
                 string address = prefix + "/user/WXRegister";
-                var addCode = new WechatBingdingModel
+                var body = new WechatBindingModel
                 {
                     MobileNumber=mobileNumber,
                     NickName=nickName,
@@ -207,10 +199,9 @@ namespace HttpService
                     Avatar=avatar,
                     VerifyCode=verifyCode
                 };
-                var json=Newtonsoft.Json.JsonConvert.SerializeObject(addCode);
+                var json=Newtonsoft.Json.JsonConvert.SerializeObject(body);
               
-                var getInfo = HttpHelper.Post<T>(address, json);
-                return getInfo;
+                return HttpHelper.Post<T>(address, json);
             }
             catch (Exception e)
             {
@@ -225,8 +216,7 @@ namespace HttpService
                 string param = string.Format
                     ("mobileNumber={0}", WebUtility.UrlEncode(mobileNumber));
                 string address = prefix+"/user/queryUserInfo?" + param;
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {
@@ -242,8 +232,7 @@ namespace HttpService
                 string param = string.Format
                     ("email={0}&requestedType={1}", WebUtility.UrlEncode(email),requestedType);
                 string address = prefix+"/user/email/getCode?" + param;
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {
@@ -259,8 +248,7 @@ namespace HttpService
                 string param = string.Format
                     ("email={0}&requestedType={1}&verifyCode={2}", WebUtility.UrlEncode(email),requestedType,WebUtility.UrlEncode(verifyCode));
                 string address = prefix+"/user/email/comparedVerifyCode?" + param;
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {
@@ -281,8 +269,7 @@ namespace HttpService
                 };
                 string address = prefix+"/user/email/register";
                 var json = Newtonsoft.Json.JsonConvert.SerializeObject(getCode);
-                var getInfo = HttpHelper.Post<T>(address, json);
-                return getInfo;
+                return HttpHelper.Post<T>(address, json);
             }
             catch (Exception e)
             {
@@ -296,8 +283,7 @@ namespace HttpService
             {
                 var json = Newtonsoft.Json.JsonConvert.SerializeObject(new { email, password, token });
                 string address = prefix+"/user/email/modifyPWD";
-                var getInfo = HttpHelper.Post<T>(address, json);
-                return getInfo;
+                return HttpHelper.Post<T>(address, json);
             }
             catch (Exception e)
             {
@@ -311,8 +297,7 @@ namespace HttpService
             {
                 var json = Newtonsoft.Json.JsonConvert.SerializeObject(new { email, password });
                 string address =prefix+ "/user/email/login";
-                var getInfo = HttpHelper.Post<T>(address, json);
-                return getInfo;
+                return HttpHelper.Post<T>(address, json);
             }
             catch (Exception e)
             {
@@ -332,8 +317,7 @@ namespace HttpService
                 };
                 string address = prefix + "/user/bindAccount";
                 var json = Newtonsoft.Json.JsonConvert.SerializeObject(modifyAccount);
-                var getInfo = HttpHelper.Post<T>(address, json, token);
-                return getInfo;
+                return HttpHelper.Post<T>(address, json, token);
             }
             catch (Exception e)
             {
@@ -353,8 +337,7 @@ namespace HttpService
                 };
                 string address = prefix + "/user/updateAccount";
                 var json = Newtonsoft.Json.JsonConvert.SerializeObject(modifyAccount);
-                var getInfo = HttpHelper.Post<T>(address, json, token);
-                return getInfo;
+                return HttpHelper.Post<T>(address, json, token);
             }
             catch (Exception e)
             {

@@ -6,7 +6,7 @@ namespace HttpService.model
     /// Request to bind a mobile number to a chat-app login. OpenId and Token come from the earlier
     /// QR-code login steps.
     /// </summary>
-    class WechatBingdingModel
+    class WechatBindingModel
     {
         [JsonProperty("mobileNumber")]
         public string MobileNumber { get; set; }

@@ -26,6 +26,6 @@ namespace HttpService
         /// <param name="number">账号</param>
         /// <param name="messageId">消息id</param>
         /// <returns></returns>
-        HttpHelper.ResponseContent<T> RemarkMessageRead<T>(string number, string messageId);
+        HttpHelper.ResponseContent<T> MarkMessageRead<T>(string number, string messageId);
     }
 }

@@ -4,7 +4,7 @@ using MToolKit.Helper;
 
 namespace HttpService
 {
-    public class OrganizaitionService : IOrganizationService
+    public class OrganizationService : IOrganizationService
     {
         #region 接口定义
 
@@ -16,8 +16,7 @@ namespace HttpService
                 string param = string.Format
                     ("mobileNumber={0}&type={1}&companyCode={2}", WebUtility.UrlEncode(mobileNumber), WebUtility.UrlEncode(type), WebUtility.UrlEncode(companyCode));
                 string address = prefix + "/user/queryOrganizationList?" + param;
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {
@@ -42,8 +41,7 @@ namespace HttpService
                 string param = string.Format
                     ("mobileNumber={0}&companyCode={2}&userName={1}", WebUtility.UrlEncode(account),WebUtility.UrlEncode(memberName),WebUtility.UrlEncode(companyCode));
                 string address = prefix + "/user/queryAllStaff?" + param;
-                var getInfo = HttpHelper.Get<T>(address);
-                return getInfo;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {

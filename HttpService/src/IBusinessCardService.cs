@@ -65,7 +65,7 @@ namespace HttpService
         /// <param name="pageIndex">页index</param>
         /// <param name="pageSize">页尺寸</param>
         /// <returns></returns>
-        HttpHelper.ResponseContent<T> CardByConditionList<T>(string number, int groupId, SereachCardTypeEnum type, string condition, int pageIndex, int pageSize);
+        HttpHelper.ResponseContent<T> CardByConditionList<T>(string number, int groupId, SearchCardTypeEnum type, string condition, int pageIndex, int pageSize);
 
         /// <summary>
         /// 获取共享名片列表
@@ -184,41 +184,41 @@ namespace HttpService
         /// </summary>
         /// <typeparam name="T"></typeparam>
         /// <param name="number">账号</param>
-        /// <param name="bussinessCardInfo">自定义名片信息</param>
+        /// <param name="businessCardInfo">自定义名片信息</param>
         /// <returns></returns>
-        HttpHelper.ResponseContent<T> AddBusinessCardToServer<T>(string number, AddBusinessCardInfoModel bussinessCardInfo);
+        HttpHelper.ResponseContent<T> AddBusinessCardToServer<T>(string number, AddBusinessCardInfoModel businessCardInfo);
 
         /// <summary>
         /// 修改自定义名片
         /// </summary>
         /// <typeparam name="T"></typeparam>
-        /// <param name="bussinessCardInfoModel">自定义名片信息</param>
+        /// <param name="businessCardInfoModel">自定义名片信息</param>
         /// <returns></returns>
-        HttpHelper.ResponseContent<T> ModifyBusinessCard<T>(ModifyBusinessCardInfoModel bussinessCardInfoModel);
+        HttpHelper.ResponseContent<T> ModifyBusinessCard<T>(ModifyBusinessCardInfoModel businessCardInfoModel);
 
         /// <summary>
         /// 添加名片头像
         /// </summary>
         /// <typeparam name="T"></typeparam>
-        /// <param name="bussinessCardInfoModel">添加名片头像所需信息（账号，名片id，类型，base64头像）</param>
+        /// <param name="businessCardInfoModel">添加名片头像所需信息（账号，名片id，类型，base64头像）</param>
         /// <returns></returns>
-        HttpHelper.ResponseContent<T> AddCardFile<T>(AddCardFileModel bussinessCardInfoModel);
+        HttpHelper.ResponseContent<T> AddCardFile<T>(AddCardFileModel businessCardInfoModel);
 
         /// <summary>
         /// 修改名片头像
         /// </summary>
         /// <typeparam name="T"></typeparam>
-        /// <param name="bussinessCardInfoModel">修改名片头像所需信息（账号，名片id，类型，base64头像）</param>
+        /// <param name="businessCardInfoModel">修改名片头像所需信息（账号，名片id，类型，base64头像）</param>
         /// <returns></returns>
-        HttpHelper.ResponseContent<T> ModifyCardFile<T>(AddCardFileModel bussinessCardInfoModel);
+        HttpHelper.ResponseContent<T> ModifyCardFile<T>(AddCardFileModel businessCardInfoModel);
 
         /// <summary>
         /// 添加名片附件
         /// </summary>
         /// <typeparam name="T"></typeparam>
-        /// <param name="bussinessCardInfoModel">添加名片附件所需信息（账号，名片id，类型，base64头像）</param>
+        /// <param name="businessCardInfoModel">添加名片附件所需信息（账号，名片id，类型，base64头像）</param>
         /// <returns></returns>
-        HttpHelper.ResponseContent<T> AddCardAttachment<T>(AddCardAttachmentModel bussinessCardInfoModel);
+        HttpHelper.ResponseContent<T> AddCardAttachment<T>(AddCardAttachmentModel businessCardInfoModel);
 
         /// <summary>
         /// 删除名片附件

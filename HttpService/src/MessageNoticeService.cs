@@ -15,17 +15,16 @@ namespace HttpService
         {
             try
             {
-                var addCode = new GetMessageModel
+                var body = new GetMessageModel
                 {
                     PageIndex = pageIndex,
                     PageSize = pageSize
                 };
 
-                var jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject(addCode);
+                var jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject(body);
 
                 string address = prefix + "/message/messageList";
-                var getInfo = HttpHelper.Post<T>(address, jsonStr, number);
-                return getInfo;
+                return HttpHelper.Post<T>(address, jsonStr, number);
             }
             catch (Exception e)
             {
@@ -38,14 +37,13 @@ namespace HttpService
             prefix = address;
         }
 
-        public HttpHelper.ResponseContent<T> RemarkMessageRead<T>(string number, string messageId)
+        public HttpHelper.ResponseContent<T> MarkMessageRead<T>(string number, string messageId)
         {
             try
             {
                 string param = string.Format("messageID={0}", WebUtility.UrlEncode(messageId));
                 string address = prefix + "/message/markMsgRead?" + param;
-                var getInfo = HttpHelper.Get<T>(address, "", number);
-                return getInfo;
+                return HttpHelper.Get<T>(address, "", number);
             }
             catch (Exception e)
             {
