@@ -34,7 +34,7 @@ namespace ImageProcService
         #region 事件
 
         /// <summary>
-        /// Raised with the string "BussinessCardProc" as sender and a BusinessCardProcArgs: once
+        /// Raised with the string "BusinessCardProc" as sender and a BusinessCardProcArgs: once
         /// with Status "start" before the request, once with "end" after it.
         /// </summary>
         public event EventHandler TencentRecognitionScheduleChanged;
@@ -63,12 +63,12 @@ namespace ImageProcService
 
                         // "start" goes out before the network call so listeners know which path is
                         // in progress while the request runs.
-                        TencentRecognitionScheduleChanged(@"BussinessCardProc", new BusinessCardProcArgs() { Status = "start", CurrentImagePath = path });
+                        TencentRecognitionScheduleChanged(@"BusinessCardProc", new BusinessCardProcArgs() { Status = "start", CurrentImagePath = path });
 
                         string result = businessCard(path);
                         // ProcResult holds the response serialized to JSON, or an empty string
                         // when anything in businessCard threw.
-                        TencentRecognitionScheduleChanged(@"BussinessCardProc", new BusinessCardProcArgs() { Status = "end", CurrentImagePath = path, ProcResult = result });
+                        TencentRecognitionScheduleChanged(@"BusinessCardProc", new BusinessCardProcArgs() { Status = "end", CurrentImagePath = path, ProcResult = result });
                     }
                 }
             });
@@ -95,12 +95,10 @@ namespace ImageProcService
                     SecretId = SecretID,
                     SecretKey = SecretKey
                 };
-
-                string result="";
                 ClientProfile clientProfile = new ClientProfile();
                 clientProfile.SignMethod = ClientProfile.SIGN_TC3SHA256;
                 HttpProfile httpProfile = new HttpProfile();
-                httpProfile.Endpoint = ("ocr.tencentcloudapi.com");
+                httpProfile.Endpoint = "ocr.tencentcloudapi.com";
                 httpProfile.Timeout = 10;
                 httpProfile.ReqMethod = "POST";
                 clientProfile.HttpProfile = httpProfile;
@@ -109,16 +107,12 @@ namespace ImageProcService
                 OcrClient client = new OcrClient(cred, "ap-guangzhou", clientProfile);
                 BusinessCardOCRRequest req = new BusinessCardOCRRequest();
 
-                string base64img;
-
-                base64img = getFileBase64(imagePath);
-                req.ImageBase64 = base64img;
+                req.ImageBase64 = getFileBase64(imagePath);
 
                 //收到响应
                 BusinessCardOCRResponse resp = client.BusinessCardOCRSync(req);
                 //序列化为json
-                result = AbstractModel.ToJsonString(resp);
-                return result;
+                return AbstractModel.ToJsonString(resp);
 
             }
             catch (Exception e)
@@ -149,9 +143,9 @@ namespace ImageProcService
                 // The single Read call and the int cast assume the whole file fits in one array
                 // shorter than int.MaxValue bytes.
                 filestream.Read(arr, 0, (int)filestream.Length);
-                string strbaser64 = Convert.ToBase64String(arr);
+                string base64 = Convert.ToBase64String(arr);
                 filestream.Close();
-                return strbaser64;
+                return base64;
             }
         } 
         #endregion

@@ -32,7 +32,7 @@ namespace ImageProcService
         {
             // Reports "end" for a path without sending any request, so listeners must accept a
             // null ProcResult as well as an empty one.
-            BaiduRecognitionScheduleChanged(@"BussinessCardProc", new BusinessCardProcArgs() { Status="end", CurrentImagePath=imagePath,ProcResult=null});
+            BaiduRecognitionScheduleChanged(@"BusinessCardProc", new BusinessCardProcArgs() { Status="end", CurrentImagePath=imagePath,ProcResult=null});
         }
 
         #region 字段
@@ -79,12 +79,12 @@ namespace ImageProcService
                     if (token != "" && waitProcImage.TryDequeue(out string path))
                     {
 
-                        BaiduRecognitionScheduleChanged(@"BussinessCardProc", new BusinessCardProcArgs() { Status = "start", CurrentImagePath = path  });
+                        BaiduRecognitionScheduleChanged(@"BusinessCardProc", new BusinessCardProcArgs() { Status = "start", CurrentImagePath = path  });
 
                         string result = businessCard(path);
                         // ProcResult is the raw response body text, or an empty string when the
                         // request threw.
-                        BaiduRecognitionScheduleChanged(@"BussinessCardProc", new BusinessCardProcArgs() { Status = "end", CurrentImagePath = path, ProcResult = result });
+                        BaiduRecognitionScheduleChanged(@"BusinessCardProc", new BusinessCardProcArgs() { Status = "end", CurrentImagePath = path, ProcResult = result });
 
 
 
@@ -146,19 +146,17 @@ namespace ImageProcService
                 string result;
 
                 // Uses whatever token the worker loop holds when this call starts.
-                string mUrl = host + "/rest/2.0/ocr/v1/business_card?access_token=" + token;
+                string url = host + "/rest/2.0/ocr/v1/business_card?access_token=" + token;
                 Encoding _encoding = Encoding.Default;
 
-                HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(mUrl);
+                HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(url);
                 request.Method = "post";
                 // HttpWebRequest.Timeout is in milliseconds, so this is 4 seconds.
                 request.Timeout = 4000;
                 request.KeepAlive = true;
                 request.ContentType = "application/x-www-form-urlencoded;charset:utf-8";
 
-                string base64img;
-
-                base64img = getFileBase64(imagePath);
+                string base64img = getFileBase64(imagePath);
 
                 // Base64 contains '+', '/' and '='. They are URL-encoded because a raw '+' in a
                 // form body decodes as a space.
@@ -206,9 +204,9 @@ namespace ImageProcService
                 // about 4/3 the size, for example 300 KB becomes 400 KB.
                 byte[] arr = new byte[filestream.Length];
                 filestream.Read(arr, 0, (int)filestream.Length);
-                string strbaser64 = Convert.ToBase64String(arr);
+                string base64 = Convert.ToBase64String(arr);
                 filestream.Close();
-                return strbaser64;
+                return base64;
             }
         } 
         #endregion
