@@ -52,24 +52,21 @@ namespace MControls.Controls
             get { return (Brush)GetValue(PressBrushProperty); }
         }
 
-        /// <summary>
-        /// Spelled "Forground"; setters in XAML must match.
-        /// </summary>
-        public static readonly DependencyProperty HoverForgroundBrushProperty = DependencyProperty.Register("HoverForgroundBrush", typeof(Brush), typeof(MButton), new PropertyMetadata(null));
-        public Brush HoverForgroundBrush
+        public static readonly DependencyProperty HoverForegroundBrushProperty = DependencyProperty.Register("HoverForegroundBrush", typeof(Brush), typeof(MButton), new PropertyMetadata(null));
+        public Brush HoverForegroundBrush
         {
-            set { this.SetValue(HoverForgroundBrushProperty, value); }
-            get { return (Brush)GetValue(HoverForgroundBrushProperty); }
+            set { this.SetValue(HoverForegroundBrushProperty, value); }
+            get { return (Brush)GetValue(HoverForegroundBrushProperty); }
         }
 
         /// <summary>
-        /// Spelled "Buttom"; the default of 0 gives square corners.
+        /// The default of 0 gives square corners.
         /// </summary>
-        public static readonly DependencyProperty ButtomCornerRadiusProperty = DependencyProperty.Register("ButtomCornerRadius", typeof(CornerRadius), typeof(MButton), new PropertyMetadata(new CornerRadius(0)));
-        public CornerRadius ButtomCornerRadius
+        public static readonly DependencyProperty ButtonCornerRadiusProperty = DependencyProperty.Register("ButtonCornerRadius", typeof(CornerRadius), typeof(MButton), new PropertyMetadata(new CornerRadius(0)));
+        public CornerRadius ButtonCornerRadius
         {
-            set { this.SetValue(ButtomCornerRadiusProperty, value); }
-            get { return (CornerRadius)GetValue(ButtomCornerRadiusProperty); }
+            set { this.SetValue(ButtonCornerRadiusProperty, value); }
+            get { return (CornerRadius)GetValue(ButtonCornerRadiusProperty); }
         }
 
         /// <summary>

@@ -201,9 +201,9 @@ namespace MControls.Controls
         {
             // Any parameter that is not a PasswordBox does nothing. Clearing raises
             // PasswordChanged, so a bound Password also becomes "".
-            var textbox = e.Parameter as PasswordBox;
-            if (textbox != null)
-                textbox.Password = "";
+            var passwordBox = e.Parameter as PasswordBox;
+            if (passwordBox != null)
+                passwordBox.Password = "";
         }
         #endregion
 

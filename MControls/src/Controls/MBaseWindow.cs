@@ -15,7 +15,7 @@ namespace MControls.Controls
     {
         private static RoutedCommand dragWindowCommand = new RoutedCommand("DragWindowCommand", typeof(MBaseWindow));
         private static RoutedCommand closeCommand = new RoutedCommand("CloseCommand", typeof(MBaseWindow));
-        private static RoutedCommand minisizeCommand = new RoutedCommand("MinisizeCommand", typeof(MBaseWindow));
+        private static RoutedCommand minimizeCommand = new RoutedCommand("MinimizeCommand", typeof(MBaseWindow));
         private static RoutedCommand normalsizeCommand = new RoutedCommand("NormalsizeCommand", typeof(MBaseWindow));
         private static RoutedCommand maxsizeCommand = new RoutedCommand("MaxsizeCommand", typeof(MBaseWindow));
 
@@ -33,9 +33,9 @@ namespace MControls.Controls
             get { return MBaseWindow.closeCommand; }
         }
 
-        public static RoutedCommand MinisizeCommand
+        public static RoutedCommand MinimizeCommand
         {
-            get { return MBaseWindow.minisizeCommand; }
+            get { return MBaseWindow.minimizeCommand; }
         }
 
         public static RoutedCommand NormalsizeCommand
@@ -65,7 +65,7 @@ namespace MControls.Controls
 
             this.CommandBindings.Add(new CommandBinding(MBaseWindow.dragWindowCommand, new ExecutedRoutedEventHandler(this.OnDragWindow)));
             this.CommandBindings.Add(new CommandBinding(MBaseWindow.closeCommand, new ExecutedRoutedEventHandler(this.OnClose)));
-            this.CommandBindings.Add(new CommandBinding(MBaseWindow.minisizeCommand, new ExecutedRoutedEventHandler(this.OnMinisize)));
+            this.CommandBindings.Add(new CommandBinding(MBaseWindow.minimizeCommand, new ExecutedRoutedEventHandler(this.OnMinimize)));
             this.CommandBindings.Add(new CommandBinding(MBaseWindow.normalsizeCommand, new ExecutedRoutedEventHandler(this.OnNormalsize)));
             this.CommandBindings.Add(new CommandBinding(MBaseWindow.maxsizeCommand, new ExecutedRoutedEventHandler(this.OnMaxsize)));
             // Keeps a maximized window from covering the full work area. For example, a 1936-wide
@@ -103,7 +103,7 @@ namespace MControls.Controls
             this.Close();
         }
 
-        private void OnMinisize(object sender, ExecutedRoutedEventArgs args)
+        private void OnMinimize(object sender, ExecutedRoutedEventArgs args)
         {
             this.WindowState = WindowState.Minimized;
         }
@@ -153,11 +153,8 @@ namespace MControls.Controls
         public static readonly DependencyProperty CloseBackgroundProperty =
             DependencyProperty.Register("CloseBackground", typeof(Brush), typeof(MBaseWindow), new PropertyMetadata(null));
 
-        /// <summary>
-        /// The name is spelled "Forground" here, so XAML and bindings must use that exact spelling.
-        /// </summary>
-        public static readonly DependencyProperty CloseForgroundProperty =
-            DependencyProperty.Register("CloseForground", typeof(Brush), typeof(MBaseWindow), new PropertyMetadata(null));
+        public static readonly DependencyProperty CloseForegroundProperty =
+            DependencyProperty.Register("CloseForeground", typeof(Brush), typeof(MBaseWindow), new PropertyMetadata(null));
 
         public static readonly DependencyProperty CloseHoverBackgroundProperty =
             DependencyProperty.Register("CloseHoverBackground", typeof(Brush), typeof(MBaseWindow), new PropertyMetadata(null));
@@ -179,7 +176,7 @@ namespace MControls.Controls
 
         public object TitleBarMenuRegion
         {
-            get { return (object)GetValue(TitleBarMenuRegionProperty); }
+            get { return GetValue(TitleBarMenuRegionProperty); }
             set { SetValue(TitleBarMenuRegionProperty, value); }
         }
 
@@ -213,10 +210,10 @@ namespace MControls.Controls
             set { SetValue(CloseBackgroundProperty, value); }
         }
 
-        public Brush CloseForground
+        public Brush CloseForeground
         {
-            get { return (Brush)GetValue(CloseForgroundProperty); }
-            set { SetValue(CloseForgroundProperty, value); }
+            get { return (Brush)GetValue(CloseForegroundProperty); }
+            set { SetValue(CloseForegroundProperty, value); }
         }
 
         public Brush CloseHoverBackground

@@ -13,7 +13,7 @@ namespace MControls.Controls
         /// </summary>
         private int timeout;
 
-        public int Tineout
+        public int Timeout
         {
             get { return timeout; }
             set { timeout = value; }

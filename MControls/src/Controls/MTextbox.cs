@@ -24,7 +24,7 @@ namespace MControls.Controls
 
         public static readonly DependencyProperty WaterMarkProperty = DependencyProperty.Register("WaterMark", typeof(string), typeof(MTextbox), new PropertyMetadata(null));
         public static readonly DependencyProperty CornerRadiusProperty = DependencyProperty.Register("CornerRadius", typeof(CornerRadius), typeof(MTextbox), new PropertyMetadata(new CornerRadius()));
-        public static readonly DependencyProperty IsDigtalTextBoxProperty = DependencyProperty.Register("IsDigtalTextBox", typeof(bool), typeof(MTextbox), new PropertyMetadata(false));
+        public static readonly DependencyProperty IsDigitalTextBoxProperty = DependencyProperty.Register("IsDigitalTextBox", typeof(bool), typeof(MTextbox), new PropertyMetadata(false));
         /// <summary>
         /// Zero, the default, or any negative value means no length limit.
         /// </summary>
@@ -39,10 +39,10 @@ namespace MControls.Controls
             get { return (CornerRadius)GetValue(CornerRadiusProperty); }
             set { SetValue(CornerRadiusProperty, value); }
         }
-        public bool IsDigtalTextBox
+        public bool IsDigitalTextBox
         {
-            get { return (bool)GetValue(IsDigtalTextBoxProperty); }
-            set { SetValue(IsDigtalTextBoxProperty, value); }
+            get { return (bool)GetValue(IsDigitalTextBoxProperty); }
+            set { SetValue(IsDigitalTextBoxProperty, value); }
         }
 
         public int MaxInputLength
@@ -76,7 +76,7 @@ namespace MControls.Controls
             base.OnGotFocus(e);
             // Pasting does not raise PreviewTextInput, so pasted data gets its own check. Only
             // text made entirely of digits is accepted; non-text data is refused.
-            if (IsDigtalTextBox && !hasPastingHandler)
+            if (IsDigitalTextBox && !hasPastingHandler)
             {
                 hasPastingHandler = true;
                 //① 控制复制性粘贴  
@@ -103,7 +103,7 @@ namespace MControls.Controls
         protected override void OnPreviewKeyDown(KeyEventArgs e)
         {
             base.OnPreviewKeyDown(e);
-            if (IsDigtalTextBox)
+            if (IsDigitalTextBox)
             {
                 // In a TextBox, Space does not reach OnPreviewTextInput, so it is blocked at the
                 // key level instead.
@@ -118,7 +118,7 @@ namespace MControls.Controls
         protected override void OnPreviewTextInput(TextCompositionEventArgs e)
         {
             base.OnPreviewTextInput(e);
-            if (IsDigtalTextBox)
+            if (IsDigitalTextBox)
             {
                 // char.IsDigit accepts any Unicode decimal digit, not only 0 to 9.
                 if (!isNumeric(e.Text))
@@ -150,10 +150,10 @@ namespace MControls.Controls
         /// </summary>
         protected override void OnPreviewMouseWheel(MouseWheelEventArgs e)
         {
-            MouseWheelEventArgs ef = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
-            ef.RoutedEvent = MouseWheelEvent;
-            ef.Source = this;
-            this.RaiseEvent(ef);
+            MouseWheelEventArgs args = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
+            args.RoutedEvent = MouseWheelEvent;
+            args.Source = this;
+            this.RaiseEvent(args);
         }
 
 
