@@ -68,7 +68,7 @@ namespace SQLService
                     {
                         // True only when exactly one row is affected; a statement touching zero or
                         // several rows, or DDL reporting zero, returns false.
-                        return cmd.ExecuteNonQuery() == 1 ? true : false;
+                        return cmd.ExecuteNonQuery() == 1;
                     }
                 }
             }
@@ -119,9 +119,9 @@ namespace SQLService
                 using (var conn = new SQLiteConnection(ConnectionString))
                 {
                     conn.Open();
-                    SQLiteDataAdapter command = new SQLiteDataAdapter(sql, conn);
+                    SQLiteDataAdapter adapter = new SQLiteDataAdapter(sql, conn);
                     // Results land in a table named "ds"; callers reading by name must use it.
-                    command.Fill(ds, "ds");
+                    adapter.Fill(ds, "ds");
                     return ds;
                 }
             }

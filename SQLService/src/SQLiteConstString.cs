@@ -14,7 +14,7 @@ namespace SQLService
         /// only when the insert gives no id; a supplied id that already exists makes the insert
         /// fail.
         /// </summary>
-        public const string CreateBussinessCardString = "CREATE TABLE IF NOT EXISTS [ts_card_info] ([card_id] INTEGER  NOT NULL PRIMARY KEY,[card_front_path] VARCHAR(1024)  NULL,[card_front_thumb] VARCHAR(1024)  NULL,[card_back_path] VARCHAR(1024)  NULL,[card_back_thumb] VARCHAR(1024)  NULL,[card_message] VARCHAR(1024)  NULL,[card_remark] VARCHAR(1024)  NULL,[card_version] VARCHAR(4)  NULL,[folder_id] BIGINT(20)  NULL,[status] VARCHAR(2)  NULL,[create_user_id] INTEGER(11)  NULL,[create_user] VARCHAR(50)  NULL,[create_date] TIMESTAMP  NULL,[update_user] VARCHAR(50)  NULL,[update_date] TIMESTAMP  NULL);";
+        public const string CreateBusinessCardString = "CREATE TABLE IF NOT EXISTS [ts_card_info] ([card_id] INTEGER  NOT NULL PRIMARY KEY,[card_front_path] VARCHAR(1024)  NULL,[card_front_thumb] VARCHAR(1024)  NULL,[card_back_path] VARCHAR(1024)  NULL,[card_back_thumb] VARCHAR(1024)  NULL,[card_message] VARCHAR(1024)  NULL,[card_remark] VARCHAR(1024)  NULL,[card_version] VARCHAR(4)  NULL,[folder_id] BIGINT(20)  NULL,[status] VARCHAR(2)  NULL,[create_user_id] INTEGER(11)  NULL,[create_user] VARCHAR(50)  NULL,[create_date] TIMESTAMP  NULL,[update_user] VARCHAR(50)  NULL,[update_date] TIMESTAMP  NULL);";
 
         /// <summary>
         /// The UNIQUE pair (card_id, card_attachment_path) makes a second insert of the same path
