@@ -19,7 +19,7 @@ namespace TwainService
         {
             // Subscribing again on each call adds another handler, so listeners would be notified
             // once per InitTwain call.
-            TwainHelper.EventScanClosed += CmTWAINHelper_EventScanClosed;
+            TwainHelper.EventScanClosed += TwainHelper_EventScanClosed;
 
             var result = new List<string>();
             //获取扫描仪个数
@@ -41,7 +41,7 @@ namespace TwainService
             return result;
         }
 
-        bool ITwainService.ScanPic(string perfix, string path, int scannerIndex)
+        bool ITwainService.ScanPic(string prefix, string path, int scannerIndex)
         {
             // Created before SetSavePath so the native side gets an existing directory.
             if (!Directory.Exists(path))
@@ -58,8 +58,8 @@ namespace TwainService
             TwainHelper.SetCurImageTypeProperty(0);
 
             //保存文件时，前缀设置
-            var szPerfix = new StringBuilder(perfix);
-            TwainHelper.SetNamePrefix(szPerfix);
+            var szPrefix = new StringBuilder(prefix);
+            TwainHelper.SetNamePrefix(szPrefix);
             //设置文件名中整数部分，如先保存image1，然后image2,
             var szIndex = new StringBuilder("0");
             // Page numbering restarts at 0 on every scan.
@@ -83,13 +83,12 @@ namespace TwainService
                         info.Delete();
                 }
 
-                var ret = TwainHelper.Scan();
-                return ret;
+                return TwainHelper.Scan();
             }
             return false;
         }
 
-        private void CmTWAINHelper_EventScanClosed(object sender, EventArgs e)
+        private void TwainHelper_EventScanClosed(object sender, EventArgs e)
         {
             EventScanClosed?.Invoke(sender, e);
         }

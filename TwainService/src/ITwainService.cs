@@ -18,10 +18,10 @@ namespace TwainService
         /// <summary>
         /// 扫描图像
         /// </summary>
-        /// <param name="perfix">扫描文档名中“前缀”部分（不含下划线）</param>
+        /// <param name="prefix">扫描文档名中“前缀”部分（不含下划线）</param>
         /// <param name="path">扫描文档保存的路径</param>
         /// <param name="scannerIndex">扫描仪索引</param>
         /// <returns>true扫描成功,false扫描失败</returns>
-        bool ScanPic(string perfix, string path, int scannerIndex);
+        bool ScanPic(string prefix, string path, int scannerIndex);
     }
 }
