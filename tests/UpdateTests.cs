@@ -69,7 +69,7 @@ namespace IxlaRix.Tests
             string saved = null;
             var done = new ManualResetEventSlim();
             UpdateLib.HttpHelper.ProgressChanged += (s, e) => { if (e.CurrentValue == 100) whole.Set(); };
-            UpdateLib.HttpHelper.DownloadComplate += (s, e) => { saved = e.UpdatePackPath; done.Set(); };
+            UpdateLib.HttpHelper.DownloadComplete += (s, e) => { saved = e.UpdatePackPath; done.Set(); };
             string target = Path.Combine(program, "package.zip");
             UpdateLib.HttpHelper.DownLoadFile(StandIn.Url + "/releases/" + Package, target);
 

@@ -14,8 +14,7 @@ namespace UpdateLib
             {
                 using (HttpClient client = new HttpClient() { Timeout = new TimeSpan(0, 0, 5) })
                 {
-                    String resultContent = client.GetStringAsync(url).Result;
-                    return resultContent;
+                    return client.GetStringAsync(url).Result;
                 }
             }
             catch (Exception e)
@@ -34,10 +33,10 @@ namespace UpdateLib
             DownClient.DownloadDataAsync(new Uri(url));
         }
 
-        public delegate void OnDownloadComplate(object sender, DownloadComplateEventArgs e);
+        public delegate void OnDownloadComplete(object sender, DownloadCompleteEventArgs e);
         public delegate void OnProgressChanged(object sender, DownloadProgressChangedEventArgs e);
         public static event OnProgressChanged ProgressChanged;
-        public static event OnDownloadComplate DownloadComplate;
+        public static event OnDownloadComplete DownloadComplete;
         
         static string SavePath = string.Empty;
 
@@ -49,8 +48,8 @@ namespace UpdateLib
                 try
                 {
                     // Without a content length (-1) the share is unknown and reported as 0.
-                    int CurrentValue = e.TotalBytesToReceive > 0 ? (int)(e.BytesReceived * 100f / e.TotalBytesToReceive) : 0;
-                    ProgressChanged(null, new DownloadProgressChangedEventArgs() { CurrentValue = CurrentValue });
+                    int currentValue = e.TotalBytesToReceive > 0 ? (int)(e.BytesReceived * 100f / e.TotalBytesToReceive) : 0;
+                    ProgressChanged(null, new DownloadProgressChangedEventArgs() { CurrentValue = currentValue });
                 }
                 catch (Exception ex)
                 {
@@ -71,16 +70,16 @@ namespace UpdateLib
                     bw.Flush();
                 }
 
-                if (DownloadComplate != null)
+                if (DownloadComplete != null)
                 {
-                    DownloadComplate(null, new DownloadComplateEventArgs() { UpdatePackPath = SavePath });
+                    DownloadComplete(null, new DownloadCompleteEventArgs() { UpdatePackPath = SavePath });
                 }
             }
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
                 // A failed or cancelled download completes too, without a package path.
-                DownloadComplate?.Invoke(null, new DownloadComplateEventArgs());
+                DownloadComplete?.Invoke(null, new DownloadCompleteEventArgs());
             }
 
         }

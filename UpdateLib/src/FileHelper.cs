@@ -99,8 +99,8 @@ namespace UpdateLib
         {
             if (File.Exists(iniFilePath))
             {
-                long OpStation = WritePrivateProfileString(Section, Key, Value, iniFilePath);
-                if (OpStation == 0)
+                long ret = WritePrivateProfileString(Section, Key, Value, iniFilePath);
+                if (ret == 0)
                 {
                     return false;
                 }

@@ -7,7 +7,7 @@ namespace UpdateLib
         public int CurrentValue { get; set; }
     }
 
-    public class DownloadComplateEventArgs : EventArgs
+    public class DownloadCompleteEventArgs : EventArgs
     {
         public String UpdatePackPath { get; set; }
     }

@@ -12,7 +12,7 @@ namespace UpdateLib
 {
     public static class UpdateHelper
     {
-        public static string UpdateTemDirPath = "Update";
+        public static string UpdateTempDirPath = "Update";
 
         static List<string> updateFiles = new List<string>() { "MToolKit.MVVM.dll", "Newtonsoft.Json.dll", "System.Net.Http.dll", 
                                                                "System.Windows.Interactivity.dll", "Update.exe", "UpdateLib.dll", "UpdateSetting.xml" };
@@ -34,16 +34,16 @@ namespace UpdateLib
             mainAppRunDir = appRunPath;
             currentAppName = appName;
             currentAppVer = appVer;
-            UpdateSetting config = ReadSoft<UpdateSetting>();
-            string url = CombieUrl(config, appVer);
+            UpdateSetting config = ReadSetting<UpdateSetting>();
+            string url = CombineUrl(config, appVer);
             string result = HttpHelper.Get(url);
             requestResult = result;
-            return string.IsNullOrEmpty(result) ? false : true;
+            return !string.IsNullOrEmpty(result);
         }
 
         public static void RunUpdateApp(string language)
         {
-            string updateAppRunDir = Path.Combine(mainAppRunDir, UpdateTemDirPath);
+            string updateAppRunDir = Path.Combine(mainAppRunDir, UpdateTempDirPath);
 
             //Base64编码，采用系统默认编码方式
             byte[] bVersionInfo = System.Text.Encoding.Default.GetBytes(requestResult);
@@ -73,7 +73,7 @@ namespace UpdateLib
         }
 
         #region 读取更新配置
-        private static T ReadSoft<T>()
+        private static T ReadSetting<T>()
         {
             Type type = typeof(T);
             object obj = Activator.CreateInstance(type);
@@ -125,10 +125,9 @@ namespace UpdateLib
             return Convert.ToInt64((DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds).ToString();
         }
                 
-        private static string CombieUrl(UpdateSetting updateSetting, string appVer)
+        private static string CombineUrl(UpdateSetting updateSetting, string appVer)
         {
-            string url = updateSetting.UpdateUrl + "&ver=" + appVer + "&scope=" + updateSetting.Scope + "&_=" + GetTimeStamp();
-            return url;
+            return updateSetting.UpdateUrl + "&ver=" + appVer + "&scope=" + updateSetting.Scope + "&_=" + GetTimeStamp();
         }
 
     }
