@@ -74,7 +74,7 @@ namespace IxlaRix
         {
             try
             {
-                MToolkit.Log.LogHelper.LogInfo("Downlaod New Version Start");
+                MToolkit.Log.LogHelper.LogInfo("Download New Version Start");
 
                 url = url.Replace("\"", "");
                 string path = TempDir + "\\" + url.Split('/').Last();
@@ -104,7 +104,7 @@ namespace IxlaRix
             }
             catch (Exception ex)
             {
-                MToolkit.Log.LogHelper.LogError("Downlaod Error:" + ex.Message);
+                MToolkit.Log.LogHelper.LogError("Download Error:" + ex.Message);
                 return null;
             }
         }

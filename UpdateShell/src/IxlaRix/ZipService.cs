@@ -21,7 +21,7 @@ namespace IxlaRix
         }
 
         public event EventHandler InstallCompleted;
-        public event EventHandler InsallFailed;
+        public event EventHandler InstallFailed;
 
         public void SetPath( string zipPath, string appPath )
         {
@@ -42,7 +42,7 @@ namespace IxlaRix
             {
                 if ( string.IsNullOrEmpty(DecompressionPath) )
                 {
-                    InsallFailed?.Invoke( this, new EventArgs() );
+                    InstallFailed?.Invoke( this, new EventArgs() );
                     return;
                 }
 
@@ -74,7 +74,7 @@ namespace IxlaRix
             {
                 MToolkit.Log.LogHelper.LogError( "Decompression error"
                                             + ex.StackTrace + "\nMessage:" + ex.Message );
-                InsallFailed?.Invoke( this, new EventArgs() );
+                InstallFailed?.Invoke( this, new EventArgs() );
             }
         }
     }

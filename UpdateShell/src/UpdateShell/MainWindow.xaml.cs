@@ -55,7 +55,7 @@ namespace UpdateShell
             #endregion
 
             // 检测是否有进程
-            if (CtrlMainApp())
+            if (HasRunningInstance())
             {
                 LogHelper.LogInfo("Have a Shell Running, Run OldIxlarix");
                 Environment.Exit(0);
@@ -91,7 +91,7 @@ namespace UpdateShell
         {
             StartTickTimer();
             string zipPath = HttpHelper.Download(CurrVerPath);
-            LogHelper.LogInfo("Downlaod New Version End");
+            LogHelper.LogInfo("Download New Version End");
 
             try
             {
@@ -118,9 +118,9 @@ namespace UpdateShell
                     Environment.Exit(0);
                 }
             }
-            catch (Exception ai)
+            catch (Exception ex)
             {
-                LogHelper.LogError("UpDate Error:" + ai);
+                LogHelper.LogError("UpDate Error:" + ex);
             }
         }
 
@@ -139,17 +139,17 @@ namespace UpdateShell
 
         private void StartTickTimer()
         {
-            DispatcherTimer pass = new DispatcherTimer();
-            pass.Interval = new TimeSpan(0, 0, 2);
-            pass.Tick += new System.EventHandler(Timer_Tick);
-            pass.Start();
+            DispatcherTimer timer = new DispatcherTimer();
+            timer.Interval = new TimeSpan(0, 0, 2);
+            timer.Tick += new System.EventHandler(Timer_Tick);
+            timer.Start();
         }
 
         private void Timer_Tick(object sender, EventArgs e)
         {
-            DispatcherTimer pass = sender as DispatcherTimer;
-            pass.Stop();
-            pass.Tick -= Timer_Tick;
+            DispatcherTimer timer = sender as DispatcherTimer;
+            timer.Stop();
+            timer.Tick -= Timer_Tick;
 
             IsTime = true;
             if (IsClose)
@@ -190,7 +190,7 @@ namespace UpdateShell
         /// <summary>
         /// 维持进程
         /// </summary>
-        private static bool CtrlMainApp()
+        private static bool HasRunningInstance()
         {
             string currentProcessName = Process.GetCurrentProcess().ProcessName; // 获得当前进程名称
             Process[] processes = Process.GetProcessesByName(currentProcessName); // 获得进程数组
@@ -216,9 +216,6 @@ namespace UpdateShell
             // 对于以前的版本，虽然有Version.xml，但是信息不全
             if (version.LocalVersion == null)
             {
-                DirectoryInfo directory = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-                DirectoryInfo[] dirArr = directory.GetDirectories();
-                string ver = string.Empty;
                 version.LocalVersion = "1.0.0";
             }
 

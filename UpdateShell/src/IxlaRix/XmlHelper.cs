@@ -25,10 +25,10 @@ namespace IxlaRix
         public static void Write<T>( T models, string path,
                                         IOProgressHandler progressChanged = null)
         {
-            string direcoty = Path.GetDirectoryName( path );
+            string directory = Path.GetDirectoryName( path );
 
-            if ( !Directory.Exists( direcoty ) )
-                Directory.CreateDirectory( direcoty );
+            if ( !Directory.Exists( directory ) )
+                Directory.CreateDirectory( directory );
 
             XmlSerializer serializer
                 = XmlSerializer.FromTypes( new Type[] { typeof( T ) } )[0];

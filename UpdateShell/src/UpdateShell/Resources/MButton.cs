@@ -91,30 +91,30 @@ namespace UpdateShell.Resources
 
 
         //鼠标悬浮状态的前景色
-        public static readonly DependencyProperty HoverForgroundBrushProperty =
-            DependencyProperty.Register( "HoverForgroundBrush",
+        public static readonly DependencyProperty HoverForegroundBrushProperty =
+            DependencyProperty.Register( "HoverForegroundBrush",
                 typeof( Brush ),
                 typeof( MButton ),
                 new PropertyMetadata()
                 );
-        public Brush HoverForgroundBrush
+        public Brush HoverForegroundBrush
         {
-            get { return ( Brush )GetValue( HoverForgroundBrushProperty ); }
-            set { SetValue( HoverForgroundBrushProperty, value ); }
+            get { return ( Brush )GetValue( HoverForegroundBrushProperty ); }
+            set { SetValue( HoverForegroundBrushProperty, value ); }
         }
 
 
         //圆角半径
-        public static readonly DependencyProperty ButtomCornerRadiusProperty =
-            DependencyProperty.Register( "ButtomCornerRadius",
+        public static readonly DependencyProperty ButtonCornerRadiusProperty =
+            DependencyProperty.Register( "ButtonCornerRadius",
                 typeof( CornerRadius ),
                 typeof( MButton ),
                 new PropertyMetadata( new CornerRadius( 0 ) )
                 );
-        public CornerRadius ButtomCornerRadius
+        public CornerRadius ButtonCornerRadius
         {
-            get { return ( CornerRadius )GetValue( ButtomCornerRadiusProperty ); }
-            set { SetValue( ButtomCornerRadiusProperty, value ); }
+            get { return ( CornerRadius )GetValue( ButtonCornerRadiusProperty ); }
+            set { SetValue( ButtonCornerRadiusProperty, value ); }
         }
 
 
