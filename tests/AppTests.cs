@@ -36,7 +36,7 @@ namespace IxlaRix.Tests
         {
             string phone = Accounts.NewPhone();
             HistoryLoginPoolModel.GetInstance().AddHistoryLoginModel("Nick", "p@ss word", phone);
-            HistoryLoginPoolModel.SaveHistotyLoginList();
+            HistoryLoginPoolModel.SaveHistoryLoginList();
 
             var saved = HistoryLoginPoolModel.GetInstance().LoadHistoryLoginList().Single(p => p.Mobile == phone);
             Assert.NotEqual("p@ss word", saved.Password);
@@ -48,10 +48,10 @@ namespace IxlaRix.Tests
             {
                 SoftwareInfoModel.Instance.GetSysConfigUrl = "http://other.example";
                 HistoryLoginPoolModel.GetInstance().AddHistoryLoginModel("Other", "pw", phone);
-                HistoryLoginPoolModel.SaveHistotyLoginList();
+                HistoryLoginPoolModel.SaveHistoryLoginList();
                 SoftwareInfoModel.Instance.GetSysConfigUrl = server;
                 Assert.DoesNotContain(HistoryLoginPoolModel.GetInstance().LoadHistoryLoginList(), p => p.Number == "Other");
-                HistoryLoginPoolModel.SaveHistotyLoginList();
+                HistoryLoginPoolModel.SaveHistoryLoginList();
                 SoftwareInfoModel.Instance.GetSysConfigUrl = "http://other.example";
                 Assert.Contains(HistoryLoginPoolModel.GetInstance().LoadHistoryLoginList(), p => p.Number == "Other");
             }

@@ -115,7 +115,7 @@ namespace IxlaRix.Tests
             Assert.Equal("True", Accounts.Cards.ModifyBusinessCard<object>(modify).Result);
             Assert.False(Accounts.Cards.CompareCardVersion<bool>(phone, first, "1").Data);
             Assert.Equal("Alicia", Accounts.Cards.QueryCardDetailInfo<CardDetailModel>(phone, first).Data.attributeList[0].detailInfoArray[0]);
-            Assert.Equal(8, Accounts.Cards.GetDefalutCardInfo<DefaultCardInfoModel[]>("0").Data.Length);
+            Assert.Equal(8, Accounts.Cards.GetDefaultCardInfo<DefaultCardInfoModel[]>("0").Data.Length);
 
             Assert.Equal("True", Accounts.Cards.AddRecentView<object>(phone, first, DefaultFolder).Result);
             var recent = Accounts.Cards.GetRecentViewList<RecentCardModel>(phone, 1, 30).Data;

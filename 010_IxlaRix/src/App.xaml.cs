@@ -186,7 +186,7 @@ namespace IxlaRix
                     SoftwareInfoModel.Instance.Language = "en-us";
                 }
             }
-            LogHelper.LogInfo("load languaue pass (1/12)");
+            LogHelper.LogInfo("load language pass (1/12)");
         }
     }
 }

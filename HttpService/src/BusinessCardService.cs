@@ -153,7 +153,7 @@ namespace HttpService
             }
         }
 
-        HttpHelper.ResponseContent<T> IBusinessCardService.GetDefalutCardInfo<T>(string type)
+        HttpHelper.ResponseContent<T> IBusinessCardService.GetDefaultCardInfo<T>(string type)
         {
             try
             {

@@ -152,7 +152,7 @@ namespace HttpService
         /// <typeparam name="T"></typeparam>
         /// <param name="type">名片类型</param>
         /// <returns></returns>
-        HttpHelper.ResponseContent<T> GetDefalutCardInfo<T>(string type);
+        HttpHelper.ResponseContent<T> GetDefaultCardInfo<T>(string type);
 
         /// <summary>
         /// 分享名片至指定群组或个人

@@ -9,7 +9,7 @@ namespace IxlaRix.Global
     public class SWebClient : WebClient
     {
         private int timeout;
-        public int Tineout
+        public int Timeout
         {
             get
             {

@@ -3,7 +3,7 @@ using System.ComponentModel;
 namespace IxlaRix.Model
 {
     /// <summary>
-    /// Only IsCheck, CardThumbPath and IsShowCradMorePopup raise PropertyChanged. The other
+    /// Only IsCheck, CardThumbPath and IsShowCardMorePopup raise PropertyChanged. The other
     /// properties send no notice, so a bound view does not see later changes to them.
     /// </summary>
     public class CardDataGridModel : INotifyPropertyChanged
@@ -11,7 +11,7 @@ namespace IxlaRix.Model
         #region Private Field
         private bool isCheck;
         private string cardThumbPath;
-        private bool isShowCradMorePopup;
+        private bool isShowCardMorePopup;
         public bool IsCheck
         {
             get
@@ -72,13 +72,13 @@ namespace IxlaRix.Model
         #endregion
 
         #region Public Field
-        public bool IsShowCradMorePopup
+        public bool IsShowCardMorePopup
         {
-            get => isShowCradMorePopup;
+            get => isShowCardMorePopup;
             set
             {
-                isShowCradMorePopup = value;
-                RaisePropertyChanged("IsShowCradMorePopup");
+                isShowCardMorePopup = value;
+                RaisePropertyChanged("IsShowCardMorePopup");
             }
         }
         #endregion

@@ -54,7 +54,7 @@ namespace IxlaRix.Model
         /// <summary>
         /// 保存所有登录列表
         /// </summary>
-        public static void SaveHistotyLoginList()
+        public static void SaveHistoryLoginList()
         {
             // The folder is created first because the XML write needs it to exist.
             string dirPath = PathHelper.GetApplicationDataPath() + "\\IxlaRixData";

@@ -4,7 +4,7 @@ using System.ComponentModel;
 namespace IxlaRix.Model
 {
     /// <summary>
-    /// Only IsReaded raises a change notification; the view does not see changes to Content or
+    /// Only IsRead raises a change notification; the view does not see changes to Content or
     /// MsgId after binding.
     /// </summary>
     public class MessageModel : INotifyPropertyChanged
@@ -13,20 +13,20 @@ namespace IxlaRix.Model
 
         public String MsgId { get; set; }
 
-        private Boolean isReaded { get; set; }
+        private Boolean isRead { get; set; }
 
-        public Boolean IsReaded
+        public Boolean IsRead
         {
             get
             {
-                return this.isReaded;
+                return this.isRead;
             }
 
             set
             {
                 // Raises even when the value is unchanged.
-                this.isReaded = value;
-                this.RaisePropertyChanged("IsReaded");
+                this.isRead = value;
+                this.RaisePropertyChanged("IsRead");
             }
 
         }

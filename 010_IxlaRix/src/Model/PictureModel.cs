@@ -6,6 +6,6 @@ namespace IxlaRix.Model
     public class PictureModel
     {
         public string Path { get; set; }
-        public int CurrentAngel { get; set; }
+        public int CurrentAngle { get; set; }
     }
 }

@@ -26,24 +26,24 @@ namespace IxlaRix.View
             set { SetValue(PicturesProperty, value); }
         }
         /// <summary>
-        /// Pros and Cons hold front and back images paired by position: item i of one belongs with
+        /// FrontPictures and BackPictures hold the front and back images paired by position: item i of one belongs with
         /// item i of the other.
         /// </summary>
-        public static readonly DependencyProperty ProsPicturesProperty =
-        DependencyProperty.Register("ProsPictures", typeof(ObservableCollection<CardProcessModel>), typeof(FileListControl), new PropertyMetadata(null));
+        public static readonly DependencyProperty FrontPicturesProperty =
+        DependencyProperty.Register("FrontPictures", typeof(ObservableCollection<CardProcessModel>), typeof(FileListControl), new PropertyMetadata(null));
 
-        public ObservableCollection<CardProcessModel> ProsPictures
+        public ObservableCollection<CardProcessModel> FrontPictures
         {
-            get { return (ObservableCollection<CardProcessModel>)GetValue(ProsPicturesProperty); }
-            set { SetValue(ProsPicturesProperty, value); }
+            get { return (ObservableCollection<CardProcessModel>)GetValue(FrontPicturesProperty); }
+            set { SetValue(FrontPicturesProperty, value); }
         }
-        public static readonly DependencyProperty ConsPicturesProperty =
-        DependencyProperty.Register("ConsPictures", typeof(ObservableCollection<CardProcessModel>), typeof(FileListControl), new PropertyMetadata(null));
+        public static readonly DependencyProperty BackPicturesProperty =
+        DependencyProperty.Register("BackPictures", typeof(ObservableCollection<CardProcessModel>), typeof(FileListControl), new PropertyMetadata(null));
 
-        public ObservableCollection<CardProcessModel> ConsPictures
+        public ObservableCollection<CardProcessModel> BackPictures
         {
-            get { return (ObservableCollection<CardProcessModel>)GetValue(ConsPicturesProperty); }
-            set { SetValue(ConsPicturesProperty, value); }
+            get { return (ObservableCollection<CardProcessModel>)GetValue(BackPicturesProperty); }
+            set { SetValue(BackPicturesProperty, value); }
         }
         #endregion
 
@@ -98,8 +98,8 @@ namespace IxlaRix.View
             PictureModel model = (sender as Button).DataContext as PictureModel;
             // The angle accumulates without wrapping: four clicks from 0 give -360. Positive angles
             // turn clockwise in WPF, so turning left lowers the angle.
-            model.CurrentAngel -= 90;
-            RotateTransform rt = new RotateTransform(model.CurrentAngel);
+            model.CurrentAngle -= 90;
+            RotateTransform rt = new RotateTransform(model.CurrentAngle);
             image.RenderTransform = rt;
         }
         private void turnRight_Click(object sender, RoutedEventArgs e)
@@ -111,94 +111,94 @@ namespace IxlaRix.View
             Image image = borderGrid.Children[0] as Image;
             PictureModel model = (sender as Button).DataContext as PictureModel;
             // The angle increases here, e.g. 0, 90, 180: clockwise.
-            model.CurrentAngel += 90;
-            RotateTransform rt = new RotateTransform(model.CurrentAngel);
+            model.CurrentAngle += 90;
+            RotateTransform rt = new RotateTransform(model.CurrentAngle);
             image.RenderTransform = rt;
         }
         /// <summary>
         /// Deletes a front image. A back image at the same index goes too, so the pairs stay
         /// aligned.
         /// </summary>
-        private void DelProsPictures_Click(object sender, RoutedEventArgs e)
+        private void DelFrontPictures_Click(object sender, RoutedEventArgs e)
         {
             var vm = ViewModelLocator.GetInstance().BusinessCardScanVM;
             var data = (sender as Button).DataContext as CardProcessModel;
-            if (ConsPictures == null || ConsPictures.Count == 0)
+            if (BackPictures == null || BackPictures.Count == 0)
             {
-                ViewModelLocator.GetInstance().MainVM.CardShootDelete(ProsPictures.FirstOrDefault(x => x == data));
-                ProsPictures.Remove(ProsPictures.FirstOrDefault(x => x == data));
-                vm.ImgProsCurrCount = ProsPictures.Count.ToString();
-                UpdateCollectionIndex(ProsPictures);
+                ViewModelLocator.GetInstance().MainVM.CardShootDelete(FrontPictures.FirstOrDefault(x => x == data));
+                FrontPictures.Remove(FrontPictures.FirstOrDefault(x => x == data));
+                vm.ImgFrontCurrCount = FrontPictures.Count.ToString();
+                UpdateCollectionIndex(FrontPictures);
             }
             else
             {
                 // An index at or past the back count means the front has no back. E.g. with 5
                 // fronts and 3 backs, deleting front 4 removes only it, while deleting front 1
                 // also removes back 1.
-                if (ConsPictures.Count <= ProsPictures.IndexOf(ProsPictures.FirstOrDefault(x => x == data)))
+                if (BackPictures.Count <= FrontPictures.IndexOf(FrontPictures.FirstOrDefault(x => x == data)))
                 {
-                    ViewModelLocator.GetInstance().MainVM.CardShootDelete(ProsPictures.FirstOrDefault(x => x == data));
-                    ProsPictures.Remove(ProsPictures.FirstOrDefault(x => x == data));
+                    ViewModelLocator.GetInstance().MainVM.CardShootDelete(FrontPictures.FirstOrDefault(x => x == data));
+                    FrontPictures.Remove(FrontPictures.FirstOrDefault(x => x == data));
 
-                    vm.ImgProsCurrCount = ProsPictures.Count.ToString();
-                    UpdateCollectionIndex(ProsPictures);
+                    vm.ImgFrontCurrCount = FrontPictures.Count.ToString();
+                    UpdateCollectionIndex(FrontPictures);
                 }
                 else
                 {
-                    ViewModelLocator.GetInstance().MainVM.CardShootDelete(ProsPictures.FirstOrDefault(x => x == data));
-                    // The back goes first because its index is read from ProsPictures, which the
+                    ViewModelLocator.GetInstance().MainVM.CardShootDelete(FrontPictures.FirstOrDefault(x => x == data));
+                    // The back goes first because its index is read from FrontPictures, which the
                     // next line shrinks.
-                    ConsPictures.Remove(ConsPictures[ProsPictures.IndexOf(ProsPictures.FirstOrDefault(x => x == data))]);
-                    ProsPictures.Remove(ProsPictures.FirstOrDefault(x => x == data));
+                    BackPictures.Remove(BackPictures[FrontPictures.IndexOf(FrontPictures.FirstOrDefault(x => x == data))]);
+                    FrontPictures.Remove(FrontPictures.FirstOrDefault(x => x == data));
 
-                    vm.ImgProsCurrCount = ProsPictures.Count.ToString();
-                    UpdateCollectionIndex(ProsPictures);
+                    vm.ImgFrontCurrCount = FrontPictures.Count.ToString();
+                    UpdateCollectionIndex(FrontPictures);
 
-                    vm.ImgConsCurrCount = ConsPictures.Count.ToString();
-                    UpdateCollectionIndex(ConsPictures);
+                    vm.ImgBackCurrCount = BackPictures.Count.ToString();
+                    UpdateCollectionIndex(BackPictures);
                 }
             }
-            if ((ConsPictures == null || ConsPictures.Count == 0) && ProsPictures.Count == 0)
+            if ((BackPictures == null || BackPictures.Count == 0) && FrontPictures.Count == 0)
                 vm.IsHavePicture = false;
 
         }
         /// <summary>
-        /// Mirror of DelProsPictures_Click with front and back swapped.
+        /// Mirror of DelFrontPictures_Click with front and back swapped.
         /// </summary>
-        private void DelConsPictures_Click(object sender, RoutedEventArgs e)
+        private void DelBackPictures_Click(object sender, RoutedEventArgs e)
         {
             var vm = ViewModelLocator.GetInstance().BusinessCardScanVM;
             var data = (sender as Button).DataContext as CardProcessModel;
-            if (ProsPictures == null || ProsPictures.Count == 0)
+            if (FrontPictures == null || FrontPictures.Count == 0)
             {
-                ViewModelLocator.GetInstance().MainVM.CardShootDelete(ConsPictures.FirstOrDefault(x => x == data));
-                ConsPictures.Remove(ConsPictures.FirstOrDefault(x => x == data));
-                vm.ImgConsCurrCount = ConsPictures.Count.ToString();
-                UpdateCollectionIndex(ConsPictures);
+                ViewModelLocator.GetInstance().MainVM.CardShootDelete(BackPictures.FirstOrDefault(x => x == data));
+                BackPictures.Remove(BackPictures.FirstOrDefault(x => x == data));
+                vm.ImgBackCurrCount = BackPictures.Count.ToString();
+                UpdateCollectionIndex(BackPictures);
 
             }
-            else if (ProsPictures.Count <= ConsPictures.IndexOf(ConsPictures.FirstOrDefault(x => x == data)))
+            else if (FrontPictures.Count <= BackPictures.IndexOf(BackPictures.FirstOrDefault(x => x == data)))
             {
-                ViewModelLocator.GetInstance().MainVM.CardShootDelete(ConsPictures.FirstOrDefault(x => x == data));
-                ConsPictures.Remove(ConsPictures.FirstOrDefault(x => x == data));
+                ViewModelLocator.GetInstance().MainVM.CardShootDelete(BackPictures.FirstOrDefault(x => x == data));
+                BackPictures.Remove(BackPictures.FirstOrDefault(x => x == data));
 
-                vm.ImgConsCurrCount = ConsPictures.Count.ToString();
-                UpdateCollectionIndex(ConsPictures);
+                vm.ImgBackCurrCount = BackPictures.Count.ToString();
+                UpdateCollectionIndex(BackPictures);
             }
             else
             {
-                ViewModelLocator.GetInstance().MainVM.CardShootDelete(ConsPictures.FirstOrDefault(x => x == data));
+                ViewModelLocator.GetInstance().MainVM.CardShootDelete(BackPictures.FirstOrDefault(x => x == data));
                 // The front goes first, while the back's index is still valid.
-                ProsPictures.Remove(ProsPictures[ConsPictures.IndexOf(ConsPictures.FirstOrDefault(x => x == data))]);
-                ConsPictures.Remove(ConsPictures.FirstOrDefault(x => x == data));
+                FrontPictures.Remove(FrontPictures[BackPictures.IndexOf(BackPictures.FirstOrDefault(x => x == data))]);
+                BackPictures.Remove(BackPictures.FirstOrDefault(x => x == data));
 
-                vm.ImgConsCurrCount = ConsPictures.Count.ToString();
-                UpdateCollectionIndex(ConsPictures);
+                vm.ImgBackCurrCount = BackPictures.Count.ToString();
+                UpdateCollectionIndex(BackPictures);
 
-                vm.ImgProsCurrCount = ProsPictures.Count.ToString();
-                UpdateCollectionIndex(ProsPictures);
+                vm.ImgFrontCurrCount = FrontPictures.Count.ToString();
+                UpdateCollectionIndex(FrontPictures);
             }
-            if ((ProsPictures == null || ProsPictures.Count == 0) && ConsPictures.Count == 0)
+            if ((FrontPictures == null || FrontPictures.Count == 0) && BackPictures.Count == 0)
                 vm.IsHavePicture = false;
         }
         #region 图片序号
@@ -221,13 +221,13 @@ namespace IxlaRix.View
         /// <summary>
         /// Keeps the selected image visible in its own list.
         /// </summary>
-        private void lsPros_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void lsFront_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            lsPros.ScrollIntoView(lsPros.SelectedItem);
+            lsFront.ScrollIntoView(lsFront.SelectedItem);
         }
-        private void lsCons_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void lsBack_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            lsCons.ScrollIntoView(lsCons.SelectedItem);
+            lsBack.ScrollIntoView(lsBack.SelectedItem);
         }
         private void ls_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -240,16 +240,16 @@ namespace IxlaRix.View
         /// Keeps both lists at the same vertical offset. Setting an equal offset raises no new
         /// ScrollChanged, so the two handlers do not keep calling each other.
         /// </summary>
-        private void lsCons_ScrollChanged(object sender, ScrollChangedEventArgs e)
+        private void lsBack_ScrollChanged(object sender, ScrollChangedEventArgs e)
         {
-            ScrollViewer sv1 = UIHelper.FindChildren<ScrollViewer>(lsCons).FirstOrDefault();
-            ScrollViewer sv2 = UIHelper.FindChildren<ScrollViewer>(lsPros).FirstOrDefault();
+            ScrollViewer sv1 = UIHelper.FindChildren<ScrollViewer>(lsBack).FirstOrDefault();
+            ScrollViewer sv2 = UIHelper.FindChildren<ScrollViewer>(lsFront).FirstOrDefault();
             sv2.ScrollToVerticalOffset(sv1.VerticalOffset);
         }
-        private void lsPros_ScrollChanged(object sender, ScrollChangedEventArgs e)
+        private void lsFront_ScrollChanged(object sender, ScrollChangedEventArgs e)
         {
-            ScrollViewer sv1 = UIHelper.FindChildren<ScrollViewer>(lsCons).FirstOrDefault();
-            ScrollViewer sv2 = UIHelper.FindChildren<ScrollViewer>(lsPros).FirstOrDefault();
+            ScrollViewer sv1 = UIHelper.FindChildren<ScrollViewer>(lsBack).FirstOrDefault();
+            ScrollViewer sv2 = UIHelper.FindChildren<ScrollViewer>(lsFront).FirstOrDefault();
             sv1.ScrollToVerticalOffset(sv2.VerticalOffset);
         }
         #endregion

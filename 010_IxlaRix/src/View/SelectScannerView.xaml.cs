@@ -96,7 +96,7 @@ namespace IxlaRix.View
                             ViewModelLocator.GetInstance().EditCardVM.IsReIdentification = false;
                             ViewModelLocator.GetInstance().MainVM.IsCardImport = false;
                             ViewModelLocator.GetInstance().MainVM.BusinessCardOcr(item.FullName);
-                            MToolkit.Log.LogHelper.LogError("The correct page was not called --TWIAN SHELL");
+                            MToolkit.Log.LogHelper.LogError("The correct page was not called --TWAIN SHELL");
                         }
                     }
                 });

@@ -475,7 +475,7 @@ namespace IxlaRix.ViewModel
             if (!ViewModelLocator.GetInstance().WeChatLoginVM.WeChatFlag)
             {
                 HistoryLoginPoolModel.GetInstance().AddHistoryLoginModel(userInfo.NickName, UserPwdText, toSaveUserName);//获取最后登陆的用户名和密码，保存到历史记录中(如果登陆成功的话)
-                HistoryLoginPoolModel.SaveHistotyLoginList();
+                HistoryLoginPoolModel.SaveHistoryLoginList();
                 LogHelper.LogInfo("Record history pass (3/6)");
             }
             else

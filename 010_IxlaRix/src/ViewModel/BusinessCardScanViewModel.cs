@@ -23,21 +23,21 @@ namespace IxlaRix.ViewModel
     {
         #region 属性
         private ObservableCollection<CardProcessModel> pictures = new ObservableCollection<CardProcessModel>();
-        private ObservableCollection<CardProcessModel> prosPictures = new ObservableCollection<CardProcessModel>();
-        private ObservableCollection<CardProcessModel> consPictures = new ObservableCollection<CardProcessModel>();
+        private ObservableCollection<CardProcessModel> frontPictures = new ObservableCollection<CardProcessModel>();
+        private ObservableCollection<CardProcessModel> backPictures = new ObservableCollection<CardProcessModel>();
         private List<CameraDeviceModel> devices = new List<CameraDeviceModel>();
         private int deviceIndex = -1;
         private BitmapSource preview;
-        private bool isHavePicture, isAllowAttachScan, isCheckSingleScan = true, isCheckMultiScan, isCheckProsConsScan, isAutoScan, shootIsEnabled = true;
-        private string imgCurrCount = "0", imgProsCurrCount = "0", imgConsCurrCount = "0", shootBtnContent, businessCardNote1, businessCardNote2, toolTipText;
+        private bool isHavePicture, isAllowAttachScan, isCheckSingleScan = true, isCheckMultiScan, isCheckFrontBackScan, isAutoScan, shootIsEnabled = true;
+        private string imgCurrCount = "0", imgFrontCurrCount = "0", imgBackCurrCount = "0", shootBtnContent, businessCardNote1, businessCardNote2, toolTipText;
         private Visibility toolTipVisibility = Visibility.Collapsed;
 
         /// <summary>单张、多张模式拍到的图片</summary>
         public ObservableCollection<CardProcessModel> Pictures { get { return pictures; } set { pictures = value; RaisePropertyChanged("Pictures"); } }
         /// <summary>正反面模式的正面，与反面按位置成对</summary>
-        public ObservableCollection<CardProcessModel> ProsPictures { get { return prosPictures; } set { prosPictures = value; RaisePropertyChanged("ProsPictures"); } }
+        public ObservableCollection<CardProcessModel> FrontPictures { get { return frontPictures; } set { frontPictures = value; RaisePropertyChanged("FrontPictures"); } }
         /// <summary>正反面模式的反面</summary>
-        public ObservableCollection<CardProcessModel> ConsPictures { get { return consPictures; } set { consPictures = value; RaisePropertyChanged("ConsPictures"); } }
+        public ObservableCollection<CardProcessModel> BackPictures { get { return backPictures; } set { backPictures = value; RaisePropertyChanged("BackPictures"); } }
         /// <summary>已有正面的反面图片：识别后修改那张名片，不新建</summary>
         public List<string> WithoutNewCardList { get; } = new List<string>();
         /// <summary>本次拍摄的名片图片</summary>
@@ -54,12 +54,12 @@ namespace IxlaRix.ViewModel
         public bool IsAllowAttachScan { get { return isAllowAttachScan; } set { isAllowAttachScan = value; RaisePropertyChanged("IsAllowAttachScan"); } }
         public bool IsCheckSingleScan { get { return isCheckSingleScan; } set { isCheckSingleScan = value; RaisePropertyChanged("IsCheckSingleScan"); } }
         public bool IsCheckMultiScan { get { return isCheckMultiScan; } set { isCheckMultiScan = value; RaisePropertyChanged("IsCheckMultiScan"); } }
-        public bool IsCheckProsConsScan { get { return isCheckProsConsScan; } set { isCheckProsConsScan = value; RaisePropertyChanged("IsCheckProsConsScan"); } }
+        public bool IsCheckFrontBackScan { get { return isCheckFrontBackScan; } set { isCheckFrontBackScan = value; RaisePropertyChanged("IsCheckFrontBackScan"); } }
         public bool IsAutoScan { get { return isAutoScan; } set { isAutoScan = value; RaisePropertyChanged("IsAutoScan"); } }
         public bool ShootIsEnabled { get { return shootIsEnabled; } set { shootIsEnabled = value; RaisePropertyChanged("ShootIsEnabled"); } }
         public string ImgCurrCount { get { return imgCurrCount; } set { imgCurrCount = value; RaisePropertyChanged("ImgCurrCount"); } }
-        public string ImgProsCurrCount { get { return imgProsCurrCount; } set { imgProsCurrCount = value; RaisePropertyChanged("ImgProsCurrCount"); } }
-        public string ImgConsCurrCount { get { return imgConsCurrCount; } set { imgConsCurrCount = value; RaisePropertyChanged("ImgConsCurrCount"); } }
+        public string ImgFrontCurrCount { get { return imgFrontCurrCount; } set { imgFrontCurrCount = value; RaisePropertyChanged("ImgFrontCurrCount"); } }
+        public string ImgBackCurrCount { get { return imgBackCurrCount; } set { imgBackCurrCount = value; RaisePropertyChanged("ImgBackCurrCount"); } }
         public string ShootBtnContent { get { return shootBtnContent; } set { shootBtnContent = value; RaisePropertyChanged("ShootBtnContent"); } }
         /// <summary>名片备注，新建名片时写入</summary>
         public string BusinessCardNote1 { get { return businessCardNote1; } set { businessCardNote1 = value; RaisePropertyChanged("BusinessCardNote1"); } }
@@ -83,10 +83,10 @@ namespace IxlaRix.ViewModel
         {
             IsCardScan = true;
             Pictures.Clear();
-            ProsPictures.Clear();
-            ConsPictures.Clear();
+            FrontPictures.Clear();
+            BackPictures.Clear();
             WithoutNewCardList.Clear();
-            ImgCurrCount = ImgProsCurrCount = ImgConsCurrCount = "0";
+            ImgCurrCount = ImgFrontCurrCount = ImgBackCurrCount = "0";
             IsHavePicture = false;
             IsAllowAttachScan = false;
             ShootIsEnabled = true;
@@ -197,19 +197,19 @@ namespace IxlaRix.ViewModel
                 return;
             }
             ServiceHelper.Instance().Audio.AudioDisplay();
-            if (IsCheckProsConsScan)
+            if (IsCheckFrontBackScan)
             {
                 // Fronts and backs alternate: a back pairs with the front at the same position.
-                if (ProsPictures.Count > ConsPictures.Count)
+                if (FrontPictures.Count > BackPictures.Count)
                 {
-                    ConsPictures.Add(new CardProcessModel { Path = path, Index = (ConsPictures.Count + 1).ToString(), IsProcessing = 1 });
+                    BackPictures.Add(new CardProcessModel { Path = path, Index = (BackPictures.Count + 1).ToString(), IsProcessing = 1 });
                     WithoutNewCardList.Add(path);
-                    ImgConsCurrCount = ConsPictures.Count.ToString();
+                    ImgBackCurrCount = BackPictures.Count.ToString();
                 }
                 else
                 {
-                    ProsPictures.Add(new CardProcessModel { Path = path, Index = (ProsPictures.Count + 1).ToString(), IsProcessing = 1 });
-                    ImgProsCurrCount = ProsPictures.Count.ToString();
+                    FrontPictures.Add(new CardProcessModel { Path = path, Index = (FrontPictures.Count + 1).ToString(), IsProcessing = 1 });
+                    ImgFrontCurrCount = FrontPictures.Count.ToString();
                 }
             }
             else

@@ -220,12 +220,12 @@ namespace IxlaRix.ViewModel
 
                 if (vm.IsCheckedPersonalCardFolder)
                 {
-                    MoveToOwnFolder(PathHelper.GetPhoneOrEmail(), vm.DataGirdItem.CardID, vm.CurrFolderId, selectItemOnly.FolderId);
+                    MoveToOwnFolder(PathHelper.GetPhoneOrEmail(), vm.DataGridItem.CardID, vm.CurrFolderId, selectItemOnly.FolderId);
                     MToolkit.Log.LogHelper.LogInfo("MoveToOwnFolder");
                 }
                 else
                 {
-                    SaveToOwnFolder(PathHelper.GetPhoneOrEmail(), vm.DataGirdItem.CardID, selectItemOnly.FolderId);
+                    SaveToOwnFolder(PathHelper.GetPhoneOrEmail(), vm.DataGridItem.CardID, selectItemOnly.FolderId);
                     MToolkit.Log.LogHelper.LogInfo("SaveToOwnFolder");
                 }
 

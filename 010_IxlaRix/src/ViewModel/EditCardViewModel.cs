@@ -78,9 +78,9 @@ namespace IxlaRix.ViewModel
             detail = null;
             LoadAttributeTypes();
             var items = new ObservableCollection<CardEditItemModel>();
-            if (Main.IsCurrCardEditing && Main.DataGirdItem != null)
+            if (Main.IsCurrCardEditing && Main.DataGridItem != null)
             {
-                var rst = ServiceHelper.Instance().BusinessCard.QueryCardDetailInfo<CardDetailModel>(PathHelper.GetPhoneOrEmail(), Main.DataGirdItem.CardID);
+                var rst = ServiceHelper.Instance().BusinessCard.QueryCardDetailInfo<CardDetailModel>(PathHelper.GetPhoneOrEmail(), Main.DataGridItem.CardID);
                 if (rst != null && rst.Result == Resources.True && rst.Data != null)
                 {
                     detail = rst.Data;
@@ -166,8 +166,8 @@ namespace IxlaRix.ViewModel
         /// </summary>
         private void DeleteAction(object obj)
         {
-            if (detail == null || Main.DataGirdItem == null) return;
-            string listId = Main.DataGirdItem.ID;
+            if (detail == null || Main.DataGridItem == null) return;
+            string listId = Main.DataGridItem.ID;
             WindowOprHelper.CloseWindow(Resources.EditCardView);
             Main.CardEditDelete(listId);
         }
@@ -256,7 +256,7 @@ namespace IxlaRix.ViewModel
         private void LoadAttributeTypes()
         {
             string language = SoftwareInfoModel.Instance.Language == Resources.EN ? "1" : "0";
-            var rst = ServiceHelper.Instance().BusinessCard.GetDefalutCardInfo<DefaultCardInfoModel[]>(language);
+            var rst = ServiceHelper.Instance().BusinessCard.GetDefaultCardInfo<DefaultCardInfoModel[]>(language);
             attributeTypes = rst != null && rst.Result == Resources.True && rst.Data != null
                 ? rst.Data.ToList()
                 : AttributeNames.Select(n => new DefaultCardInfoModel { attributeName = n, attributeNameEn = n }).ToList();

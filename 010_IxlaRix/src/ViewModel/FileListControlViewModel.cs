@@ -12,8 +12,8 @@ namespace IxlaRix.ViewModel
         public DelegateCommand<object> DelPicturesCommand { get; set; }
         public DelegateCommand<object> TurnLeftCommand { get; set; }
         public DelegateCommand<object> TurnRightCommand { get; set; }
-        public DelegateCommand<object> DelProsPicturesCommand { get; set; }
-        public DelegateCommand<object> DelConsPicturesCommand { get; set; }
+        public DelegateCommand<object> DelFrontPicturesCommand { get; set; }
+        public DelegateCommand<object> DelBackPicturesCommand { get; set; }
 
         private void DelPicturesAction(object obj)
         {
@@ -27,11 +27,11 @@ namespace IxlaRix.ViewModel
         {
         }
 
-        private void DelProsPicturesAction(object obj)
+        private void DelFrontPicturesAction(object obj)
         {
         }
 
-        private void DelConsPicturesAction(object obj)
+        private void DelBackPicturesAction(object obj)
         {
         }
 
@@ -47,8 +47,8 @@ namespace IxlaRix.ViewModel
             DelPicturesCommand = new DelegateCommand<dynamic>(DelPicturesAction);
             TurnLeftCommand = new DelegateCommand<dynamic>(TurnLeftAction);
             TurnRightCommand = new DelegateCommand<dynamic>(TurnRightAction);
-            DelProsPicturesCommand = new DelegateCommand<dynamic>(DelProsPicturesAction);
-            DelConsPicturesCommand = new DelegateCommand<dynamic>(DelConsPicturesAction);
+            DelFrontPicturesCommand = new DelegateCommand<dynamic>(DelFrontPicturesAction);
+            DelBackPicturesCommand = new DelegateCommand<dynamic>(DelBackPicturesAction);
         }
 
         protected override void RegisterLanguageHandle()

@@ -76,22 +76,22 @@ namespace IxlaRix.ViewModel
         }
 
 
-        private string btnComfirmText;
+        private string btnConfirmText;
 
-        public string BtnComfirmText
+        public string BtnConfirmText
         {
             set
             {
-                btnComfirmText = value;
-                RaisePropertyChanged("BtnComfirmText");
+                btnConfirmText = value;
+                RaisePropertyChanged("BtnConfirmText");
             }
-            get { return btnComfirmText; }
+            get { return btnConfirmText; }
         }
 
 
         private void WinLoadedAction(object obj)
         {
-            BtnComfirmText =
+            BtnConfirmText =
                 ResourceHelper.LoadLanFromKey("GroupingCardView_Comfirm") ?? "";
             TbUserNameText = UserInfoDPLService.UserAccount.UserName;
             TbCompanyNameText = UserInfoDPLService.UserAccount.EnterpriseName;

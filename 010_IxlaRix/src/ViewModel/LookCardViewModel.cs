@@ -170,7 +170,7 @@ namespace IxlaRix.ViewModel
             frontPath = backPath = string.Empty;
             currentImageIndex = 0;
             ImagePath = "";
-            Item = ViewModelLocator.GetInstance().MainVM.DataGirdItem;
+            Item = ViewModelLocator.GetInstance().MainVM.DataGridItem;
             // With no selected card the view stays blank, and no recent view is recorded.
             if (Item == null) return;            
             // Order matters: LoadPageStatus reads the list this fills, using the index reset

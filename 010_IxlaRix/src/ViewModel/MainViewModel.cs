@@ -16,8 +16,8 @@ namespace IxlaRix.ViewModel
         /// </summary>
         public DelegateCommand<object> ShootCardCommand { get; set; }
         public DelegateCommand<object> ScanCardCommand { get; set; }
-        public DelegateCommand<object> NewCradCommand { get; set; }
-        public DelegateCommand<object> AddCradCommand { get; set; }
+        public DelegateCommand<object> NewCardCommand { get; set; }
+        public DelegateCommand<object> AddCardCommand { get; set; }
         public DelegateCommand<object> ImportCardCommand { get; set; }
         public DelegateCommand<object> WinLoadedCommand { get; set; }
         public DelegateCommand<object> WinClosingCommand { get; set; }
@@ -32,7 +32,7 @@ namespace IxlaRix.ViewModel
         public DelegateCommand<object> SendPicCommand { get; set; }
         public DelegateCommand<object> SharedCardCommand { get; set; }
         public DelegateCommand<object> GroupSynCommand { get; set; }
-        public DelegateCommand<object> ShowCardThumbComand { get; set; }
+        public DelegateCommand<object> ShowCardThumbCommand { get; set; }
         public DelegateCommand<object> ShowAttachmentCommand { get; set; }
         /// <summary>
         /// Typed as ICommand, so bindings see only Execute/CanExecute, even though
@@ -57,7 +57,7 @@ namespace IxlaRix.ViewModel
         public DelegateCommand<object> WinSettingCommand { get; set; }
         public ICommand DataGridIsCheckCommand { get; set; }
         public DelegateCommand<object> DataGridScrollTurnPageCommand { get; set; }
-        public DelegateCommand<EventCommandParameter> SereachTextChangedCommand { get; set; }
+        public DelegateCommand<EventCommandParameter> SearchTextChangedCommand { get; set; }
         public DelegateCommand<EventCommandParameter> PersonalFolderCapturedChangedCommand { get; set; }
 
         public DelegateCommand<EventCommandParameter> DataGridSelectionChangedCommand { get; set; }
@@ -72,7 +72,7 @@ namespace IxlaRix.ViewModel
         public DelegateCommand<object> CopyCardInfoCommand { get; set; }
         public DelegateCommand<object> CheckControlCommand { get; set; }
 
-        public DelegateCommand<object> SearchTextChanged1Command{ get; set;}
+        public DelegateCommand<object> SearchKeyDownCommand{ get; set;}
 
         public DelegateCommand<object> CardFrontLeftButtonDownCommand { get; set; }
         public DelegateCommand<object> CardBackLeftButtonDownCommand { get; set; }
@@ -209,14 +209,14 @@ namespace IxlaRix.ViewModel
                 RaisePropertyChanged("SearchText");
             }
         }
-        private CardDataGridModel dataGirdItem;
-        public CardDataGridModel DataGirdItem
+        private CardDataGridModel dataGridItem;
+        public CardDataGridModel DataGridItem
         {
-            get { return dataGirdItem; }
+            get { return dataGridItem; }
             set
             {
-                dataGirdItem = value;
-                RaisePropertyChanged("DataGirdItem");
+                dataGridItem = value;
+                RaisePropertyChanged("DataGridItem");
             }
         }
 
@@ -315,15 +315,15 @@ namespace IxlaRix.ViewModel
                 RaisePropertyChanged("InitLeftTreeBackground");
             }
         }
-        private Brush leftTreeViewBackgroud;
+        private Brush leftTreeViewBackground;
 
-        public Brush LeftTreeViewBackgroud
+        public Brush LeftTreeViewBackground
         {
-            get { return leftTreeViewBackgroud; }
+            get { return leftTreeViewBackground; }
             set
             {
-                leftTreeViewBackgroud = value;
-                RaisePropertyChanged("LeftTreeViewBackgroud");
+                leftTreeViewBackground = value;
+                RaisePropertyChanged("LeftTreeViewBackground");
             }
         }
         private bool isCheckedLastViewed;
@@ -659,7 +659,7 @@ namespace IxlaRix.ViewModel
             }
         }
 
-        #region "Variables Fro Car Detail"
+        #region "Variables For Card Detail"
         private bool controlBtnIsEnabled;
         public bool ControlBtnIsEnabled
         {
@@ -739,9 +739,9 @@ namespace IxlaRix.ViewModel
                 RaisePropertyChanged("IsAllChecked");
             }
         }
-        #endregion "Variables Fro Car Detail"
+        #endregion "Variables For Card Detail"
 
-        #region "Variables Fro UserInformation"
+        #region "Variables For UserInformation"
         /*
          * @fn MessageListNum
          * @brief 未讀訊息
@@ -763,21 +763,17 @@ namespace IxlaRix.ViewModel
             }
         }
 
-        private string stringAvator;
+        private string stringAvatar;
 
-        /// <summary>
-        /// The event raises "StringAvatar", the property name, not the backing field's spelling.
-        /// Keep the string in step with the property if either is renamed.
-        /// </summary>
         public string StringAvatar
         {
             get
             {
-                return stringAvator;
+                return stringAvatar;
             }
             set
             {
-                stringAvator = value;
+                stringAvatar = value;
                 RaisePropertyChanged("StringAvatar");
             }
         }
@@ -797,26 +793,23 @@ namespace IxlaRix.ViewModel
             }
         }
 
-        private bool hasAvator;
+        private bool hasAvatar;
 
-        /// <summary>
-        /// The event raises "HasAvatar", matching the property rather than the hasAvator field.
-        /// </summary>
         public bool HasAvatar
         {
             get
             {
-                return hasAvator;
+                return hasAvatar;
             }
             set
             {
-                hasAvator = value;
+                hasAvatar = value;
                 RaisePropertyChanged("HasAvatar");
             }
         }
-        #endregion "Variables Fro UserInformation"
+        #endregion "Variables For UserInformation"
 
-        #region "Variables Fro CardImageArea"
+        #region "Variables For CardImageArea"
         private double cardDetailHeight;
         public double CardDetailHeight
         {
@@ -849,7 +842,7 @@ namespace IxlaRix.ViewModel
                 RaisePropertyChanged("CardDetailHeightAdd");
             }
         }
-        #endregion "Variables Fro CardImageArea"
+        #endregion "Variables For CardImageArea"
 
         /// <summary>
         /// Nothing is set up here. Every field keeps its declared initializer or its type default.
@@ -868,8 +861,8 @@ namespace IxlaRix.ViewModel
             this.ScanCardCommand = new DelegateCommand<object>(this.ScanCardAction);
             this.WinLoadedCommand = new DelegateCommand<object>(this.WinLoadedAction);
             this.WinClosingCommand = new DelegateCommand<object>(this.WinClosingAction);
-            this.NewCradCommand = new DelegateCommand<object>(this.NewCradAction);
-            this.AddCradCommand = new DelegateCommand<object>(this.AddCradAction);
+            this.NewCardCommand = new DelegateCommand<object>(this.NewCardAction);
+            this.AddCardCommand = new DelegateCommand<object>(this.AddCardAction);
             this.ImportCardCommand = new DelegateCommand<object>(this.ImportCardAction);
             this.VideoCommand = new DelegateCommand<object>(this.VideoAction);
             this.ChatViewCommand = new DelegateCommand<object>(this.ChatViewAction);
@@ -883,7 +876,7 @@ namespace IxlaRix.ViewModel
             this.SendPicCommand = new DelegateCommand<object>(this.SendPicAction);
             this.SharedCardCommand = new DelegateCommand<object>(this.SharedCardAction);
             this.GroupSynCommand = new DelegateCommand<object>(this.GroupSynAction);
-            this.ShowCardThumbComand = new DelegateCommand<object>(this.ShowCardThumbAction);
+            this.ShowCardThumbCommand = new DelegateCommand<object>(this.ShowCardThumbAction);
             this.ShowAttachmentCommand = new DelegateCommand<object>(this.ShowAttachmentAction);
             this.ShowQuickEditCommand = new DelegateCommand<object>(this.ShowQuickEditAction);
             this.WatchCardCommand = new DelegateCommand<object>(this.WatchCardAction);
@@ -907,7 +900,7 @@ namespace IxlaRix.ViewModel
             this.DataGridScrollTurnPageCommand = new DelegateCommand<object>(this.DataGridScrollTurnPageAction);
             // Like the other EventCommandParameter commands, the parameter type here must match
             // the generic argument of the property declared above.
-            this.SereachTextChangedCommand = new DelegateCommand<EventCommandParameter>(this.SereachTextChangedAction);
+            this.SearchTextChangedCommand = new DelegateCommand<EventCommandParameter>(this.SearchTextChangedAction);
             this.PersonalFolderCapturedChangedCommand = new DelegateCommand<EventCommandParameter>(this.PersonalFolderCapturedChangedAction);
             this.DataGridSelectionChangedCommand = new DelegateCommand<EventCommandParameter>(this.DataGridSelectionChangedAction);
             this.DataGridAllCheckCommand = new DelegateCommand<object>(this.DataGridAllCheckAction);

@@ -62,7 +62,7 @@ namespace IxlaRix.ViewModel
             MessageModel item = obj as MessageModel;
             // Marked read locally at once; if the server call fails, the unread count is left
             // unchanged.
-            item.IsReaded = true;
+            item.IsRead = true;
             MessageRead(PathHelper.GetPhoneOrEmail(), item.MsgId);
         }
 
@@ -103,7 +103,7 @@ namespace IxlaRix.ViewModel
                 // Invoke blocks, so the server order is kept.
                 System.Windows.Application.Current.Dispatcher.Invoke(() =>
                 {
-                    MessageListModel.Add(new MessageModel() { Content = item.messageContent, MsgId = item.messageId, IsReaded = false });
+                    MessageListModel.Add(new MessageModel() { Content = item.messageContent, MsgId = item.messageId, IsRead = false });
                 });
             }
         }

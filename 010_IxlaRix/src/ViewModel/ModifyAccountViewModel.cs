@@ -34,7 +34,7 @@ namespace IxlaRix.ViewModel
         /// <summary>
         /// 确定Command
         /// </summary>
-        public DelegateCommand<object> ConfrimCommand { get; set; }
+        public DelegateCommand<object> ConfirmCommand { get; set; }
         /// <summary>
         /// 注销窗体Command
         /// </summary>
@@ -165,7 +165,7 @@ namespace IxlaRix.ViewModel
         /// 确定方法
         /// </summary>
         /// <param name="obj">参数</param>
-        private void ConfrimAction(object obj)
+        private void ConfirmAction(object obj)
         {
             // In the WeChat flow the verification view model receives the raw number and a masked
             // copy before validation runs, so it holds them even when the format check fails.
@@ -300,7 +300,7 @@ namespace IxlaRix.ViewModel
             this.WinLoadedCommand = new DelegateCommand<object>(WinLoadedAction);
             this.GoBackCommand = new DelegateCommand<object>(GoBackAction);
             this.WindowMoveCommand = new DelegateCommand<object>(WindowMoveAction);
-            this.ConfrimCommand = new DelegateCommand<object>(ConfrimAction);
+            this.ConfirmCommand = new DelegateCommand<object>(ConfirmAction);
             this.WinClosingCommand = new DelegateCommand<object>(WinClosingAction);
         }
 

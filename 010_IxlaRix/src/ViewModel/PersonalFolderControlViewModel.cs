@@ -40,7 +40,7 @@ namespace IxlaRix.ViewModel
         /// <summary>
         /// 确定Command
         /// </summary>
-        public DelegateCommand<object> ConfrimCommand { get; set; }
+        public DelegateCommand<object> ConfirmCommand { get; set; }
 
         /// <summary>
         /// 窗体注销Command
@@ -73,12 +73,12 @@ namespace IxlaRix.ViewModel
         /// <summary>
         /// 按钮确认文本
         /// </summary>
-        private string btnConfrimText;
+        private string btnConfirmText;
 
-        public string BtnConfrimText
+        public string BtnConfirmText
         {
-            get { return btnConfrimText; }
-            set { btnConfrimText = value; RaisePropertyChanged("BtnConfrimText"); }
+            get { return btnConfirmText; }
+            set { btnConfirmText = value; RaisePropertyChanged("BtnConfirmText"); }
         }
         #endregion
         #endregion
@@ -95,13 +95,13 @@ namespace IxlaRix.ViewModel
             if (main.IsRenameFolder)
             {
                 FolderControlTitle = ResourceHelper.LoadLanFromKey("PersonalFolderControlView_RenameFolder");
-                BtnConfrimText = ResourceHelper.LoadLanFromKey("PersonalFolderControlView_RenameFolder");
+                BtnConfirmText = ResourceHelper.LoadLanFromKey("PersonalFolderControlView_RenameFolder");
                 PersonalFolderNameText = "";
             }
             else
             {
                 FolderControlTitle = ResourceHelper.LoadLanFromKey("PersonalFolderControlView_NewFolder");
-                BtnConfrimText = ResourceHelper.LoadLanFromKey("PersonalFolderControlView_New");	//新建
+                BtnConfirmText = ResourceHelper.LoadLanFromKey("PersonalFolderControlView_New");	//新建
                 // A null PersonalFolderId means a top-level folder; otherwise the name is
                 // suggested from the children of the selected folder.
                 if (main.PersonalFolderId == null)
@@ -165,7 +165,7 @@ namespace IxlaRix.ViewModel
         /// 确认方法
         /// </summary>
         /// <param name="obj">参数</param>
-        private void ConfrimAction(object obj)
+        private void ConfirmAction(object obj)
         {
             if (main.IsRenameFolder)
             {
@@ -230,7 +230,7 @@ namespace IxlaRix.ViewModel
             this.WinLoadedCommand = new DelegateCommand<object>(WinLoadedAction);
             this.GoBackCommand = new DelegateCommand<object>(GoBackAction);
             this.WindowMoveCommand = new DelegateCommand<object>(WindowMoveAction);
-            this.ConfrimCommand = new DelegateCommand<object>(ConfrimAction);
+            this.ConfirmCommand = new DelegateCommand<object>(ConfirmAction);
             this.WinClosingCommand = new DelegateCommand<object>(WinClosingAction);
         }
 

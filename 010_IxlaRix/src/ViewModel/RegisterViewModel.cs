@@ -91,7 +91,7 @@ namespace IxlaRix.ViewModel
         #endregion
         #endregion
 
-        #region Command Excutation
+        #region Command Execution
 
         private DispatcherTimer AuthCodeTimer;//验证码定时器
         /// <summary>
@@ -151,20 +151,20 @@ namespace IxlaRix.ViewModel
             // Both fields must be non-empty before the format check and the server call.
             if (string.IsNullOrEmpty(PhoneNumber))
             {
-                NoticeView noticevew = new NoticeView(ResourceHelper.LoadLanFromKey("RegisterView_PhoneNullTip"));
-                noticevew.ShowDialog();
+                NoticeView noticeView = new NoticeView(ResourceHelper.LoadLanFromKey("RegisterView_PhoneNullTip"));
+                noticeView.ShowDialog();
                 return;
             }
             else if (string.IsNullOrEmpty(AuthCode))
             {
-                NoticeView noticevew = new NoticeView(ResourceHelper.LoadLanFromKey("RegisterView_VerificaitonCodeNullTip"));
-                noticevew.ShowDialog();
+                NoticeView noticeView = new NoticeView(ResourceHelper.LoadLanFromKey("RegisterView_VerificaitonCodeNullTip"));
+                noticeView.ShowDialog();
                 return;
             }
             if (!Regex.IsMatch(PhoneNumber, @"^1[34578]\d{9}$"))
             {
-                NoticeView noticevew = new NoticeView(ResourceHelper.LoadLanFromKey("Common_PhoneInvalid"));
-                noticevew.ShowDialog();
+                NoticeView noticeView = new NoticeView(ResourceHelper.LoadLanFromKey("Common_PhoneInvalid"));
+                noticeView.ShowDialog();
                 return;
             }
             // .Result blocks the UI thread until the server replies.
@@ -178,8 +178,8 @@ namespace IxlaRix.ViewModel
             }
             else
             {
-                NoticeView noticevew = new NoticeView(errorMsg);
-                noticevew.ShowDialog();
+                NoticeView noticeView = new NoticeView(errorMsg);
+                noticeView.ShowDialog();
             }
         }
 
@@ -227,8 +227,8 @@ namespace IxlaRix.ViewModel
             var ret = Regex.IsMatch(PhoneNumber, @"^1[34578]\d{9}$");
             if (!ret)
             {
-                NoticeView noticevew = new NoticeView(ResourceHelper.LoadLanFromKey("Common_PhoneInvalid"));
-                noticevew.ShowDialog();
+                NoticeView noticeView = new NoticeView(ResourceHelper.LoadLanFromKey("Common_PhoneInvalid"));
+                noticeView.ShowDialog();
                 CanGetVerification = false;
                 return;
             }

@@ -44,7 +44,7 @@ namespace IxlaRix.ViewModel
         public DelegateCommand<object> WinLoadedCommand { get; set; }
         public DelegateCommand<object> GoBackCommand { get; set; }
         public DelegateCommand<object> WindowMoveCommand { get; set; }
-        public DelegateCommand<object> ConfrimCommand { get; set; }
+        public DelegateCommand<object> ConfirmCommand { get; set; }
         public DelegateCommand<object> WinClosingCommand { get; set; }
         public DelegateCommand<object> ClosedCommand { get; set; }
         public DelegateCommand<object> GetVerificationCodeCommand { get; set; }
@@ -149,7 +149,7 @@ namespace IxlaRix.ViewModel
             this.WinLoadedCommand = new DelegateCommand<object>(this.WinLoadedAction);
             this.GoBackCommand = new DelegateCommand<object>(this.GoBackAction);
             this.WindowMoveCommand = new DelegateCommand<object>(this.WindowMoveAction);
-            this.ConfrimCommand = new DelegateCommand<object>(this.ConfrimAction);
+            this.ConfirmCommand = new DelegateCommand<object>(this.ConfirmAction);
             this.WinClosingCommand = new DelegateCommand<object>(this.WinClosingAction);
             this.GetVerificationCodeCommand = new DelegateCommand<object>(this.GetVerificationCodeAction);
             this.ClosedCommand = new DelegateCommand<object>(this.ClosedAction);
@@ -199,7 +199,7 @@ namespace IxlaRix.ViewModel
                 if (viewModel.IsModifyMobile)//mobile
                 {
                     // Both branches are the same for mobile; bind and update differ only in
-                    // ConfrimAction.
+                    // ConfirmAction.
                     if (string.IsNullOrEmpty(UserInfoDPLService.UserAccount.Mobile))
                     {
                         AccountTitle = ResourceHelper.LoadLanFromKey("ModifyAccountView_Mobile");
@@ -255,7 +255,7 @@ namespace IxlaRix.ViewModel
         }
 
      
-        private void ConfrimAction(object obj)
+        private void ConfirmAction(object obj)
         {
             // Accepts exactly six ASCII digits; otherwise shows a tip and sends nothing.
             if (!System.Text.RegularExpressions.Regex.IsMatch(InputVerification, @"^[0-9]{6}$"))

@@ -45,8 +45,8 @@ namespace IxlaRix.ViewModel
         /// </summary>
         private void WinLoadedAction(object obj)
         {
-            cards = Main.IsCurrCardSharing && Main.DataGirdItem != null
-                ? new List<CardDataGridModel> { Main.DataGirdItem }
+            cards = Main.IsCurrCardSharing && Main.DataGridItem != null
+                ? new List<CardDataGridModel> { Main.DataGridItem }
                 : Main.DgCardSource.Where(t => t.IsCheck).ToList();
             Remark = string.Empty;
             ToolTipVisibility = Visibility.Collapsed;

@@ -316,7 +316,7 @@ namespace IxlaRix.ViewModel
         /// 控制按钮的Visbility 
         /// </summary>
         /// <param name="mode">状态</param>
-        private void SetControlBtnVisbility(int mode)
+        private void SetControlBtnVisibility(int mode)
         {
             // Modes 1, 3 and 4, and any other value not handled above, all fall through to the
             // else branch.
@@ -368,7 +368,7 @@ namespace IxlaRix.ViewModel
         {
             SearchText = string.Empty;
             IsSearch = false;
-            LeftTreeViewBackgroud = Brushes.Transparent;
+            LeftTreeViewBackground = Brushes.Transparent;
             InitLeftTreeBackground = Brushes.Transparent;
             IsCheckedLeft134 = false;
             ControlBtnIsEnabled = false;
@@ -533,7 +533,7 @@ namespace IxlaRix.ViewModel
         {
             var businessCardScanViewModel = ViewModelLocator.GetInstance().BusinessCardScanVM;
             //名片重新检查
-            foreach (var picture in businessCardScanViewModel.ProsPictures)
+            foreach (var picture in businessCardScanViewModel.FrontPictures)
             {
                 // The value 2 is written to every picture in the three lists, finishing whatever
                 // was still pending.
@@ -541,7 +541,7 @@ namespace IxlaRix.ViewModel
                     picture.IsProcessing = 2;
             }
 
-            foreach (var picture in businessCardScanViewModel.ConsPictures)
+            foreach (var picture in businessCardScanViewModel.BackPictures)
             {
                 if (picture.IsProcessing != 2)
                     picture.IsProcessing = 2;
@@ -565,12 +565,12 @@ namespace IxlaRix.ViewModel
             //服务器存在该名片，修改卡片信息
             var businessCardScanViewModel = ViewModelLocator.GetInstance().BusinessCardScanVM;
             string cardId;
-            if (businessCardScanViewModel.ConsPictures.FirstOrDefault(t => t.Path == path) != null)
+            if (businessCardScanViewModel.BackPictures.FirstOrDefault(t => t.Path == path) != null)
             {
                 AddCardInfoResultModel aimedCard;
-                // A back picture (Cons) is paired with the front (Pros) at the same index. The
+                // A back picture is paired with the front at the same index. The
                 // card created for that front is reused, so both sides share one CardId.
-                CompleteCard.TryGetValue(businessCardScanViewModel.ProsPictures[businessCardScanViewModel.ConsPictures.IndexOf(businessCardScanViewModel.ConsPictures.FirstOrDefault(t => t.Path == path))].Path,out aimedCard);
+                CompleteCard.TryGetValue(businessCardScanViewModel.FrontPictures[businessCardScanViewModel.BackPictures.IndexOf(businessCardScanViewModel.BackPictures.FirstOrDefault(t => t.Path == path))].Path,out aimedCard);
                 // TryGetValue leaves aimedCard null if the paired side was never recorded; the
                 // picture then makes a card of its own.
                 if (aimedCard == null) { DealAddNewCard(att, path); return; }
@@ -582,7 +582,7 @@ namespace IxlaRix.ViewModel
                 AddCardInfoResultModel aimedCard;
                 // This is the reverse pairing: a front picture looks up its back at the same
                 // index. It needs both lists to have the same length and order.
-                CompleteCard.TryGetValue(businessCardScanViewModel.ConsPictures[businessCardScanViewModel.ProsPictures.IndexOf(businessCardScanViewModel.ProsPictures.FirstOrDefault(t => t.Path == path))].Path, out aimedCard);
+                CompleteCard.TryGetValue(businessCardScanViewModel.BackPictures[businessCardScanViewModel.FrontPictures.IndexOf(businessCardScanViewModel.FrontPictures.FirstOrDefault(t => t.Path == path))].Path, out aimedCard);
                 if (aimedCard == null) { DealAddNewCard(att, path); return; }
                 CompleteCard.Add(path, aimedCard);
                 cardId = aimedCard.CardId;
@@ -621,7 +621,7 @@ namespace IxlaRix.ViewModel
             }
             else
             {
-                if (businessCardScanViewModel.ConsPictures.FirstOrDefault(t => t.Path == path) != null)
+                if (businessCardScanViewModel.BackPictures.FirstOrDefault(t => t.Path == path) != null)
                 {
                     //换面
                     AddCardInfoAndFile(att, path, "2");
@@ -716,7 +716,7 @@ namespace IxlaRix.ViewModel
             PersonalCardFrontImg = string.Empty;
             PersonalCardBackImg = string.Empty;
             IfAttachExist = false;
-            LeftTreeViewBackgroud = new SolidColorBrush(Color.FromRgb(239, 240, 244));
+            LeftTreeViewBackground = new SolidColorBrush(Color.FromRgb(239, 240, 244));
             //文件名选择“我的备份名片”，如果按上次选择，可能选错文件名
             PersonalCardModels[0].IsSelected = true;
             CurrFolderId = Properties.Resources.PersonalDefaultId;
@@ -754,13 +754,13 @@ namespace IxlaRix.ViewModel
             if (IsCheckedGroupCardFolder)
             {
                 // Only one row stays checked: every checked row other than the current
-                // DataGirdItem is cleared.
+                // DataGridItem is cleared.
                 var tempData = DgCardSource.Where(t => t.IsCheck);
                 if (tempData != null && tempData.Count() > 0)
                 {
                     foreach (var item in tempData)
                     {
-                        if (item != DataGirdItem)
+                        if (item != DataGridItem)
                         {
                             item.IsCheck = false;
                         }
@@ -777,14 +777,14 @@ namespace IxlaRix.ViewModel
 
             // OldDGItem must already be set, because a null value would throw here. It ends up
             // pointing at the newly checked row.
-            if (!DataGirdItem.IsCheck)
+            if (!DataGridItem.IsCheck)
             {
-                DataGirdItem.IsCheck = true;//此时会发生更新
+                DataGridItem.IsCheck = true;//此时会发生更新
                 if (OldDGItem.IsCheck)
                 {
                     OldDGItem.IsCheck = false;
                 }
-                OldDGItem = DataGirdItem;
+                OldDGItem = DataGridItem;
             }
         }
 
@@ -1024,8 +1024,8 @@ namespace IxlaRix.ViewModel
                     if (DgCardSource.Count > 0)
                     {
                         DgCardSource[0].IsCheck = true;
-                        DataGirdItem = DgCardSource[0];
-                        OldDGItem = DataGirdItem;
+                        DataGridItem = DgCardSource[0];
+                        OldDGItem = DataGridItem;
                         IsOldItem = false;
                         LoadCardDetailData();
                     }

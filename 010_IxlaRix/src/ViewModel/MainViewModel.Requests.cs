@@ -320,7 +320,7 @@ namespace IxlaRix.ViewModel
         /// <summary>
         /// 从回收站还原，然后刷新回收站
         /// </summary>
-        private void RecoveCard(string acc, string ids)
+        private void RecoverCard(string acc, string ids)
         {
             Task.Factory.StartNew(() =>
             {

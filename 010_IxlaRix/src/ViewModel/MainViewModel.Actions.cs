@@ -267,7 +267,7 @@ namespace IxlaRix.ViewModel
             // The gray brush marks the home (recently viewed) entry as selected while the folder
             // tree stays transparent; CardLookUpdate and CardShootUpdate reapply the same color.
             this.InitLeftTreeBackground = new SolidColorBrush(Color.FromRgb(239, 240, 244));
-            this.LeftTreeViewBackgroud = System.Windows.Media.Brushes.Transparent;
+            this.LeftTreeViewBackground = System.Windows.Media.Brushes.Transparent;
             #endregion
 
         }
@@ -382,7 +382,7 @@ namespace IxlaRix.ViewModel
             // when this runs off the UI thread.
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
-                SetControlBtnVisbility(mode);
+                SetControlBtnVisibility(mode);
                 DgCardSource.Clear();
             }));
             switch (mode)
@@ -618,21 +618,21 @@ namespace IxlaRix.ViewModel
 
             // count defaults to the back-image list and is replaced by the front-image list when
             // type is "1".
-            int count = ViewModelLocator.GetInstance().BusinessCardScanVM.ConsPictures.Count;
+            int count = ViewModelLocator.GetInstance().BusinessCardScanVM.BackPictures.Count;
             // The card id is found by the front image's path first, then the back image's. If
             // neither is in CompleteCard the indexer throws, and an out-of-range index throws
             // before the count check below runs.
-            if (CompleteCard.Keys.Contains(ViewModelLocator.GetInstance().BusinessCardScanVM.ProsPictures[cardindex].Path))
+            if (CompleteCard.Keys.Contains(ViewModelLocator.GetInstance().BusinessCardScanVM.FrontPictures[cardindex].Path))
             {
-                cardId = CompleteCard[ViewModelLocator.GetInstance().BusinessCardScanVM.ProsPictures[cardindex].Path].CardId;
+                cardId = CompleteCard[ViewModelLocator.GetInstance().BusinessCardScanVM.FrontPictures[cardindex].Path].CardId;
             }
             else
             {
-                cardId = CompleteCard[ViewModelLocator.GetInstance().BusinessCardScanVM.ConsPictures[cardindex].Path].CardId;
+                cardId = CompleteCard[ViewModelLocator.GetInstance().BusinessCardScanVM.BackPictures[cardindex].Path].CardId;
             }
             if (type == "1")
             {
-                count = ViewModelLocator.GetInstance().BusinessCardScanVM.ProsPictures.Count;
+                count = ViewModelLocator.GetInstance().BusinessCardScanVM.FrontPictures.Count;
             }
             // The file delete is started only when the index is within the chosen side's list.
             if (count > cardindex)
@@ -775,7 +775,7 @@ namespace IxlaRix.ViewModel
         /// <summary>
         /// 添加新名片
         /// </summary>
-        private void NewCradAction(object obj)
+        private void NewCardAction(object obj)
         {
             if (CheckNetwork())
                 return;
@@ -796,7 +796,7 @@ namespace IxlaRix.ViewModel
         /// <summary>
         /// 单击新名片弹出框，触发时间
         /// </summary>
-        private void AddCradAction(object obj)
+        private void AddCardAction(object obj)
         {
             IsShowNewCardPopup = !IsShowNewCardPopup;
             //添加新名片后，将列表的值置空
@@ -1057,9 +1057,9 @@ namespace IxlaRix.ViewModel
         /// </summary>
         private void SendPicAction(object obj)
         {
-            List<CardDataGridModel> lsit = DgCardSource.Where(t => t.IsCheck).ToList();
+            List<CardDataGridModel> checkedCards = DgCardSource.Where(t => t.IsCheck).ToList();
 
-            foreach (var item in lsit)
+            foreach (var item in checkedCards)
             {
                 if (!string.IsNullOrEmpty(item.FrontPic))
                 {
@@ -1145,11 +1145,11 @@ namespace IxlaRix.ViewModel
             List<CardDataGridModel> list = DgCardSource.Where(t => t.IsCheck).ToList();
             // Selected ids are sent as one comma-separated string; with nothing selected it is
             // empty and is still sent.
-            string revoveryId = string.Join(",", list.Select(t => t.ID).ToArray());
-            // The grid is cleared before the restore; RecoveCard is expected to reload it.
+            string recoveryId = string.Join(",", list.Select(t => t.ID).ToArray());
+            // The grid is cleared before the restore; RecoverCard is expected to reload it.
             DgCardSource.Clear();
             ControlBtnIsEnabled = false;
-            RecoveCard(PathHelper.GetPhoneOrEmail(), revoveryId);
+            RecoverCard(PathHelper.GetPhoneOrEmail(), recoveryId);
         }
 
         /// <summary>

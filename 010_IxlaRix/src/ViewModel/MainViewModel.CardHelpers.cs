@@ -36,7 +36,7 @@ namespace IxlaRix.ViewModel
             // This resets search, selection, column and preview state before the personal folder
             // is shown. The list is emptied, so it reloads from page one.
             InitLeftTreeBackground = Brushes.Transparent;
-            LeftTreeViewBackgroud = new SolidColorBrush(Color.FromRgb(239, 240, 244));
+            LeftTreeViewBackground = new SolidColorBrush(Color.FromRgb(239, 240, 244));
             SearchText = string.Empty;
             IsSearch = false;
             CardThumbHeaderText = ResourceHelper.LoadLanFromKey("MainView_Card");
@@ -158,17 +158,17 @@ namespace IxlaRix.ViewModel
             {
                 // With no list given, the selected row's images are checked in the order front,
                 // back, attachments. Only the first kind that is present is looked at.
-                if (!string.IsNullOrEmpty(DataGirdItem.FrontPic))
+                if (!string.IsNullOrEmpty(DataGridItem.FrontPic))
                 {
-                   return IsPictureBeOccupied(PathHelper.GetCardFrontPath() + Path.GetFileName(DataGirdItem.FrontPic));
+                   return IsPictureBeOccupied(PathHelper.GetCardFrontPath() + Path.GetFileName(DataGridItem.FrontPic));
                 }
-                else if (!string.IsNullOrEmpty(DataGirdItem.BackPic))
+                else if (!string.IsNullOrEmpty(DataGridItem.BackPic))
                 {
-                    return IsPictureBeOccupied(PathHelper.GetCardBackPath() + Path.GetFileName(DataGirdItem.BackPic));
+                    return IsPictureBeOccupied(PathHelper.GetCardBackPath() + Path.GetFileName(DataGridItem.BackPic));
                 }
-                else if (DataGirdItem.AttachmentsPic != null && DataGirdItem.AttachmentsPic.Length != 0)
+                else if (DataGridItem.AttachmentsPic != null && DataGridItem.AttachmentsPic.Length != 0)
                 {
-                    foreach (var item in DataGirdItem.AttachmentsPic)
+                    foreach (var item in DataGridItem.AttachmentsPic)
                     {
                         if (IsPictureBeOccupied(PathHelper.GetCardAttachPath() + Path.GetFileName(item))) return true;
                     }
@@ -208,26 +208,26 @@ namespace IxlaRix.ViewModel
             // IsProcessing is set to 1 when recognition succeeded and 2 when it failed. In
             // two-sided mode the front list is searched before the back list. In single or multi
             // mode the one picture list is used.
-            if (businessCardScanVM.IsCheckProsConsScan && businessCardScanVM.ProsPictures.FirstOrDefault(t => t.Path == path) != null)
+            if (businessCardScanVM.IsCheckFrontBackScan && businessCardScanVM.FrontPictures.FirstOrDefault(t => t.Path == path) != null)
             {
                 if (val)
                 {
-                    businessCardScanVM.ProsPictures.FirstOrDefault(t => t.Path == path).IsProcessing = 1;
+                    businessCardScanVM.FrontPictures.FirstOrDefault(t => t.Path == path).IsProcessing = 1;
                 }
                 else
                 {
-                    businessCardScanVM.ProsPictures.FirstOrDefault(t => t.Path == path).IsProcessing = 2;
+                    businessCardScanVM.FrontPictures.FirstOrDefault(t => t.Path == path).IsProcessing = 2;
                 }
             }
-            else if (businessCardScanVM.IsCheckProsConsScan && businessCardScanVM.ConsPictures.FirstOrDefault(t => t.Path == path) != null)
+            else if (businessCardScanVM.IsCheckFrontBackScan && businessCardScanVM.BackPictures.FirstOrDefault(t => t.Path == path) != null)
             {
                 if (val)
                 {
-                    businessCardScanVM.ConsPictures.FirstOrDefault(t => t.Path == path).IsProcessing = 1;
+                    businessCardScanVM.BackPictures.FirstOrDefault(t => t.Path == path).IsProcessing = 1;
                 }
                 else
                 {
-                    businessCardScanVM.ConsPictures.FirstOrDefault(t => t.Path == path).IsProcessing = 2;
+                    businessCardScanVM.BackPictures.FirstOrDefault(t => t.Path == path).IsProcessing = 2;
                 }
             }
             else if (businessCardScanVM.IsCheckSingleScan && businessCardScanVM.Pictures.FirstOrDefault(t => t.Path == path) != null)
@@ -290,9 +290,9 @@ namespace IxlaRix.ViewModel
             {
                 businessCardScanVM.ToolTipText = warningText;
                 businessCardScanVM.ToolTipVisibility = Visibility.Visible;
-                if (businessCardScanVM.IsCheckProsConsScan)
+                if (businessCardScanVM.IsCheckFrontBackScan)
                 {
-                    DealProsConsScanDelete(path);
+                    DealFrontBackScanDelete(path);
                 }
                 else
                 {
@@ -303,24 +303,24 @@ namespace IxlaRix.ViewModel
             ToolTipText = warningText;
             ToolTipVisibility = Visibility.Visible;
         }
-        private void DealProsConsScanDelete(string path)
+        private void DealFrontBackScanDelete(string path)
         {
             var businessCardScanVM = ViewModelLocator.GetInstance().BusinessCardScanVM;
-            if (businessCardScanVM.ProsPictures.FirstOrDefault(t => t.Path == path) != null)
+            if (businessCardScanVM.FrontPictures.FirstOrDefault(t => t.Path == path) != null)
             {
                 // The front entry is removed outright only when there are no backs, or when fewer
                 // backs exist than its index. Otherwise it is only flagged as deleted and stays in
                 // the list, so the index pairing with the back list is not shifted. "1" marks a
                 // front and "2" a back.
-                if (businessCardScanVM.ConsPictures == null || businessCardScanVM.ConsPictures.Count == 0 || businessCardScanVM.ConsPictures.Count < businessCardScanVM.ProsPictures.IndexOf(businessCardScanVM.ProsPictures.FirstOrDefault(t => t.Path == path)))
+                if (businessCardScanVM.BackPictures == null || businessCardScanVM.BackPictures.Count == 0 || businessCardScanVM.BackPictures.Count < businessCardScanVM.FrontPictures.IndexOf(businessCardScanVM.FrontPictures.FirstOrDefault(t => t.Path == path)))
                 {
-                    ViewModelLocator.GetInstance().MainVM.CardShootDelete(businessCardScanVM.ProsPictures.FirstOrDefault(t => t.Path == path));
-                    businessCardScanVM.ProsPictures.Remove(businessCardScanVM.ProsPictures.FirstOrDefault(t => t.Path == path));
+                    ViewModelLocator.GetInstance().MainVM.CardShootDelete(businessCardScanVM.FrontPictures.FirstOrDefault(t => t.Path == path));
+                    businessCardScanVM.FrontPictures.Remove(businessCardScanVM.FrontPictures.FirstOrDefault(t => t.Path == path));
                 }
                 else
                 {
-                    businessCardScanVM.ProsPictures.FirstOrDefault(t => t.Path == path).IsDeleted = true;
-                    ViewModelLocator.GetInstance().MainVM.CardShootDeletePic(businessCardScanVM.ProsPictures.IndexOf(businessCardScanVM.ProsPictures.FirstOrDefault(t => t.Path == path)), "1");
+                    businessCardScanVM.FrontPictures.FirstOrDefault(t => t.Path == path).IsDeleted = true;
+                    ViewModelLocator.GetInstance().MainVM.CardShootDeletePic(businessCardScanVM.FrontPictures.IndexOf(businessCardScanVM.FrontPictures.FirstOrDefault(t => t.Path == path)), "1");
                 }
             }
             else
@@ -328,15 +328,15 @@ namespace IxlaRix.ViewModel
 
                 // This mirrors the front case for a back picture, keeping the front list's index
                 // pairing intact.
-                if (businessCardScanVM.ProsPictures == null || businessCardScanVM.ProsPictures.Count == 0 || businessCardScanVM.ProsPictures.Count < businessCardScanVM.ConsPictures.IndexOf(businessCardScanVM.ConsPictures.FirstOrDefault(t => t.Path == path)))
+                if (businessCardScanVM.FrontPictures == null || businessCardScanVM.FrontPictures.Count == 0 || businessCardScanVM.FrontPictures.Count < businessCardScanVM.BackPictures.IndexOf(businessCardScanVM.BackPictures.FirstOrDefault(t => t.Path == path)))
                 {
-                    ViewModelLocator.GetInstance().MainVM.CardShootDelete(businessCardScanVM.ConsPictures.FirstOrDefault(t => t.Path == path));
-                    businessCardScanVM.ConsPictures.Remove(businessCardScanVM.ConsPictures.FirstOrDefault(t => t.Path == path));
+                    ViewModelLocator.GetInstance().MainVM.CardShootDelete(businessCardScanVM.BackPictures.FirstOrDefault(t => t.Path == path));
+                    businessCardScanVM.BackPictures.Remove(businessCardScanVM.BackPictures.FirstOrDefault(t => t.Path == path));
                 }
                 else
                 {
-                    businessCardScanVM.ConsPictures.FirstOrDefault(t => t.Path == path).IsDeleted = true;
-                    ViewModelLocator.GetInstance().MainVM.CardShootDeletePic(businessCardScanVM.ConsPictures.IndexOf(businessCardScanVM.ConsPictures.FirstOrDefault(t => t.Path == path)), "2");
+                    businessCardScanVM.BackPictures.FirstOrDefault(t => t.Path == path).IsDeleted = true;
+                    ViewModelLocator.GetInstance().MainVM.CardShootDeletePic(businessCardScanVM.BackPictures.IndexOf(businessCardScanVM.BackPictures.FirstOrDefault(t => t.Path == path)), "2");
                 }
             }
         }
@@ -350,20 +350,20 @@ namespace IxlaRix.ViewModel
             // Backs are attached only once every front has a completed card (CompleteCard holds the
             // merged backs too). Fronts and backs are paired by list index, and only as many pairs
             // as the shorter list holds are sent.
-            if (businessCardScanVM.ProsPictures.All(t => CompleteCard.ContainsKey(t.Path)) && businessCardScanVM.ConsPictures.Count > 0)
+            if (businessCardScanVM.FrontPictures.All(t => CompleteCard.ContainsKey(t.Path)) && businessCardScanVM.BackPictures.Count > 0)
             {
-                if (businessCardScanVM.ConsPictures.Count > businessCardScanVM.ProsPictures.Count)
+                if (businessCardScanVM.BackPictures.Count > businessCardScanVM.FrontPictures.Count)
                 {
-                    for (int i = 0; i < businessCardScanVM.ProsPictures.Count; i++)
+                    for (int i = 0; i < businessCardScanVM.FrontPictures.Count; i++)
                     {
-                        CardShootAddBack(businessCardScanVM.ConsPictures[i].Path, CompleteCard[businessCardScanVM.ProsPictures[i].Path].CardId, "2");
+                        CardShootAddBack(businessCardScanVM.BackPictures[i].Path, CompleteCard[businessCardScanVM.FrontPictures[i].Path].CardId, "2");
                     }
                 }
                 else
                 {
-                    for (int i = 0; i < businessCardScanVM.ConsPictures.Count; i++)
+                    for (int i = 0; i < businessCardScanVM.BackPictures.Count; i++)
                     {
-                        CardShootAddBack(businessCardScanVM.ConsPictures[i].Path, CompleteCard[businessCardScanVM.ProsPictures[i].Path].CardId, "2");
+                        CardShootAddBack(businessCardScanVM.BackPictures[i].Path, CompleteCard[businessCardScanVM.FrontPictures[i].Path].CardId, "2");
                     }
                 }
             }
@@ -373,7 +373,7 @@ namespace IxlaRix.ViewModel
         /// </summary>
         /// <param name="sv"></param>
         /// <returns></returns>
-        private bool IsScrollBarAtButtom(ScrollViewer sv)
+        private bool IsScrollBarAtBottom(ScrollViewer sv)
         {
             // The bottom is reached only when the offset is non-zero and offset plus viewport
             // equals the extent.

@@ -46,14 +46,14 @@ namespace IxlaRix.ViewModel
                 return;
             }
             // With no selected row, the card is taken from the Border that was clicked.
-            if(DataGirdItem == null)
+            if(DataGridItem == null)
             {
                 if(e.OriginalSource is Border)
                 {
-                    DataGirdItem = (e.OriginalSource as Border).DataContext as CardDataGridModel;
+                    DataGridItem = (e.OriginalSource as Border).DataContext as CardDataGridModel;
                 }
             }
-            if (DataGirdItem == null) return;
+            if (DataGridItem == null) return;
             if (isDownloading(null)) return;
             IsCurrCardEditing = true;
             IsShowMainViewMasking = true;
@@ -75,7 +75,7 @@ namespace IxlaRix.ViewModel
         private void ShowQuickEditAction(object obj)
         {
             var result = obj as CardDataGridModel;
-            result.IsShowCradMorePopup = true;
+            result.IsShowCardMorePopup = true;
             CardToShareHeader = ResourceHelper.LoadLanFromKey("MainView_CardToShare");
         }
 
@@ -87,7 +87,7 @@ namespace IxlaRix.ViewModel
         private void EditCardAction(object obj)
         {
             if (CheckNetwork()) return;
-            if (DataGirdItem == null) return;
+            if (DataGridItem == null) return;
             if (isDownloading(null)) return;
             IsCurrCardEditing = true;
             IsShowMainViewMasking = true;
@@ -536,17 +536,17 @@ namespace IxlaRix.ViewModel
             // changes skip this block.
             if (buttonCheck.IsMouseOver)
             {
-                if (DataGirdItem != null)
+                if (DataGridItem != null)
                 {
                     DealGroupCardSingleChoice();
-                    ClickItemIs = DataGirdItem.IsCheck;
+                    ClickItemIs = DataGridItem.IsCheck;
                     // Recorded before the check state changes, so DataGridIsCheckAction knows the
                     // row and its state from before the click.
-                    ClickItemNo = DgCardSource.IndexOf(DataGirdItem);     
+                    ClickItemNo = DgCardSource.IndexOf(DataGridItem);     
                     if (IsOldItem)
                     {
-                        DataGirdItem.IsCheck = true;
-                        OldDGItem = DataGirdItem;
+                        DataGridItem.IsCheck = true;
+                        OldDGItem = DataGridItem;
                     }
                     else { DealCardMultiChoice(); }
                     IsOldItem = false;
@@ -556,7 +556,7 @@ namespace IxlaRix.ViewModel
             // The detail pane is loaded only in the personal card folder view.
             if (IsCheckedPersonalCardFolder)
             {
-                if (DataGirdItem != null)
+                if (DataGridItem != null)
                 {
                     LoadCardDetailData();
                 }
@@ -571,7 +571,7 @@ namespace IxlaRix.ViewModel
             if (e != null)
             {
                 var scrollViewer = e.OriginalSource as ScrollViewer;
-                if (IsScrollBarAtButtom(scrollViewer))
+                if (IsScrollBarAtBottom(scrollViewer))
                 {
                     IsTurnPage = true;
                     ScrollUpdateData();
@@ -579,7 +579,7 @@ namespace IxlaRix.ViewModel
             }
         }
 
-        private void SearchTextChanged1Action(object obj)
+        private void SearchKeyDownAction(object obj)
         {
             var eventArgs = obj as EventCommandParameter;
             var args = eventArgs.EventArgs as KeyEventArgs;
@@ -593,7 +593,7 @@ namespace IxlaRix.ViewModel
         /// An empty search text only clears IsSearch and leaves the grid as it is. Otherwise the
         /// grid is cleared, and the first page of 30 results is requested for the current view.
         /// </summary>
-        private void SereachTextChangedAction(object obj)
+        private void SearchTextChangedAction(object obj)
         {
             if (!string.IsNullOrEmpty(SearchText))
             {
@@ -622,13 +622,13 @@ namespace IxlaRix.ViewModel
         /// </summary>
         private void CopyCardInfo(object j)
         {
-            if (DataGirdItem == null) return;
-            Clipboard.SetText(ResourceHelper.LoadLanFromKey("MainView_Name") + ":" + DataGirdItem.CardUserName + "\r\n" + ResourceHelper.LoadLanFromKey("MainView_Company") + ":" + DataGirdItem.CardCompanyName + "\r\n" +
-                ResourceHelper.LoadLanFromKey("MainView_CardJob") + ":" + DataGirdItem.CardJob + "\r\n" + ResourceHelper.LoadLanFromKey("MainView_CardPhoneNum") + ":" + DataGirdItem.CardPhoneNum + "\r\n" +
-                ResourceHelper.LoadLanFromKey("MainView_CardEMail") + ":" + DataGirdItem.CardEMail + "\r\n" + ResourceHelper.LoadLanFromKey("MainView_CardAddress") + ":" + DataGirdItem.CardAddress + "\r\n" +
-                ResourceHelper.LoadLanFromKey("MainView_CardNote") + ":" + DataGirdItem.CardNote + "\r\n" + ResourceHelper.LoadLanFromKey("MainView_CardCreateTime") + ":" + DataGirdItem.CardCreateDate + "\r\n" +
-                ResourceHelper.LoadLanFromKey("MainView_CardMessage") + ":" + DataGirdItem.Message + "\r\n" + ResourceHelper.LoadLanFromKey("MainView_CardForm") + ":" + DataGirdItem.CardForm + "\r\n" +
-                ResourceHelper.LoadLanFromKey("MainView_CardToShare") + ":" + DataGirdItem.CardTo + "\r\n");
+            if (DataGridItem == null) return;
+            Clipboard.SetText(ResourceHelper.LoadLanFromKey("MainView_Name") + ":" + DataGridItem.CardUserName + "\r\n" + ResourceHelper.LoadLanFromKey("MainView_Company") + ":" + DataGridItem.CardCompanyName + "\r\n" +
+                ResourceHelper.LoadLanFromKey("MainView_CardJob") + ":" + DataGridItem.CardJob + "\r\n" + ResourceHelper.LoadLanFromKey("MainView_CardPhoneNum") + ":" + DataGridItem.CardPhoneNum + "\r\n" +
+                ResourceHelper.LoadLanFromKey("MainView_CardEMail") + ":" + DataGridItem.CardEMail + "\r\n" + ResourceHelper.LoadLanFromKey("MainView_CardAddress") + ":" + DataGridItem.CardAddress + "\r\n" +
+                ResourceHelper.LoadLanFromKey("MainView_CardNote") + ":" + DataGridItem.CardNote + "\r\n" + ResourceHelper.LoadLanFromKey("MainView_CardCreateTime") + ":" + DataGridItem.CardCreateDate + "\r\n" +
+                ResourceHelper.LoadLanFromKey("MainView_CardMessage") + ":" + DataGridItem.Message + "\r\n" + ResourceHelper.LoadLanFromKey("MainView_CardForm") + ":" + DataGridItem.CardForm + "\r\n" +
+                ResourceHelper.LoadLanFromKey("MainView_CardToShare") + ":" + DataGridItem.CardTo + "\r\n");
             ToolTipText = ResourceHelper.LoadLanFromKey("MainView_CopySuc");
             ToolTipVisibility = Visibility.Visible;
         }
@@ -641,9 +641,9 @@ namespace IxlaRix.ViewModel
             // Only the file name of each picture is kept and placed under the local folder. A
             // missing file leaves the image path empty, which the image click handlers treat as
             // "no image".
-            var frontPath = PathHelper.GetCardFrontPath() + Path.GetFileName(DataGirdItem.FrontPic);
-            var backPath = PathHelper.GetCardBackPath() + Path.GetFileName(DataGirdItem.BackPic);
-            if (DataGirdItem.FrontPic == null || !File.Exists(frontPath))
+            var frontPath = PathHelper.GetCardFrontPath() + Path.GetFileName(DataGridItem.FrontPic);
+            var backPath = PathHelper.GetCardBackPath() + Path.GetFileName(DataGridItem.BackPic);
+            if (DataGridItem.FrontPic == null || !File.Exists(frontPath))
             {
                 PersonalCardFrontImg = string.Empty;
             }
@@ -651,7 +651,7 @@ namespace IxlaRix.ViewModel
             {
                 PersonalCardFrontImg = frontPath;
             }
-            if (DataGirdItem.BackPic == null || !File.Exists(backPath))
+            if (DataGridItem.BackPic == null || !File.Exists(backPath))
             {
                 PersonalCardBackImg = string.Empty;
             }
@@ -660,9 +660,9 @@ namespace IxlaRix.ViewModel
                 PersonalCardBackImg = backPath;
             }
             // AttachNum is updated only when attachments exist.
-            if (DataGirdItem.AttachmentsPic != null && DataGirdItem.AttachmentsPic.Count() > 0)
+            if (DataGridItem.AttachmentsPic != null && DataGridItem.AttachmentsPic.Count() > 0)
             {
-                AttachNum = DataGirdItem.AttachmentsPic.Count().ToString();
+                AttachNum = DataGridItem.AttachmentsPic.Count().ToString();
                 IfAttachExist = true;
             }
             else
@@ -709,7 +709,7 @@ namespace IxlaRix.ViewModel
             // isBack picks the back image; isAttach shows the attachments instead of the card
             // faces. The values are set on LookCardVM before its window is shown, so it reads them
             // when it opens.
-            if (DataGirdItem == null) return;
+            if (DataGridItem == null) return;
             if (CheckNetwork()) return;
             IsShowMainViewMasking = true;
             ViewModelLocator.GetInstance().LookCardVM.IsBack = isBack;
