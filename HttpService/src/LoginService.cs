@@ -145,8 +145,7 @@ namespace HttpService
             try
             {
                 string address = prefix+"/user/queryWXQRCode";
-                var response = HttpHelper.Get<T>(address);
-                return response;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {
@@ -161,8 +160,7 @@ namespace HttpService
                 string param = string.Format
                   ("sessionkey={0}",WebUtility.UrlEncode(sessionKey));
                 string address = prefix + "/user/queryWXUserInfo?" + param;
-                var response = HttpHelper.Get<T>(address);
-                return response;
+                return HttpHelper.Get<T>(address);
             }
             catch (Exception e)
             {

@@ -60,35 +60,33 @@ namespace IxlaRix.Global
         /// </summary>  
         /// <param name="sFile">原图片</param>  
         /// <param name="dFile">压缩后保存位置</param>  
-        /// <param name="flag">压缩质量(1-100)</param>  
+        /// <param name="quality">压缩质量(1-100)</param>  
         /// <param name="size">压缩后图片的最大大小</param>  
-        /// <param name="sfsc">是否是第一次调用</param>  
-        public static bool CompressImage(string sFile, string dFile, int flag = 80, int size = 600, bool sfsc = true)
+        /// <param name="isFirstCall">是否是第一次调用</param>  
+        public static bool CompressImage(string sFile, string dFile, int quality = 80, int size = 600, bool isFirstCall = true)
         {
             System.IO.FileInfo firstFileInfo = new System.IO.FileInfo(sFile);
             //如果是第一次调用，原始图片大小小于要压缩的大小，则直接复制文件，并且返回true  
-            if (sfsc == true && firstFileInfo.Length < size * 1024)
+            if (isFirstCall && firstFileInfo.Length < size * 1024)
             {
                 firstFileInfo.CopyTo(dFile, true);
                 return true;
             }
 
             System.Drawing.Image iSource = System.Drawing.Image.FromFile(sFile);
-            System.Drawing.Imaging.ImageFormat tFormat = iSource.RawFormat; ;
-            // Width and height are stored under each other's names, then swapped back, so the new
-            // bitmap has the source's real width and height, drawn at offset 0,0.
-            int iWidth = iSource.Height;
-            int iHeight = iSource.Width;
-            int ow = iHeight; int oh = iWidth;
-            int dWidth = ow;
-            int dHeight = oh;
-            Bitmap newImage = new System.Drawing.Bitmap(iHeight, iWidth);
+            System.Drawing.Imaging.ImageFormat tFormat = iSource.RawFormat;
+            // The new bitmap has the source's width and height, drawn at offset 0,0.
+            int srcWidth = iSource.Width;
+            int srcHeight = iSource.Height;
+            int dWidth = srcWidth;
+            int dHeight = srcHeight;
+            Bitmap newImage = new System.Drawing.Bitmap(srcWidth, srcHeight);
             Graphics g = System.Drawing.Graphics.FromImage(newImage);
             g.Clear(System.Drawing.Color.WhiteSmoke);
             g.CompositingQuality = CompositingQuality.HighSpeed;
             g.SmoothingMode = SmoothingMode.None;
             g.InterpolationMode = InterpolationMode.Default;
-            g.DrawImage(iSource, new Rectangle((iHeight - dWidth) / 2, (iWidth - dHeight) / 2, dWidth, dHeight), 0, 0, iSource.Width, iSource.Height, GraphicsUnit.Pixel);
+            g.DrawImage(iSource, new Rectangle((srcWidth - dWidth) / 2, (srcHeight - dHeight) / 2, dWidth, dHeight), 0, 0, iSource.Width, iSource.Height, GraphicsUnit.Pixel);
             g.Dispose();
 
             #region 以下代码为保存图片时，设置压缩质量  
@@ -96,7 +94,7 @@ namespace IxlaRix.Global
             long[] qy = new long[1];
             // Quality starts at 80 and drops by 20 on each retry: 80, 60, 40, 20, 0. The file saved
             // at 0 is kept even if it is still too large; the catch covers the other failures.
-            qy[0] = flag;//设置压缩的比例1-100  
+            qy[0] = quality;//设置压缩的比例1-100  
             System.Drawing.Imaging.EncoderParameter eParam = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.Quality, qy);
             ep.Param[0] = eParam;
 
@@ -121,14 +119,14 @@ namespace IxlaRix.Global
                     // The limit is size KB, so the default 600 means 614400 bytes. If the file is
                     // larger, the sources are released and the method retries at a lower quality,
                     // whose result is returned.
-                    if (fi.Length > 1024 * size && flag > 0)
+                    if (fi.Length > 1024 * size && quality > 0)
                     {
                         // Disposing here and again in finally is a repeat dispose of the same
                         // objects.
                         iSource.Dispose();
                         newImage.Dispose();
-                        flag = flag - 20;
-                        return CompressImage(sFile, dFile, flag, size, false);
+                        quality = quality - 20;
+                        return CompressImage(sFile, dFile, quality, size, false);
                     }
                 }
                 else

@@ -103,8 +103,7 @@ namespace IxlaRix.Global
         {
 
             // Roaming AppData for the current Windows user.
-            string sqlite_path = System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            return sqlite_path;
+            return System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
         }
 
         /// <summary>
@@ -112,8 +111,7 @@ namespace IxlaRix.Global
         /// </summary>
         public static string GetSqlPath()
         {
-            string sqlite_path = GetApplicationDataPath() + "\\IxlaRix\\SQLite\\" + GetPhoneOrEmail() + "\\BussinessCard.sqlite";
-            return sqlite_path;
+            return GetApplicationDataPath() + "\\IxlaRix\\SQLite\\" + GetPhoneOrEmail() + "\\BussinessCard.sqlite";
         }
 
         /// <summary>

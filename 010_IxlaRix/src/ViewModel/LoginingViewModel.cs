@@ -14,12 +14,12 @@ namespace IxlaRix.ViewModel
 
         public DelegateCommand<object> WinCloseCommand { get; set; }
 
-        private void WinMove(object j)
+        private void WinMove(object obj)
         {
             WindowOprHelper.MoveWindow(Properties.Resources.LoginingView);
         }
 
-        private void WinClose(object j)
+        private void WinClose(object obj)
         {
              // Ends the whole process at once with exit code 0, without the normal WPF shutdown,
              // so window Closing handlers do not run.

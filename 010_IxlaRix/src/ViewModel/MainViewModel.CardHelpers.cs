@@ -545,9 +545,9 @@ namespace IxlaRix.ViewModel
                 if (queryResult != null && queryResult.Result == Resources.True)
                 {
                     // 取得每个字段的值
-                    var temp = AttributeItemToList(queryResult.Data.attributeList);
+                    var queriedAttributes = AttributeItemToList(queryResult.Data.attributeList);
                     // 将插入前查询的值和插入后识别出来的值组合成新的值,并更新名片档案信息
-                    var newDetailInfoArray = MergeAttributeItemAndList(temp, result);
+                    var newDetailInfoArray = MergeAttributeItemAndList(queriedAttributes, result);
                     // 可能会出现电话号码，邮箱名空字符串的情况；则将该键值对删掉 
                     newDetailInfoArray = JudgmentThreeResults(newDetailInfoArray);
                     // folderID carries the card id here. Remark and share message are copied from
@@ -560,8 +560,8 @@ namespace IxlaRix.ViewModel
                         mobileNumber = PathHelper.GetPhoneOrEmail(),
                         attributeList = newDetailInfoArray
                     };
-                    var temp2 = ServiceHelper.Instance().BusinessCard.ModifyBusinessCard<object>(modifyBusinessInfoModel);
-                    if (temp2 != null && temp2.Result == Resources.True)
+                    var modifyResult = ServiceHelper.Instance().BusinessCard.ModifyBusinessCard<object>(modifyBusinessInfoModel);
+                    if (modifyResult != null && modifyResult.Result == Resources.True)
                     {
                         // success
                     }

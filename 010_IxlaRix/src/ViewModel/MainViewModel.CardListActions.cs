@@ -620,7 +620,7 @@ namespace IxlaRix.ViewModel
         /// <summary>
         /// Copies one localized "label:value" line per field, each ending with CRLF.
         /// </summary>
-        private void CopyCardInfo(object j)
+        private void CopyCardInfo(object obj)
         {
             if (DataGridItem == null) return;
             Clipboard.SetText(ResourceHelper.LoadLanFromKey("MainView_Name") + ":" + DataGridItem.CardUserName + "\r\n" + ResourceHelper.LoadLanFromKey("MainView_Company") + ":" + DataGridItem.CardCompanyName + "\r\n" +

@@ -692,7 +692,7 @@ namespace IxlaRix.ViewModel
             ListContentProgress.Clear();
             CardImportNum = 0;
             StringAvatar = UserInfoDPLService.UserAccount.Avatar;
-            HasAvatar = !string.IsNullOrEmpty(StringAvatar) ? true : false;
+            HasAvatar = !string.IsNullOrEmpty(StringAvatar);
             StringName = UserInfoDPLService.UserAccount.UserName;
             TreeScrollViewerHeight = 80;
             CardDetailHeight = 153;
