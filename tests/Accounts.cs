@@ -5,7 +5,7 @@ using Xunit;
 
 namespace IxlaRix.Tests
 {
-    /// <summary>The 002 services as 010's ServiceHelper makes them, on the stand-in server, and registered test accounts.</summary>
+    /// <summary>The HttpService services as IxlaRix's ServiceHelper makes them, on the stand-in server, and registered test accounts.</summary>
     public static class Accounts
     {
         private static int next = (int)(System.DateTime.Now.Ticks % 10000000);

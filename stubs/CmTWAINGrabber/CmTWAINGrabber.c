@@ -1,5 +1,5 @@
 /* Stand-in for the scanner driver CmTWAINGrabber.dll (a device that cannot be had here): the exports that
- * 006 TwainService calls. Scanner names come from IXLARIX_TWAIN_SCANNERS (separated by ';', default one
+ * TwainService calls. Scanner names come from IXLARIX_TWAIN_SCANNERS (separated by ';', default one
  * "Stand-in Scanner"). StartScan writes one page into the save path, named <prefix><index>: a copy of the file
  * in IXLARIX_TWAIN_PAGE with its extension, or a blank white page as .bmp. Strings are UTF-8 char* (Mono). */
 #include <stdio.h>

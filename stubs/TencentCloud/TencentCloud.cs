@@ -1,4 +1,4 @@
-// Stand-in for the TencentCloud SDK (not served): the business-card OCR call that 003 makes. The request goes,
+// Stand-in for the TencentCloud SDK (not served): the business-card OCR call that ImageProcService makes. The request goes,
 // unsigned, to the endpoint in the environment variable IXLARIX_TENCENT_ENDPOINT (the stand-in server on this
 // machine), else to https://<HttpProfile.Endpoint>.
 using System;
