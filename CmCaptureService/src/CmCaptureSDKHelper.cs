@@ -382,10 +382,10 @@ namespace CmCaptureService
         /// 设置图像质量
         /// </summary>
         /// <param name="devIndex"></param>
-        /// <param name="quanlity"></param>
+        /// <param name="quality"></param>
         /// <returns></returns>
         [DllImport(SDK_DLL_PATH, CharSet = CharSet.Ansi, EntryPoint = "camSetImageJPGQuanlity", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int SetImageJPGQuanlity(int devIndex, int quanlity);
+        public static extern int SetImageJPGQuanlity(int devIndex, int quality);
 
         /// <summary>
         /// 采集图像并保存
@@ -522,7 +522,7 @@ namespace CmCaptureService
         /// <param name="r"></param>
         /// <param name="g"></param>
         /// <param name="b"></param>
-        /// <param name="isAvailabel"></param>
+        /// <param name="isAvailable"></param>
         /// <returns></returns>
         [DllImport(SDK_DLL_PATH, CharSet = CharSet.Ansi, EntryPoint = "camSetImageWaterMark", CallingConvention = CallingConvention.Cdecl)]
         public static extern int SetImageWatermark(int index, string content, int position, int fontSize, string font,
@@ -534,7 +534,7 @@ namespace CmCaptureService
             bool fWeight,
             float angle, float opacity, int r, int g, int b,
             [param: MarshalAs(UnmanagedType.Bool)]
-            bool isAvailabel);
+            bool isAvailable);
 
         /// <summary>
         /// 自动采集
@@ -644,10 +644,10 @@ namespace CmCaptureService
         /// <param name="index"></param>
         /// <param name="path"></param>
         /// <param name="microphone"></param>
-        /// <param name="quanlity"></param>
+        /// <param name="quality"></param>
         /// <returns></returns>
         [DllImport(SDK_DLL_PATH, CharSet = CharSet.Ansi, EntryPoint = "camStartRecord", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int camStartRecord(int index, string path, int microphone = 0, int quanlity = 1);
+        public static extern int camStartRecord(int index, string path, int microphone = 0, int quality = 1);
 
         /// <summary>
         /// 设置录制参数
@@ -692,12 +692,12 @@ namespace CmCaptureService
         /// <param name="array"></param>
         /// <param name="CamIDCount"></param>
         /// <param name="filePath"></param>
-        /// <param name="micphone"></param>
+        /// <param name="microphone"></param>
         /// <param name="videoFormat"></param>
-        /// <param name="CompressionRadio"></param>
+        /// <param name="compressionRatio"></param>
         /// <returns></returns>
         [DllImport(SDK_DLL_PATH, CharSet = CharSet.Ansi, EntryPoint = "camStartMultiRecord", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int camStartMultiRecord(int[] array, int CamIDCount, string filePath, int micphone, int videoFormat, int CompressionRadio = 25);
+        public static extern int camStartMultiRecord(int[] array, int CamIDCount, string filePath, int microphone, int videoFormat, int compressionRatio = 25);
 
         /// <summary>
         /// 停止录制
@@ -758,14 +758,14 @@ namespace CmCaptureService
         /// 实时识别
         /// </summary>
         /// <param name="devIndex"></param>
-        /// <param name="bIsAvailabel"></param>
+        /// <param name="bIsAvailable"></param>
         /// <param name="left"></param>
         /// <param name="top"></param>
         /// <param name="right"></param>
         /// <param name="bottom"></param>
         /// <returns></returns>
         [DllImport(SDK_DLL_PATH, CharSet = CharSet.Ansi, EntryPoint = "coderNameByBarcode", CallingConvention = CallingConvention.Cdecl)]
-        public static extern IntPtr NameByBarcode(int devIndex, bool bIsAvailabel, int left, int top, int right, int bottom);
+        public static extern IntPtr NameByBarcode(int devIndex, bool bIsAvailable, int left, int top, int right, int bottom);
 
         /// <summary>
         /// 从文件里识别

@@ -127,11 +127,11 @@ namespace ImageProcService
         /// <summary>
         ///  获取是否有进度条，部分格式转换模块不提供进度条，通过这个接口查询
         /// </summary>
-        /// <param name="availabel"></param>
+        /// <param name="available"></param>
         /// <returns></returns>
         [DllImport(OCRSDK_DLL_PATH, CallingConvention = CallingConvention.Cdecl)]
         public static extern int CmOCRSDK_IsProgressBarAvailabel(ref bool
-        availabel);
+        available);
 
         /// <summary>
         /// 注册进度条回调，展示转换进度
