@@ -153,7 +153,7 @@ namespace IxlaRix
         private void InitSoftwareInfo()
         {
             string infoPath = AppDomain.CurrentDomain.BaseDirectory + "Config\\SoftwareInfo.dat";
-            SoftwareInfoModel.Instance = XmlHelper.Read<SoftwareInfoModel>(infoPath, (IOProgressHandler)null);
+            SoftwareInfoModel.Instance = XmlHelper.Read<SoftwareInfoModel>(infoPath, null);
             if (string.IsNullOrEmpty(SoftwareInfoModel.Instance.Language))
             {
                 if (CultureInfo.CurrentCulture.Name == "zh-CN")

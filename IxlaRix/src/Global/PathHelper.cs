@@ -120,8 +120,7 @@ namespace IxlaRix.Global
         public static string GetSqlConn()
         {
             // SQLite connection string for the per-account database file.
-            string sqlite_conn = "Data Source=" + GetSqlPath() + ";Version=3";
-            return sqlite_conn;
+            return "Data Source=" + GetSqlPath() + ";Version=3";
         }
 
         //优先使用手机号码作为唯一标识生成对应文件路径

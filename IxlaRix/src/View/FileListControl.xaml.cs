@@ -242,15 +242,15 @@ namespace IxlaRix.View
         /// </summary>
         private void lsBack_ScrollChanged(object sender, ScrollChangedEventArgs e)
         {
-            ScrollViewer sv1 = UIHelper.FindChildren<ScrollViewer>(lsBack).FirstOrDefault();
-            ScrollViewer sv2 = UIHelper.FindChildren<ScrollViewer>(lsFront).FirstOrDefault();
-            sv2.ScrollToVerticalOffset(sv1.VerticalOffset);
+            ScrollViewer backScroll = UIHelper.FindChildren<ScrollViewer>(lsBack).FirstOrDefault();
+            ScrollViewer frontScroll = UIHelper.FindChildren<ScrollViewer>(lsFront).FirstOrDefault();
+            frontScroll.ScrollToVerticalOffset(backScroll.VerticalOffset);
         }
         private void lsFront_ScrollChanged(object sender, ScrollChangedEventArgs e)
         {
-            ScrollViewer sv1 = UIHelper.FindChildren<ScrollViewer>(lsBack).FirstOrDefault();
-            ScrollViewer sv2 = UIHelper.FindChildren<ScrollViewer>(lsFront).FirstOrDefault();
-            sv1.ScrollToVerticalOffset(sv2.VerticalOffset);
+            ScrollViewer backScroll = UIHelper.FindChildren<ScrollViewer>(lsBack).FirstOrDefault();
+            ScrollViewer frontScroll = UIHelper.FindChildren<ScrollViewer>(lsFront).FirstOrDefault();
+            backScroll.ScrollToVerticalOffset(frontScroll.VerticalOffset);
         }
         #endregion
     }

@@ -40,9 +40,9 @@ namespace IxlaRix.View
             twainService.EventScanClosed += TwainService_EventScanClosed;
             // The order of this list must match the scanner index passed to ScanPic, because the
             // combo box position is used as that index.
-            List<string> lst = twainService.InitTwain();
+            List<string> devices = twainService.InitTwain();
             ScannerDevices.Clear();
-            foreach (string device in lst)
+            foreach (string device in devices)
             {
                 ScannerDevices.Add(device);
             }
