@@ -343,7 +343,10 @@ namespace IxlaRix.ViewModel
                     ToolTipText = rst != null ? rst.Msg : ResourceHelper.LoadLanFromKey("Common_NetworkUnstable");
                 }
                 ToolTipVisibility = Visibility.Visible;
-                UpdateListRecord();
+                if (IsCheckedRecycleBin)
+                    DataGridColumnVisibilitySet(6);
+                else
+                    UpdateListRecord();
                 ControlBtnEnabledSet();
             }));
         }
