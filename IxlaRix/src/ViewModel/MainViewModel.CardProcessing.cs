@@ -188,7 +188,7 @@ namespace IxlaRix.ViewModel
                     // If any checked card's front image is still downloading, nothing is copied
                     // and an empty string is returned, so the caller can tell the export did not
                     // happen.
-                    if (isDownloading(listCard.Select(t => t.FrontPic).ToList()))
+                    if (isDownloading(listCard.Where(t => !string.IsNullOrEmpty(t.FrontPic)).Select(t => t.FrontPic).ToList()))
                     {
                         return string.Empty;
                     }
